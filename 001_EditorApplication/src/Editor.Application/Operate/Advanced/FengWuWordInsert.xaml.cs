@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+using Pro.Common;
+using Editor.Domain.Common;
+using Editor.Domain.CommEnum;
+using Editor.Domain.Common.FWEdit;
+
+namespace Editor.Application.Operate.Advanced
+{
+    /// <summary>
+    /// FengWuWordInsert.xaml 的交互逻辑
+    /// </summary>
+    public partial class FengWuWordInsert : UserControl
+    {
+        public FengWuWordInsert()
+        {
+            InitializeComponent();
+            Init();
+        }
+
+        public FWInsertEditModel GetDataModel()
+        {
+            FWInsertEditModel Frt_Result = new FWInsertEditModel();
+            try
+            {
+                CommonControlItem tmpControlItem = null;
+
+                EFWType tmpFWType = default(EFWType);
+                tmpControlItem = this.ComboBox_FengWuType.SelectedItem as CommonControlItem;
+                if (tmpControlItem != null)
+                {
+                    tmpFWType = (EFWType)tmpControlItem.Value;
+                }
+                Frt_Result.FWType = tmpFWType;
+
+                tmpControlItem = null;
+                List<int> tmpFWRange = new List<Int32>();
+                tmpControlItem = this.ComboBox_FengWuRange.SelectedItem as CommonControlItem;
+                if (tmpControlItem != null)
+                {
+                    tmpFWRange = tmpControlItem.Value as List<int>;
+                }
+                Frt_Result.FWRange = tmpFWRange;
+
+                tmpControlItem = null;
+                int tmpFWColoum = 0;
+                tmpControlItem = this.ComboBox_FengWuColumn.SelectedItem as CommonControlItem;
+                if (tmpControlItem != null)
+                {
+                    tmpFWColoum = (int)tmpControlItem.Value;
+                }
+                Frt_Result.FWColoum = tmpFWColoum;
+
+                Frt_Result.InsertString = this.TextBox_Insert.Text.Trim();
+
+                if(this.CheckBox_Backup.IsChecked == true)
+                {
+                    Frt_Result.NeedBackup = true;
+                }
+                else
+                {
+                    Frt_Result.NeedBackup = false;
+                }
+
+                if (this.RadioButton_Start.IsChecked == true)
+                {
+                    Frt_Result.Post = EWordInsertPost.AT_START;
+                }
+                else if(this.RadioButton_End.IsChecked == true)
+                {
+                    Frt_Result.Post = EWordInsertPost.AT_END;
+                }
+                else if (this.RadioButton_Both.IsChecked == true)
+                {
+                    Frt_Result.Post = EWordInsertPost.AT_BOTH;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.GetLogger().Print.Error(ex);
+            }
+            return Frt_Result;
+        }
+
+        #region Private Func
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Init()
+        {
+            try
+            {
+                //初始化类型
+                ComboBox_FengWuType.SelectedValuePath = "Value";
+                ComboBox_FengWuType.DisplayMemberPath = "Desc";
+                ComboBox_FengWuType.SelectedIndex = 0;
+                ComboBox_FengWuType.ItemsSource = CommonDataSource.FWTypeSource;
+                ComboBox_FengWuType.SelectionChanged += new SelectionChangedEventHandler(ComboBox_FengWuType_SelectionChanged);
+                //初始化值域
+                ComboBox_FengWuRange.SelectedValuePath = "Value";
+                ComboBox_FengWuRange.DisplayMemberPath = "Desc";
+                ComboBox_FengWuRange.SelectedIndex = 0;
+                ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
+                //初始化列
+                ComboBox_FengWuColumn.SelectedValuePath = "Value";
+                ComboBox_FengWuColumn.DisplayMemberPath = "Desc";
+                ComboBox_FengWuColumn.SelectedIndex = 0;
+                ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
+                //初始化添加位置
+                this.RadioButton_Start.IsChecked = true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.GetLogger().Print.Error(ex);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ComboBox_FengWuType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (this.ComboBox_FengWuType.SelectedItem == null) { return; }
+            CommonControlItem tmpControlItem = null;
+
+            EFWType tmpFWType = default(EFWType);
+            tmpControlItem = this.ComboBox_FengWuType.SelectedItem as CommonControlItem;
+            if (tmpControlItem != null)
+            {
+                tmpFWType = (EFWType)tmpControlItem.Value;
+            }
+            switch(tmpFWType)
+            {
+                case EFWType.WINDOWS:
+                    this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
+                    this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
+                    break;
+                case EFWType.GUIDES:
+                    this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.GuidesRangeSource;
+                    this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.GuidesWordColoumSource;
+                    break;
+                case EFWType.LINKS:
+                    this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.LinksRangeSource;
+                    this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.LinksWordColoumSource;
+                    break;
+                case EFWType.LISTS:
+                    this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.ListsRangeSource;
+                    this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.ListsWordColoumSource;
+                    break;
+                default:
+                    return;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,367 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Threading.Tasks;
+using log4net;
+using Pro.Common;
+using Pro.QH360API.Common;
+using Pro.QH360API.Services;
+using Report.Bll.BCommons;
+using Report.Bll.Log;
+using Report.Bll.ReportDB;
+using Report.Model;
+using Report.Model.MInvalidClick;
+using Report.Model.Common;
+using Report.Model.CommEnum;
+using Report.Model.Log;
+using Report.Model.SQL.Model;
+using log4net.Core;
+using ReportRequest = Pro.QH360API.Model.Request.ReportRequest;
+using ReportResponse = Pro.QH360API.Model.Response.ReportResponse;
+
+namespace Report.Bll.ReportDownload
+{
+    public class InvalidClickReportDownload
+    {
+        private APIAuthHeader mAuthHeader;
+        private TaskCommand mComm;
+        private DbConnection mConn;
+        private DBKey mReportKey;
+        private int mTaskTotalCount = 0;
+        private int mTaskCurrentCount = 0;
+
+        public InvalidClickReportDownload(TaskCommand aCommand)
+        {
+            try
+            {
+                mComm = aCommand;
+                mAuthHeader = Bll.BLLManager.AuthHeaderFactory.GetAuthHeaderByID(aCommand.Key.Key);
+                mReportKey = new DBKey();
+                mReportKey.DBType = EDBType.InvalidClick;
+                mReportKey.Key = aCommand.Key.Key;
+            }
+            catch (Exception) { }
+        }
+
+        public void Download(DateTime aStartdate, DateTime aEnddate)
+        {
+            try
+            {
+                Dictionary<DateTime, DateTime> mDicDate =
+                    ReportHelper.GetDownloadDate(mReportKey, aStartdate, aEnddate, 0);
+                if (mDicDate != null && mDicDate.Count > 0)
+                {
+                    Download(mDicDate);
+                }
+            }
+            catch (Exception ex)
+            {
+                BllLog.Bll.Print.Error(ex);
+            }
+        }
+
+        public void Download(Dictionary<DateTime, DateTime> aDicDate)
+        {
+            if (mComm.IsCancel || mComm.IsComplate)
+            {
+                return;
+            }
+
+            if (aDicDate == null || aDicDate.Count == 0)
+            {
+                return;
+            }
+
+            //加写锁，防止正在下载时其他请求来操作数据库，例如：更新现覆盖账户操作就是请求数据库
+            BLLManager.BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
+
+            //获取连接，开启事务，保证下载数据的完整性
+            mConn = BLLManager.BLLFactory.DBManager.DbCon.GetConn(mReportKey);
+            DbTransaction mTrans = mConn.BeginTransaction();
+            try
+            {
+                mTaskTotalCount = 8;
+                mTaskCurrentCount = 0;
+
+                foreach (System.Collections.Generic.KeyValuePair<System.DateTime, System.DateTime> mItem in aDicDate)
+                {
+                    DateTime _StartDate = mItem.Key;
+                    DateTime _EndDate = mItem.Value;
+
+                    Parallel.Invoke(
+                        () =>
+                        {
+                            DownloadInvalidClick_PC(_StartDate,_EndDate);
+                        },
+                        () =>
+                        {
+                            DownloadInvalidClick_Mobile(_StartDate,_EndDate);
+                        }
+                    );
+
+
+                    //保存有数据的日期
+                    DbCommand mCmdReportDay = BLLManager.BLLFactory.ReportDay.GetReplaceCommand(mConn);
+                    for (DateTime mDate = _StartDate.Date; mDate <= _EndDate.Date; mDate = mDate.AddDays(1D))
+                    {
+                        List<MReportDay> mListReportDay = new List<MReportDay>{
+                                    new MReportDay{ RDateTime = mDate, RType = (Int64)((Int32)DeviceType.PC) },
+                                    new MReportDay{ RDateTime = mDate, RType = (Int64)((Int32)DeviceType.Mobile) }
+                            };
+                        foreach (MReportDay mReportDay in mListReportDay)
+                        {
+                            BLLManager.BLLFactory.ReportDay.SetParameter(mCmdReportDay, mReportDay);
+                            mCmdReportDay.ExecuteNonQuery();
+                        }
+                    }
+                }
+
+                if (mComm.IsCancel || mComm.IsComplate)
+                {
+                    mTrans.Rollback();
+                    return;
+                }
+
+                mTrans.Commit();
+            }
+            catch (Exception ex)
+            {
+                mTrans.Rollback();
+                BllLog.Bll.Print.Error(ex);
+            }
+            finally
+            {
+                BLLManager.BLLFactory.DBManager.DBLock.ReleaseWriter(mReportKey);
+            }
+        }
+
+        public void DownloadInvalidClick_PC(DateTime aStartDate, DateTime aEndDate)
+        {
+            try
+            {
+                if (mAuthHeader == null)
+                {
+                    return;
+                }
+
+                if (mComm.IsCancel || mComm.IsComplate)
+                {
+                    return;
+                }
+
+                ReportService mReportService = new ReportService(mAuthHeader);
+
+                // Start  统计账户无效点击
+                ReportRequest.InvalidClickCountType mRequestCount = new ReportRequest.InvalidClickCountType();
+                mRequestCount.startDate = aStartDate.ToString("yyyy-MM-dd");
+                mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
+                mRequestCount.type = ReportDeviceType.pc.ToString();
+                ReportResponse.ReportCountType mResponseCount;
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                    && mResponseCount.totalPage > 0)
+                {
+                    List<int> mListPage = new List<int>();
+                    for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
+                    {
+                        mListPage.Add(ipage);
+                    }
+                    Parallel.ForEach(mListPage, (_page) =>
+                    {
+                        try
+                        {
+                            //请求数据
+                            ReportRequest.InvalidClickType mRequest = new ReportRequest.InvalidClickType();
+                            mRequest.startDate = aStartDate.ToString("yyyy-MM-dd");
+                            mRequest.endDate = aEndDate.ToString("yyyy-MM-dd");
+                            mRequest.type = ReportDeviceType.pc.ToString();
+                            mRequest.page = _page;
+
+                            ReportResponse.InvalidClickType mResponse;
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                                && mResponse != null && mResponse.invalidClickList != null && 
+                                mResponse.invalidClickList.Count > 0)
+                            {
+                                //保存数据到数据库中
+                                SaveInvalidClick(DeviceType.PC, mResponse.invalidClickList);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            BllLog.Bll.Print.Error(ex);
+                        }
+                    });
+
+                }//End 统计账户无效点击
+
+            }
+            catch (Exception ex)
+            {
+                BllLog.Bll.Print.Error(ex);
+            }
+            finally
+            {
+                mTaskCurrentCount++;
+                mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
+            }
+        }
+
+
+        public void DownloadInvalidClick_Mobile(DateTime aStartDate, DateTime aEndDate)
+        {
+            try
+            {
+                if (mAuthHeader == null)
+                {
+                    return;
+                }
+
+                if (mComm.IsCancel || mComm.IsComplate)
+                {
+                    return;
+                }
+
+                ReportService mReportService = new ReportService(mAuthHeader);
+                // Start  统计账户无效点击
+                ReportRequest.InvalidClickCountType mRequestCount = new ReportRequest.InvalidClickCountType();
+                mRequestCount.startDate = aStartDate.ToString("yyyy-MM-dd");
+                mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
+                mRequestCount.type = ReportDeviceType.mobile.ToString();
+                ReportResponse.ReportCountType mResponseCount;
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                    && mResponseCount.totalPage > 0)
+                {
+                    List<int> mListPage = new List<int>();
+                    for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
+                    {
+                        mListPage.Add(ipage);
+                    }
+                    Parallel.ForEach(mListPage, (_page) =>
+                    {
+                        try
+                        {
+                            //请求数据
+                            ReportRequest.InvalidClickType mRequest = new ReportRequest.InvalidClickType();
+                            mRequest.startDate = aStartDate.ToString("yyyy-MM-dd");
+                            mRequest.endDate = aEndDate.ToString("yyyy-MM-dd");
+                            mRequest.type = ReportDeviceType.mobile.ToString();
+                            mRequest.page = _page;
+
+                            ReportResponse.InvalidClickType mResponse;
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                                && mResponse != null && mResponse.invalidClickList != null && mResponse.invalidClickList.Count > 0)
+                            {
+                                //保存数据到数据库中
+                                SaveInvalidClick(DeviceType.Mobile, mResponse.invalidClickList);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            BllLog.Bll.Print.Error(ex);
+                        }
+                    });
+
+                }//End 统计账户无效点击
+            }
+            catch (Exception ex)
+            {
+                BllLog.Bll.Print.Error(ex);
+            }
+            finally
+            {
+                mTaskCurrentCount++;
+                mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
+            }
+        }
+
+
+        #region 保存数据到数据库中
+
+        private void SaveInvalidClick(DeviceType aDeviceType, List<ReportResponse.InvalidClickItem> aData)
+        {
+            try
+            {
+                if (mComm.IsCancel || mComm.IsComplate)
+                {
+                    return;
+                }
+
+                DbCommand mCmd = Bll.BLLManager.BLLFactory.InvalidClick.GetReplaceCommand(mConn);
+                foreach (ReportResponse.InvalidClickItem mItem in aData)
+                {
+                    if (mComm.IsCancel || mComm.IsComplate)
+                    {
+                        return;
+                    }
+
+                    MInvalidClick mModel = GetInvalidClickModel(aDeviceType,mItem);
+                    if (mModel != null)
+                    {
+                        BLLManager.BLLFactory.InvalidClick.SetParameter(mCmd, mModel);
+                        BLLManager.BLLFactory.InvalidClick.ExecuteNonQuery(mCmd);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                BllLog.Bll.Print.Error(ex);
+            }
+        }
+        #endregion
+
+
+        #region 将实体类转换为数据实体
+        /// <summary>
+        /// 将实体类转换为数据实体
+        /// </summary>
+        /// <param name="aData"></param>
+        /// <returns></returns>
+        private MInvalidClick GetInvalidClickModel(DeviceType aDeviceType, ReportResponse.InvalidClickItem aData)
+        {
+            try
+            {
+                if (aData == null)
+                {
+                    return null;
+                }
+
+                MInvalidClick mModel = new MInvalidClick
+                {
+                    PlanID = aData.campaignId,//long	是	计划ID
+                    PlanName = aData.campaignName,//	String	是	计划名称
+                    GroupID = aData.groupId,//	long	是	推广组ID
+                    GroupName = aData.groupName,// String	是	推广组名称
+                    RDate = aData.date,//	Date	是	点击时间
+                    RType = (Int16)aDeviceType,//要数据库里面定义的一致 ePCType.mobile pc 1 0
+                    Clicks = aData.clicks,//	long	是	总点击量
+                    InvalidClicks = aData.invalidClicks,//	long	是	无效点击量
+                    InvalidCost = aData.invalidCost,//	Double	是	无效消费
+                    InvalidCtr = aData.clicks == 0 ? 0L : 
+                        (Int64)((aData.invalidClicks / (decimal)aData.clicks) * MyTools.CtrMultiples)
+                };
+                return mModel;
+            }
+            catch (Exception ex)
+            {
+                BllLog.Bll.Print.Error(ex);
+                return null;
+            }
+        }
+        #endregion
+
+        #region 清除数据
+
+        private void ClearData()
+        {
+            try
+            {
+                DbCommand _cmd = Bll.BLLManager.BLLFactory.InvalidClick.GetDeleteCommand(mConn);
+                BLLManager.BLLFactory.InvalidClick.ExecuteNonQuery(_cmd);
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+        #endregion
+    }
+}

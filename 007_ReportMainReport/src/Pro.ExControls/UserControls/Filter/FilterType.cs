@@ -1,0 +1,17 @@
+using Pro.ExControls.Enum;
+using Pro.ExControls.Events;
+
+
+namespace Pro.ExControls.UserControls.Filter
+{
+    /// <summary>
+    /// 筛选类型
+    /// </summary>
+    public enum FilterType
+    {
+        None,
+        FilterLabel,
+        FilterText
+       
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using Report.ExControls.Controls.Configs;
+using Report.ExControls.Properties;
+using Pro.ExControls.Basic;
+using System.Windows.Media.Effects;
+
+namespace Report.ExControls.Controls.Date
+{
+    /// <summary>
+    /// 报告日期筛选
+    /// </summary>
+    public enum EReportDate
+    {
+        None,
+        Today,      //今天数据
+        Yesterday,  //昨日数据
+        CurrentWeek,//本周数据
+        PreWeek,    //上周数据
+        SevenDays,  //最近7天
+        CurrentMonth,//本月数据
+        PreMonth,   //上月数据
+        ThirtyDays, //最近30天
+        UserSelf    //自定义
+    }
+}

@@ -1,0 +1,7 @@
+using Pro.ServicesAPI.Model.Data;
+namespace Report.MainReport.Manage
+{
+    class PermissionManager
+    {
+    }
+}
