@@ -4,7 +4,7 @@ using Pro.Common;
 
 namespace Pro.EditorQH360Enterprise
 {
-    public partial class Window1 : Report.ExControls.Windows.PopupWindow
+    public partial class Window1 : Pro.ExControls.Windows.PopupWindow
     {
         public Window1()
         {

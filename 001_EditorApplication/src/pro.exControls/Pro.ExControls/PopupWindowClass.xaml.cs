@@ -122,7 +122,7 @@ namespace Pro.ExControls.Themes
             {
                 Window ownWindow = (Window)((FrameworkElement)sender).TemplatedParent;
 
-                var ss = new Uri("04-05学习笔记-MVVM/Resource/1.ico", UriKind.RelativeOrAbsolute);
+                var ss = new Uri("/Pro.Client;component/Resources/Images/Logo32_32.ico", UriKind.RelativeOrAbsolute);
                 ownWindow.Icon = BitmapFrame.Create(ss);
 
                 ownWindow.StateChanged -= new EventHandler(ownWindow_StateChanged);
