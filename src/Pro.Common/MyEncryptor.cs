@@ -14,7 +14,7 @@ namespace Pro.Common
         private readonly byte[] _Key;
         private readonly byte[] _IV;
 
-        public MyEncryptor(string aSecret)
+        private MyEncryptor(string aSecret)
         {
             byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(aSecret));
             _Key = hash;

@@ -35,8 +35,10 @@ namespace Pro.EditorQH360Enterprise
                     aResult = UserManager.LoadUserData();
                     return aResult.Status == ResultStatus.成功;
                 });
+                LoadProgressBar aProgressBar = new LoadProgressBar(aTask);
+                // after the progress bar's own handler, so that it closes first
                 aTask.CompleteEvent += (t, r, m) => InvokeHelper.Invoke(this, () => LoadComplete(aResult), DispatcherPriority.Normal);
-                new LoadProgressBar(aTask).ToShowDialog();
+                aProgressBar.ToShowDialog();
             }
             catch (Exception ex)
             {

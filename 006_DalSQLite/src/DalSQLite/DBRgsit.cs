@@ -43,13 +43,13 @@ namespace Report.DataSqlite
         {
             public override int Compare(string x, string y)
             {
-                int byte1;
-                if (!int.TryParse(x, out byte1))
+                long byte1;
+                if (!long.TryParse(x, out byte1))
                 {
                     byte1 = 0;
                 }
-                int byte2;
-                if (!int.TryParse(y, out byte2))
+                long byte2;
+                if (!long.TryParse(y, out byte2))
                 {
                     byte2 = 0;
                 }

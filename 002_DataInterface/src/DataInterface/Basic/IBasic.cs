@@ -34,6 +34,6 @@ namespace Report.DataInterface.Basic
 
         SqlColumn GetColumn(string aTableName, string aColumnName);
 
-        DbCommand GetCustomCommand(DbConnection aConn, string aSqlText, List<DbParameter> aParameters);
+        DbCommand GetCustomCommand(DbConnection aConn, string aSqlText, List<DbParameter> aParameters = null);
     }
 }

@@ -13,7 +13,7 @@ namespace Report.DataInterface.ReportDB.Basic
         DbCommand GetInsertCommand(DbConnection aConn);
         DbCommand GetReplaceCommand(DbConnection aConn);
 
-        DbCommand GetDeleteCommand(DbConnection aConn, List<SqlWhere> aWhere);
+        DbCommand GetDeleteCommand(DbConnection aConn, List<SqlWhere> aWhere = null);
         DbCommand GetDeleteCommand(DbConnection aConn, long aUuid);
 
         DbCommand GetUpdateCommand(DbConnection aConn, List<SqlWhere> aWhere, params string[] aColumns);

@@ -6,6 +6,7 @@ namespace Editor.DalSQLite
     using System;
     using System.Collections.Generic;
     using System.Data.SQLite;
+    using System.Linq;
     using System.Text;
 
     internal class SQLiteParser
@@ -131,7 +132,7 @@ namespace Editor.DalSQLite
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
                     case ESqlSearchSign.Between://Between And
-                        object[] betweenValue = (object[])where.Value;
+                        object[] betweenValue = (where.Value as Array)?.Cast<object>().ToArray();
                         if (betweenValue == null || betweenValue.Length != 2)
                         {
                             break;

@@ -212,8 +212,8 @@ namespace Report.DataSqlite.ReportDB.Base
 			}
 			sb.Append(" FROM " + MIdeaRpt.TableName + " ");
 			SQLiteParser.WhereToString(sb, aWhere, plist);
-			SQLiteParser.SortToString(sb, aSorts);
 			SQLiteParser.GroupToString(sb, aGroups);
+			SQLiteParser.SortToString(sb, aSorts);
 			sb.Append(";");
 			DbCommand sqlComm = new SQLiteCommand();
 			sqlComm.Connection = aConn;

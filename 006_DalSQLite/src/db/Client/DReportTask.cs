@@ -222,8 +222,8 @@ namespace Report.DataSqlite.ReportDB.Local
             }
             strSql.Append(" FROM " + MReportTask.TableName + " ");
             SQLiteParser.WhereToString(strSql, aWhere, lParameter);
-            SQLiteParser.SortToString(strSql, aSorts);
             SQLiteParser.GroupToString(strSql, aGroups);
+            SQLiteParser.SortToString(strSql, aSorts);
             strSql.Append(";");
             DbCommand comm = new SQLiteCommand();
             comm.Connection = aConn;

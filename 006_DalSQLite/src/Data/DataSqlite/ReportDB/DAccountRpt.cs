@@ -36,7 +36,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
             comm.Parameters.AddRange(paramList.ToArray());
@@ -59,7 +59,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
             comm.Parameters.AddRange(paramList.ToArray());
@@ -113,7 +113,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
 
@@ -167,7 +167,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
 
@@ -205,15 +205,15 @@ namespace Report.DataSqlite.ReportDB.Base
 
 
             SQLiteParser.WhereToString(sb, aWhere, paramList);
-            SQLiteParser.SortToString(sb, aSorts);
-
             SQLiteParser.GroupToString(sb, aGroups);
+
+            SQLiteParser.SortToString(sb, aSorts);
 
             sb.Append(";");
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
             comm.Parameters.AddRange(paramList.ToArray());
@@ -245,7 +245,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
             comm.Parameters.AddRange(paramList.ToArray());
@@ -278,7 +278,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             DbCommand comm = new SQLiteCommand
             {
-                Connection = aConn,
+                Connection = (SQLiteConnection)aConn,
                 CommandText = sb.ToString()
             };
             comm.Parameters.AddRange(paramList.ToArray());

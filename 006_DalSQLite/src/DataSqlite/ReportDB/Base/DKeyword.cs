@@ -209,8 +209,8 @@ namespace Report.DataSqlite.ReportDB.Base
 	        }
 	        mCommStr.Append(" FROM " + MKeyword.TableName + " ");
 	        SQLiteParser.WhereToString(mCommStr, aWhere, mObjPars);
-	        SQLiteParser.SortToString(mCommStr, aSorts);
             SQLiteParser.GroupToString(mCommStr, aGroups);
+	        SQLiteParser.SortToString(mCommStr, aSorts);
 	        mCommStr.Append(";");
 	        DbCommand mRetComm = new SQLiteCommand();
 	        mRetComm.Connection = aConn;
@@ -276,7 +276,7 @@ namespace Report.DataSqlite.ReportDB.Base
         {
             StringBuilder mCommStr = new StringBuilder();
 	        List<SQLiteParameter> mObjPars = new List<SQLiteParameter>();
-	        mCommStr.Append("UPDATE " + MKeyword.TableName + " SET ");
+	        mCommStr.Append("UPDATE " + MKeyword.TableName + " SET KeywordID=KeywordID ");
 	        mCommStr.Remove(mCommStr.Length - 1, 1);
 	        SQLiteParser.WhereToString(mCommStr, aWhere, mObjPars);
 	        mCommStr.Append(";");

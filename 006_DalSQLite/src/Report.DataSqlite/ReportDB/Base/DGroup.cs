@@ -282,8 +282,8 @@ namespace Report.DataSqlite.ReportDB.Base
             result.Append(" FROM " + MGroup.TableName + " ");
 
             SQLiteParser.WhereToString(result, aWhere, para);
-            SQLiteParser.SortToString(result, aSorts);
             SQLiteParser.GroupToString(result, aGroups);
+            SQLiteParser.SortToString(result, aSorts);
 
             result.Append(";");
 
@@ -378,7 +378,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
             List<SQLiteParameter> para = new List<SQLiteParameter>();
 
-            result.Append("UPDATE " + MGroup.TableName + " SET ");
+            result.Append("UPDATE " + MGroup.TableName + " SET GroupID=GroupID ");
             result.Remove(result.Length - 1, 1);
 
             SQLiteParser.WhereToString(result, aWhere, para);

@@ -139,10 +139,10 @@ public  class DReportDay:DBasic, IReportDay
 		}
 		builder.Append(" FROM " + MReportDay.TableName + " ");
 		SQLiteParser.WhereToString(builder, aWhere, listParams);
-		//构建排序
-		SQLiteParser.SortToString(builder, aSorts);
 		//构建分组
 		SQLiteParser.GroupToString(builder, aGroups);
+		//构建排序
+		SQLiteParser.SortToString(builder, aSorts);
 		builder.Append(";");
 		DbCommand comm = new SQLiteCommand();
 		comm.Connection = aConn;

@@ -194,8 +194,8 @@ namespace Report.DataSqlite.ReportDB.Local
             }
             tSb.Append(" FROM " + MReportAccount.TableName + " ");
             SQLiteParser.WhereToString(tSb, aWhere, lSqlParams);
-            SQLiteParser.SortToString(tSb, aSorts);
             SQLiteParser.GroupToString(tSb, aGroups);
+            SQLiteParser.SortToString(tSb, aSorts);
             tSb.Append(";");
 
             DbCommand lCmd = new SQLiteCommand();

@@ -122,8 +122,8 @@ namespace Report.DataSqlite.ReportDB.Common
 			}
 			sb.Append(" FROM " + MDBVersion.TableName + " ");
 			SQLiteParser.WhereToString(sb, aWhere, parameters);
-			SQLiteParser.SortToString(sb, aSorts);
 			SQLiteParser.GroupToString(sb, aGroups);
+			SQLiteParser.SortToString(sb, aSorts);
 			sb.Append(";");
 			DbCommand command = new SQLiteCommand();
 			command.Connection = aConn;

@@ -273,8 +273,8 @@ namespace Report.DataSqlite.ReportDB.Local
 
             //构造 条件 排序 分组 语句
             SQLiteParser.WhereToString(sb, aWhere, listPs);
-            SQLiteParser.SortToString(sb, aSorts);
             SQLiteParser.GroupToString(sb, aGroups);
+            SQLiteParser.SortToString(sb, aSorts);
 
             sb.Append(";");
 
@@ -334,18 +334,18 @@ namespace Report.DataSqlite.ReportDB.Local
                 SqlWhere whereDevice = GetWhereEqual(ESqlConnectionSign.INIT_BEGIN, "DeviceType", (int)device);
                 listWhere.Add(whereDevice);
 
-                SqlWhere whereType = GetWhereEqual(ESqlConnectionSign.INIT_BEGIN, "ReportType", (int)reportType);
+                SqlWhere whereType = GetWhereEqual(ESqlConnectionSign.AND, "ReportType", (int)reportType);
                 listWhere.Add(whereType);
 
-                SqlWhere whereTime = GetWhereBetweenAnd(ESqlConnectionSign.INIT_BEGIN, "FileCreateTime", aStartDate, aEndDate);
+                SqlWhere whereTime = GetWhereBetweenAnd(ESqlConnectionSign.AND, "FileCreateTime", aStartDate, aEndDate);
                 listWhere.Add(whereTime);
 
 
                 //构造 条件 排序 分组 语句
-                SQLiteParser.WhereToString(sb, listWhere, listPs);              //先拼接上一部分的 固定查询 语句
-                SQLiteParser.WhereToString(sb, aWhere, listPs);                 //再拼接上一部分的 条件语句
-                SQLiteParser.SortToString(sb, aSorts);
+                if (aWhere != null && aWhere.Count > 0) listWhere.Add(new SqlWhere { Connection = ESqlConnectionSign.AND, Search = ESqlSearchSign.None, Wheres = aWhere });  //再拼接上一部分的 条件语句(括号内, 同一个WHERE)
+                SQLiteParser.WhereToString(sb, listWhere, listPs);              //拼接 固定查询 语句
                 SQLiteParser.GroupToString(sb, aGroups);
+                SQLiteParser.SortToString(sb, aSorts);
 
                 sb.Append(";");
 

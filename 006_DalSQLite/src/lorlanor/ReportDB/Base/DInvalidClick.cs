@@ -145,6 +145,8 @@ namespace Report.DataSqlite.ReportDB.Base
             sb1.Append("InvalidClicks");
             sb1.Append(",");
             sb1.Append("InvalidCost");
+            sb1.Append(",");
+            sb1.Append("InvalidCtr");
             sb1.Append(") VALUES (");
             sb1.Append("@PlanID");
             sb1.Append(",");
@@ -163,6 +165,8 @@ namespace Report.DataSqlite.ReportDB.Base
             sb1.Append("@InvalidClicks");
             sb1.Append(",");
             sb1.Append("@InvalidCost");
+            sb1.Append(",");
+            sb1.Append("@InvalidCtr");
             sb1.Append(")");
             sb1.Append(";");
 
@@ -207,8 +211,8 @@ namespace Report.DataSqlite.ReportDB.Base
             }
             sb1.Append(" FROM " + MInvalidClick.TableName + " ");
             SQLiteParser.WhereToString(sb1, aWhere, sqlitePars);
-            SQLiteParser.SortToString(sb1, aSorts);
             SQLiteParser.GroupToString(sb1, aGroups);
+            SQLiteParser.SortToString(sb1, aSorts);
             sb1.Append(";");
 
             DbCommand comm = new SQLiteCommand();

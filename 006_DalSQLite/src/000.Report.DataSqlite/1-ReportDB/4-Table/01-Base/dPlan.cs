@@ -187,10 +187,10 @@ namespace Report.DataSqlite.ReportDB.Base
 			strSQL.Append(" FROM " + MPlan.TableName + " ");
 			//构建where语句
 			SQLiteParser.WhereToString(strSQL, aWhere, pars);
-			//构建order语句
-			SQLiteParser.SortToString(strSQL, aSorts);
 			//构建group语句
 			SQLiteParser.GroupToString(strSQL, aGroups);
+			//构建order语句
+			SQLiteParser.SortToString(strSQL, aSorts);
 			strSQL.Append(";");
             DbCommand aComm = new SQLiteCommand();
             aComm.Connection = aConn;
@@ -277,7 +277,7 @@ namespace Report.DataSqlite.ReportDB.Base
 		{
 			StringBuilder strSQL = new StringBuilder();
 			List<SQLiteParameter> pars = new List<SQLiteParameter>();
-			strSQL.Append("UPDATE " + MPlan.TableName + " SET ");
+			strSQL.Append("UPDATE " + MPlan.TableName + " SET PlanID=PlanID ");
 			strSQL.Remove(strSQL.Length - 1, 1);
 			//构建where语句
 			SQLiteParser.WhereToString(strSQL, aWhere, pars);

@@ -209,8 +209,8 @@ namespace Report.DataSqlite.ReportDB.Base
 
             strSql.Append(" FROM " + MQuality.TableName + " ");
             Editor.DalSQLite.SQLiteParser.WhereToString(strSql, aWhere, parameters);
-            Editor.DalSQLite.SQLiteParser.SortToString(strSql, aSorts);
             Editor.DalSQLite.SQLiteParser.GroupToString(strSql, aGroups);
+            Editor.DalSQLite.SQLiteParser.SortToString(strSql, aSorts);
             strSql.Append(";");
 
             DbCommand comm = new SQLiteCommand();

@@ -250,8 +250,8 @@ namespace Report.DataSqlite.ReportDB.Base
 
             my.Append(" FROM " + MCityReport.TableName + " ");
             SQLiteParser.WhereToString(my, aWhere, myParam);
-            SQLiteParser.SortToString(my, aSorts);
             SQLiteParser.GroupToString(my, aGroups);
+            SQLiteParser.SortToString(my, aSorts);
             my.Append(";");
             DbCommand myResult = new SQLiteCommand();
             myResult.Connection = aConn;

@@ -142,8 +142,8 @@ namespace Report.DataSqlite.ReportDB.Base
             }
             cmdText.Append(" FROM " + MAccountHitline.TableName + " ");
             SQLiteParser.WhereToString(cmdText, aWhere, parameters);
-            SQLiteParser.SortToString(cmdText, aSorts);
             SQLiteParser.GroupToString(cmdText, aGroups);
+            SQLiteParser.SortToString(cmdText, aSorts);
             cmdText.Append(";");
             DbCommand cmd = new SQLiteCommand();
             cmd.Connection = aConn;

@@ -1,0 +1,11 @@
+using Report.DataInterface.Basic;
+
+namespace Report.DataInterface.ReportDB.Basic
+{
+    /// <summary>
+    /// 计划预算撞线(调用方只用 IBasic)
+    /// </summary>
+    public interface IPlanHitline : IBasic
+    {
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using Pro.Common;
+
+namespace Report.Model.MKeyword
+{
+    /// <summary>
+    /// 关键词报告
+    /// </summary>
+    public class MKeyword
+    {
+        /// <summary>
+        /// 表名
+        /// </summary>
+        public const string TableName = "keyword";
+
+        #region 属性
+
+        /// <summary>
+        /// 计划ID
+        /// </summary>
+        public long PlanID { get; set; }
+
+        /// <summary>
+        /// 计划名称
+        /// </summary>
+        public string PlanName { get; set; }
+
+        /// <summary>
+        /// 推广组ID
+        /// </summary>
+        public long GroupID { get; set; }
+
+        /// <summary>
+        /// 推广组名称
+        /// </summary>
+        public string GroupName { get; set; }
+
+        /// <summary>
+        /// 关键词ID
+        /// </summary>
+        public long KeywordID { get; set; }
+
+        /// <summary>
+        /// 关键词
+        /// </summary>
+        public string KeywordName { get; set; }
+
+        /// <summary>
+        /// 报告日期
+        /// </summary>
+        public DateTime RDate { get; set; }
+
+        /// <summary>
+        /// 设备类型(DeviceType)
+        /// </summary>
+        public short RType { get; set; }
+
+        /// <summary>
+        /// 消费
+        /// </summary>
+        public double RCost { get; set; }
+
+        /// <summary>
+        /// 展现量
+        /// </summary>
+        public long RImpression { get; set; }
+
+        /// <summary>
+        /// 点击量
+        /// </summary>
+        public long RClick { get; set; }
+
+        /// <summary>
+        /// 点击率(×CtrMultiples)
+        /// </summary>
+        public long RCtr { get; set; }
+
+        /// <summary>
+        /// 平均点击价格
+        /// </summary>
+        public double RCpc { get; set; }
+
+        /// <summary>
+        /// 平均排名
+        /// </summary>
+        public double RAvgPosition { get; set; }
+
+        /// <summary>
+        /// 移动平均排名
+        /// </summary>
+        public double RmAvgPosition { get; set; }
+
+        #endregion
+
+        #region 取值(数据库参数)
+
+        public object GetPlanID()
+        {
+            return PlanID;
+        }
+
+        public object GetPlanName()
+        {
+            return PlanName;
+        }
+
+        public object GetGroupID()
+        {
+            return GroupID;
+        }
+
+        public object GetGroupName()
+        {
+            return GroupName;
+        }
+
+        public object GetKeywordID()
+        {
+            return KeywordID;
+        }
+
+        public object GetKeywordName()
+        {
+            return KeywordName;
+        }
+
+        public object GetRDate()
+        {
+            return RDate;
+        }
+
+        public object GetRType()
+        {
+            return RType;
+        }
+
+        public object GetRCost()
+        {
+            return RCost;
+        }
+
+        public object GetRImpression()
+        {
+            return RImpression;
+        }
+
+        public object GetRClick()
+        {
+            return RClick;
+        }
+
+        public object GetRCtr()
+        {
+            return RCtr;
+        }
+
+        public object GetRCpc()
+        {
+            return RCpc;
+        }
+
+        public object GetRAvgPosition()
+        {
+            return RAvgPosition;
+        }
+
+        public object GetRmAvgPosition()
+        {
+            return RmAvgPosition;
+        }
+
+        #endregion
+    }
+}
