@@ -16,6 +16,8 @@ namespace Pro.Common
             try
             {
                 if (aValue == null || aValue is DBNull) return 0L;
+                long _long;
+                if (aValue is string && long.TryParse(((string)aValue).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out _long)) return _long;
                 if (aValue is string) return (long)ToDouble(aValue);
                 return Convert.ToInt64(aValue, CultureInfo.InvariantCulture);
             }
