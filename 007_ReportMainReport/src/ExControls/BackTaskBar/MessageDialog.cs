@@ -1,7 +1,6 @@
 using System.Windows;
-using Report.Model.Common;
 
-namespace Report.ExControls.Windows
+namespace Pro.ExControls.Windows
 {
     public class MessageDialog
     {

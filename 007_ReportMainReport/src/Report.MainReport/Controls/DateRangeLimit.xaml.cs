@@ -18,7 +18,7 @@ namespace Report.MainReport.Controls
     /// <summary>
     /// 权限控制
     /// </summary>
-    public partial class DateRangeLimit : PopupWindow
+    public partial class DateRangeLimit : Pro.ExControls.Windows.PopupWindow
     {
         private EDateType mPermission = EDateType.All;
 

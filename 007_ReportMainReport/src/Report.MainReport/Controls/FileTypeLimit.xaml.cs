@@ -17,7 +17,7 @@ namespace Report.MainReport.Controls
     /// <summary>
     /// 文件类型控制
     /// </summary>
-    public partial class FileTypeLimit : PopupWindow
+    public partial class FileTypeLimit : Pro.ExControls.Windows.PopupWindow
     {
         /// <summary>
         /// 文件类型扩展

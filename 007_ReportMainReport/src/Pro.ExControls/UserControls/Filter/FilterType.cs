@@ -1,5 +1,3 @@
-using Pro.ExControls.Enum;
-using Pro.ExControls.Events;
 
 
 namespace Pro.ExControls.UserControls.Filter

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Report.ExControls.Controls.Configs;
-using Report.ExControls.Properties;
-using Pro.ExControls.Basic;
 using System.Windows.Media.Effects;
 
 namespace Report.ExControls.Controls.Date

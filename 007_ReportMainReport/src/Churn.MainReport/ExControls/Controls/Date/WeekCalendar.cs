@@ -445,7 +445,7 @@ namespace Report.ExControls.Controls.Date
                     datelist.Insert(0, datediv);
                 }
             }
-            datelist.Add(new MDate() { Text = firstDayCurMonth.Day.ToString(), Value = firstDayCurMonth });
+            datelist.Add(new MDate() { Text = firstDayCurMonth.Day.ToString(), Value = firstDayCurMonth, IsToday = firstDayCurMonth.Date == DateTime.Now.Date });
             DateTime timeTemp = firstDayCurMonth;//计算完变化每一个时间
             while (timeTemp != lastDayCurMonth)
             {

@@ -1,4 +1,3 @@
-using Report.Model.Common;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using Report.Model.Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
