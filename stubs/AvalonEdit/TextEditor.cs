@@ -4,6 +4,7 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
 
@@ -40,12 +41,20 @@ namespace ICSharpCode.AvalonEdit
             Grid.SetColumn(_Box, 1);
             aGrid.Children.Add(_LineNumbers);
             aGrid.Children.Add(_Box);
-            Content = new ScrollViewer
+            Border aBorder = new Border
             {
-                Content = aGrid,
-                HorizontalScrollBarVisibility = ScrollBarVisibility.Auto,
-                VerticalScrollBarVisibility = ScrollBarVisibility.Auto
+                Child = new ScrollViewer
+                {
+                    Content = aGrid,
+                    HorizontalScrollBarVisibility = ScrollBarVisibility.Auto,
+                    VerticalScrollBarVisibility = ScrollBarVisibility.Auto
+                }
             };
+            aBorder.SetBinding(Border.BorderBrushProperty, new Binding("BorderBrush") { Source = this });
+            aBorder.SetBinding(Border.BorderThicknessProperty, new Binding("BorderThickness") { Source = this });
+            BorderBrush = Brushes.LightGray;
+            BorderThickness = new Thickness(1);
+            Content = aBorder;
 
             _Box.TextChanged += (sender, e) =>
             {
