@@ -9,6 +9,11 @@ namespace Pro.Common
     public static class MyTools
     {
         /// <summary>
+        /// 点击率等比率存为整数时的倍数(0.1234 → 1234)
+        /// </summary>
+        public const int CtrMultiples = 10000;
+
+        /// <summary>
         /// 新的GUID字符串(也用作锁对象)
         /// </summary>
         public static string NewGuid()

@@ -52,9 +52,9 @@ namespace Report.Model.MAccount
         public long RClick { get; set; }
 
         /// <summary>
-        /// 点击率(×CtrMultiples)
+        /// 点击率(下载的行: ×CtrMultiples; 合计: 点击/展现)
         /// </summary>
-        public long RCtr { get; set; }
+        public double RCtr { get; set; }
 
         /// <summary>
         /// 平均点击价格

@@ -254,7 +254,7 @@ namespace Report.Bll.BCommons
             }
             var temp = ConvertDoubleFX(value, 4);
 
-            if (temp == 100)
+            if (temp == 1)
             {
                 return "99.99%";
             }

@@ -42,7 +42,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
                 //获取文件路径
                 String filepath = "";
-                if (!BCommon.InitReportFile(sourceFile, aReportInfo.FileName, Model.FileExtension.pdf.GetAttachBinderData(), out filepath))
+                if (!BCommon.InitReportFile(sourceFile, aReportInfo.FileName, Model.FileExtension.Pptx.GetAttachBinderData(), out filepath))
                 {
                     return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "模板初始化失败" };
                 }
@@ -168,7 +168,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 dMaxBudgetSum = Alldays * ordata.AccountSevenRpt.Budget;
 
                 dMaxBudgetAvg = BCommon.GetDoubleValue(ordata.AccountSevenRpt.Budget, 2);
-                dMaxBudgetPer = BCommon.GetDoubleValue(accTotalCost / dMaxBudgetSum, 4);
+                dMaxBudgetPer = BCommon.GetDoubleValue(GetDividedNum(accTotalCost, dMaxBudgetSum), 4);
 
                 double rp_dMaxBudgetSum = 0;
                 double rp_dMaxBudgetPer = 0;
@@ -729,7 +729,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
                 }
-                pptHelper.SaveAsPDF(filepath);
+                pptHelper.SaveAsPDF(filepath = Path.ChangeExtension(filepath, Model.FileExtension.pdf.GetAttachBinderData()));
                 if (aTaskMate.TaskCancel)
                 {
                     return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };

@@ -102,7 +102,7 @@ namespace Report.Bll.ReportDownload
             try
             {
                 //任务总数量
-                mTaskTotalCount = 8;
+                mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
 
                 //1.分开日期下载
@@ -241,7 +241,7 @@ namespace Report.Bll.ReportDownload
             finally
             {
                 //通知
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -325,7 +325,7 @@ namespace Report.Bll.ReportDownload
             finally
             {
                 //通知
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -346,6 +346,7 @@ namespace Report.Bll.ReportDownload
 
                 //保存
                 DbCommand _Cmd = BLLFactory.Group.GetReplaceCommand(mConn);
+                lock (mConn)
                 foreach (var item in aData)
                 {
                     if (mComm.IsCancel || mComm.IsComplate)

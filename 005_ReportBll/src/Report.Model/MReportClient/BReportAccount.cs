@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using Pro.Common.String;
 
 using Report.Model.Common;
-using Report.Model.CommonManager;
-using Report.Model.DataResault;
 using Report.Model.MReportClient;
 using Report.Model.SQL.Model;
 using Report.Model.SQL.Enum;
 using Report.Bll.BLLManager;
-using Report.Bll.Emun;
 using Report.DataInterface.ReportDB.Local;
 using Report.DataInterface.Basic;
 using System.Data.Common;

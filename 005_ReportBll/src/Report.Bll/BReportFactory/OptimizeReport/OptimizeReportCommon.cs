@@ -4,7 +4,6 @@ using Report.Model;
 using Report.Model.Common;
 using Report.Model.CommEnum;
 using Report.Model.MAccount;
-using Report.Model.MAdGroup;
 using Report.Model.MKeyword;
 using Report.Model.MPlan;
 using Report.Model.MQueryword;

@@ -9,12 +9,9 @@ using Report.Model;
 using Report.Model.Common;
 using Report.Model.MAccount;
 using Report.Model.MPlan;
-using Report.Model.MUnit;
 using Report.Model.MKeyword;
 using Report.Model.MQueryword;
-using Report.Model.MCreative;
 using Report.Model.MRegion;
-using Report.Model.Pro.QH360;
 using Report.Bll.BCommons;
 using Report.Bll.Log;
 
@@ -56,8 +53,8 @@ namespace Report.Bll.BReportFactory.OptimizeReport
             try
             {
                 //计算周期长度
-                TimeSpan hTemp = aReportInfo.CurrentEndDate - aReportInfo.CurrentStartDate;
-                int dayCount = hTemp.Days + 1;
+                TimeSpan hSpan = aReportInfo.CurrentEndDate - aReportInfo.CurrentStartDate;
+                int dayCount = hSpan.Days + 1;
 
                 //设置文件文件路径
                 string hTemplatesFilePath = BGlobalConfig.AccountAnalysisReportPPT;
@@ -221,7 +218,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 double hCurrentDayCost = hCurrentRpt.RCost;
                 hDayTotal = dayCount * hOptimizeReportData.AccountSevenRpt.Budget;
                 hDayBudget = BCommon.GetDoubleValue(hOptimizeReportData.AccountSevenRpt.Budget, 2);
-                hDayAvg = BCommon.GetDoubleValue(hCurrentDayCost / hDayTotal, 4);
+                hDayAvg = BCommon.GetDoubleValue(GetDividedNum(hCurrentDayCost, hDayTotal), 4);
 
                 double hDayAvgRef = 0;
                 double hDayTotalRef = 0;
@@ -453,7 +450,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     int hPPTIndex = 0;
                     hPPTIndex = 7;
-                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "D" + dayCount + "1");
+                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "D" + (dayCount + 1));
                     int index = 2;
 
                     for (DateTime d = aReportInfo.CurrentStartDate.Date; d <= aReportInfo.CurrentEndDate.Date; d = d.AddDays(1))
@@ -501,7 +498,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     int hPPTIndex = 0;
                     hPPTIndex = 7;
-                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "C" + dayCount + "1");
+                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "C" + (dayCount + 1));
                     int index = 2;
 
                     for (DateTime d = aReportInfo.CurrentStartDate.Date; d <= aReportInfo.CurrentEndDate.Date; d = d.AddDays(1))
@@ -553,7 +550,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     int hPPTIndex = 0;
                     hPPTIndex = 7;
-                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "C" + dayCount + "1");
+                    hPPTHelper.InitChart(hPageNumber, hPPTIndex, "A1", "C" + (dayCount + 1));
                     int index = 2;
 
                     for (DateTime d = aReportInfo.CurrentStartDate.Date; d <= aReportInfo.CurrentEndDate.Date; d = d.AddDays(1))

@@ -80,7 +80,7 @@ namespace Report.Bll.ReportDownload
             DbTransaction mTrans = mConn.BeginTransaction();
             try
             {
-                mTaskTotalCount = 8;
+                mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
 
                 foreach (System.Collections.Generic.KeyValuePair<System.DateTime, System.DateTime> mItem in aDicDate)
@@ -200,7 +200,7 @@ namespace Report.Bll.ReportDownload
             }
             finally
             {
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -268,7 +268,7 @@ namespace Report.Bll.ReportDownload
             }
             finally
             {
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -286,6 +286,7 @@ namespace Report.Bll.ReportDownload
                 }
 
                 DbCommand mCmd = Bll.BLLManager.BLLFactory.InvalidClick.GetReplaceCommand(mConn);
+                lock (mConn)
                 foreach (ReportResponse.InvalidClickItem mItem in aData)
                 {
                     if (mComm.IsCancel || mComm.IsComplate)

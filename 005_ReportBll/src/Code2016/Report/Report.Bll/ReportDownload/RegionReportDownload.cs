@@ -77,7 +77,7 @@ namespace Report.Bll.ReportDownload
             DbTransaction mTrans = mConn.BeginTransaction();
             try
             {
-                mTaskTotalCount = 8;
+                mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
 
                 foreach (System.Collections.Generic.KeyValuePair<System.DateTime, System.DateTime> mItem in aDicDate)
@@ -197,7 +197,7 @@ namespace Report.Bll.ReportDownload
             }
             finally
             {
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -267,7 +267,7 @@ namespace Report.Bll.ReportDownload
             }
             finally
             {
-                mTaskCurrentCount++;
+                System.Threading.Interlocked.Increment(ref mTaskCurrentCount);
                 mComm.ReportValue(mTaskCurrentCount, mTaskTotalCount);
             }
         }
@@ -285,6 +285,7 @@ namespace Report.Bll.ReportDownload
                 }
 
                 DbCommand mCmd = Bll.BLLManager.BLLFactory.AccountRegion.GetReplaceCommand(mConn);
+                lock (mConn)
                 foreach (ReportResponse.RegionItem mItem in aData)
                 {
                     if (mComm.IsCancel || mComm.IsComplate)

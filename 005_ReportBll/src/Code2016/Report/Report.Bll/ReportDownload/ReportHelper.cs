@@ -17,7 +17,7 @@ namespace Report.Bll.ReportDownload
 {
     public class ReportHelper
     {
-        internal static Dictionary<DateTime, DateTime> GetDownloadDate(DBKey aKey, DateTime aStartDate, DateTime aEndDate,int criticalCount)
+        internal static Dictionary<DateTime, DateTime> GetDownloadDate(DBKey aKey, DateTime aStartDate, DateTime aEndDate,int criticalCount = 0)
         {
             try
             {

@@ -203,7 +203,7 @@ namespace Report.Bll.BReportClient
             }
         }
 
-        public static List<MReportFile> GetList(DBKey aKey, List<SqlWhere> aWheres, List<SqlSort> aSorts, List<SqlGroup> aGroups, params SqlColumn[] aColumns)
+        public static List<MReportFile> GetList(DBKey aKey, List<SqlWhere> aWheres = null, List<SqlSort> aSorts = null, List<SqlGroup> aGroups = null, params SqlColumn[] aColumns)
         {
             try
             {

@@ -33,7 +33,7 @@ namespace Report.Bll.BCommons
 
             if (end == LetterMath.Last)
             {
-                if (fristLetter == LetterMath.Last)
+                if (temp.Trim(LetterMath.Last[0]).Length == 0)
                 {
                     return temp.Replace("Z", "A") + "A";
                 }

@@ -1,0 +1,83 @@
+using Pro.Common;
+
+namespace Report.Model
+{
+    /// <summary>
+    /// 报告文件格式(显示文本即扩展名)
+    /// </summary>
+    public enum FileExtension
+    {
+        [AttachBinderData("doc")]
+        DOC,
+
+        [AttachBinderData("pdf")]
+        PDF,
+
+        [AttachBinderData("xls")]
+        XLS,
+
+        [AttachBinderData("pptx")]
+        PPTX,
+
+        [AttachBinderData("html")]
+        HTML,
+
+        [AttachBinderData("png")]
+        Image,
+
+        // 调用方使用的其他名称
+        [AttachBinderData("pdf")]
+        pdf = PDF,
+
+        [AttachBinderData("pptx")]
+        Pptx = PPTX
+    }
+
+    /// <summary>
+    /// 报告任务状态(报告任务的 TaskStatus 存其数值)
+    /// </summary>
+    public enum ReportTaskState
+    {
+        Create,
+        Complete,
+        Exception,
+        Cancel,
+        /// <summary>
+        /// 数据已在本地
+        /// </summary>
+        Local
+    }
+
+    /// <summary>
+    /// 报告数据的类别
+    /// </summary>
+    public enum ReportType
+    {
+        Account,
+        Plan,
+        Keyword,
+        Queryword
+    }
+
+    /// <summary>
+    /// 报告周期
+    /// </summary>
+    public enum ReportDateType
+    {
+        yesterday,
+        anearWeek,
+        anearMonth,
+        lastWeek,
+        lastMonth,
+        montage
+    }
+
+    /// <summary>
+    /// 360 API 的报告调用: 数据页 / 总数
+    /// </summary>
+    public enum ReportOrCount
+    {
+        Report,
+        Count
+    }
+}

@@ -1,0 +1,64 @@
+// STAND-IN for the 360 API client's common types (see README: stubs/Pro.QH360API).
+using System.Collections.Generic;
+using Report.Model;
+
+namespace Pro.QH360API.Common
+{
+    /// <summary>
+    /// 调用凭证: 账户的访问令牌与360账户ID
+    /// </summary>
+    public class APIAuthHeader
+    {
+        public string accessToken { get; set; }
+
+        public string accountID { get; set; }
+    }
+
+    /// <summary>
+    /// 一次调用的失败信息
+    /// </summary>
+    public class Failure
+    {
+        public int code { get; set; }
+
+        public string desc { get; set; }
+
+        public string message { get; set; }
+    }
+
+    /// <summary>
+    /// 每次调用的结果: 状态, 结果码(0 成功), 剩余配额, 失败信息
+    /// </summary>
+    public class APIResult
+    {
+        public APIAuthHeader Auth { get; set; }
+
+        public ResultStatus Status { get; set; }
+
+        public int ResultCode { get; set; }
+
+        public int QuotaRemain { get; set; }
+
+        public List<Failure> Failures { get; set; } = new List<Failure>();
+    }
+
+    /// <summary>
+    /// 报告的设备类型(请求的 type)
+    /// </summary>
+    public enum ReportDeviceType
+    {
+        pc,
+        mobile,
+
+        // 调用方使用的其他名称
+        PC = pc, MOBILE = mobile
+    }
+
+    /// <summary>
+    /// 报告的层级(请求的 level)
+    /// </summary>
+    public enum ReportLevel
+    {
+        group
+    }
+}

@@ -1,0 +1,19 @@
+// STAND-IN for the vendor platform's login check results (Pro.PlatformQH360; see README: stubs/Pro.ServicesAPI).
+namespace Pro.PlatformQH360
+{
+    public enum LoginResultType
+    {
+        Success,
+        Timeout,
+        AccountNormal,
+        NoUCRelation
+    }
+
+    /// <summary>
+    /// 客户端登录状态检查的结果
+    /// </summary>
+    public class CheckLoginResult
+    {
+        public LoginResultType ResultType { get; set; }
+    }
+}
