@@ -1,0 +1,56 @@
+namespace Editor.Domain.CommEnum
+{
+    /// <summary>
+    /// 任务类型
+    /// </summary>
+    public enum ETaskType
+    {
+        Other,
+        /// <summary>
+        /// 在线编辑
+        /// </summary>
+        NetEdit,
+        Write,
+        EditTask,
+        Modify,
+        /// <summary>
+        /// 导入导出
+        /// </summary>
+        Transclude,
+        NotifyTask,
+        MainExecute,
+        UploadCheck,
+        广告下载
+    }
+
+    /// <summary>
+    /// 任务状态
+    /// </summary>
+    public enum ETaskStatus
+    {
+        Waiting,
+        Running,
+        Complete,
+        Failed,
+        Cancel,
+
+        // 调用方使用的其他名称
+        None = Waiting, Start = Waiting,
+        Excute = Running, 进行中 = Running,
+        Complate = Complete, 成功 = Complete,
+        失败 = Failed
+    }
+
+    /// <summary>
+    /// 数据库类型: 账户库; Default 为读另一账户的库, UImport 为导入任务的键(同一账户文件)
+    /// </summary>
+    public enum EDBType
+    {
+        Account,
+        Default,
+        UImport,
+
+        // 调用方使用的其他名称
+        avatar = Account, TracSvr = Account
+    }
+}
