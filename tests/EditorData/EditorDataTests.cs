@@ -375,5 +375,26 @@ namespace QH360Enterprise.Tests.EditorData
             //升级后新分配的UUID不与旧数据重复
             Assert.True(AddPlan(_key, "新计划") > 5);
         }
+    
+        [Fact]
+        public void TaskCommandCompletesOnceAndAFailingWorkCompletesFalse()
+        {
+            List<string> _done = new List<string>();
+            TaskCommand _task = new TaskCommand(null, "任务", (t, p) => { t.ReportValue(1, 2); throw new InvalidOperationException("坏了"); }, ETaskType.EditTask);
+            double _reported = 0;
+            _task.ReportValueEvent += (t, v, m, d) => _reported = v / m;
+            _task.CompleteEvent += (t, r, m, d) => _done.Add(r + ":" + m);
+            _task.Excute();
+            _task.Complate(true, null, "再次");
+            Assert.Equal(new List<string>() { "False:坏了" }, _done);
+            Assert.True(_task.IsComplate);
+            Assert.Equal(0.5, _reported);
+
+            TaskCommand _cancel = new TaskCommand(null, "任务", (t, p) => t.Complate(t.IsCancel ? (bool?)null : true, p[0], "完成"), ETaskType.Other);
+            _cancel.Cancel();
+            _cancel.Excute("数据");
+            Assert.Null(_cancel.Result);
+            Assert.Equal("数据", _cancel.Data);
+        }
     }
 }

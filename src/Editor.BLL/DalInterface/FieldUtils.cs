@@ -15,6 +15,7 @@ namespace Editor.DalInterface
             public const string Title = JW_Plan.PlanName;
             public const string SortName = JW_Plan.PlanName;
             public const string PauseKeywords = "Pause";
+            public const string EditStatus = "EditStatus";
         }
 
         public static class Group
@@ -29,6 +30,7 @@ namespace Editor.DalInterface
             public const string Title = JW_Group.GroupName;
             public const string Sort = JW_Group.GroupName;
             public const string PauseKeywords = "Pause";
+            public const string EditStatus = "EditStatus";
         }
     }
 }

@@ -110,9 +110,7 @@ namespace Editor.Domain.CommEnum
         MatchPhrase = 1,
 
         [AttachBinderData("广泛")]
-        MatchBroad = 2,
-
-        Exact = MatchExact, Phrase = MatchPhrase, Broad = MatchBroad
+        MatchBroad = 2
     }
 
     /// <summary>

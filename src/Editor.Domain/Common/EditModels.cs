@@ -273,6 +273,11 @@ namespace Editor.Domain.Common
         public int Pause { get; set; }
 
         public EDataType ItemType { get; set; }
+
+        /// <summary>
+        /// 本地编辑状态(树的编辑标记)
+        /// </summary>
+        public EEditStatus EditStatus { get; set; }
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ namespace Editor.Domain.Common
         /// <summary>
         /// 同步执行(已在UI线程时直接执行)
         /// </summary>
-        public static void InvokeOnCheck(DispatcherObject aObject, Action aAction, DispatcherPriority aPriority)
+        public static void InvokeOnCheck(DispatcherObject aObject, Action aAction, DispatcherPriority aPriority = DispatcherPriority.Normal)
         {
             if (aObject.CheckAccess())
             {
@@ -26,7 +26,7 @@ namespace Editor.Domain.Common
         /// <summary>
         /// 同步执行(经由调度队列)
         /// </summary>
-        public static void Invoke(DispatcherObject aObject, Action aAction, DispatcherPriority aPriority)
+        public static void Invoke(DispatcherObject aObject, Action aAction, DispatcherPriority aPriority = DispatcherPriority.Normal)
         {
             aObject.Dispatcher.Invoke(aAction, aPriority);
         }
