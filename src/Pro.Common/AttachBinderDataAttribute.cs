@@ -28,5 +28,13 @@ namespace Pro.Common
             AttachBinderDataAttribute aData = aField == null ? null : aField.GetCustomAttribute<AttachBinderDataAttribute>();
             return aData == null ? aValue.ToString() : aData.Data;
         }
+
+        /// <summary>
+        /// 文字键(统计用)的显示文本: 文字本身
+        /// </summary>
+        public static string GetAttachBinderData(this string aValue)
+        {
+            return aValue;
+        }
     }
 }

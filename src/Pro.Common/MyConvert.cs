@@ -11,7 +11,7 @@ namespace Pro.Common
         /// <summary>
         /// 转为长整型
         /// </summary>
-        public static long ToLong(object aValue)
+        public static long ToLong(this object aValue)
         {
             try
             {
@@ -25,6 +25,14 @@ namespace Pro.Common
             {
                 return 0L;
             }
+        }
+
+        /// <summary>
+        /// 转为整型
+        /// </summary>
+        public static int ToInt(this object aValue)
+        {
+            return (int)ToLong(aValue);
         }
 
         /// <summary>

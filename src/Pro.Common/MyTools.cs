@@ -14,6 +14,27 @@ namespace Pro.Common
         public const int CtrMultiples = 10000;
 
         /// <summary>
+        /// 测试运行(界面帮助类此时不加载数据)
+        /// </summary>
+        public static bool IsTest;
+
+        /// <summary>
+        /// 当前时间
+        /// </summary>
+        public static DateTime CurrentDateTime()
+        {
+            return DateTime.Now;
+        }
+
+        /// <summary>
+        /// 文字相等(区分大小写)
+        /// </summary>
+        public static bool IsEquals(this string aValue, string aOther)
+        {
+            return string.Equals(aValue, aOther);
+        }
+
+        /// <summary>
         /// 新的GUID字符串(也用作锁对象)
         /// </summary>
         public static string NewGuid()

@@ -9,7 +9,6 @@ namespace Editor.Application.Operate.Advanced
     using System.Windows.Documents;
     using System.Windows.Input;
     using System.Xml.Serialization;
-    using Editor.Domain.AideModel;
     using Editor.Application.Common;
     using Editor.Domain.CommEnum;
     using Editor.Domain.Common;

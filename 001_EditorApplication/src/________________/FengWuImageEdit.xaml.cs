@@ -14,12 +14,10 @@ namespace Editor.Application.Operate.Advanced
     using Pro.GardeLio;
     using Editor.BLL;
     using Pro.Common;
-    using Pro.QH360API.QH360Api;
     using Editor.Domain;
     using System.Collections.ObjectModel;
     using System.Windows.Threading;
     using Editor.Domain.Common.FWEdit;
-    using Editor.Domain.Common.Article;
     using System.IO;
     using Editor.Domain.Config;
     using Editor.Domain.CommEnum;

@@ -14,12 +14,7 @@ namespace Editor.Application.Operate.Advanced
     using Editor.BLL;
     using Editor.BLL.Validate;
     using Pro.Common;
-    using Pro.QH360API.QH360Api;
     using Editor.Domain;
-    using Privonex.Tracking.SDK;
-    using ICSharpCode.AvalonEdit.Folding;
-    using Editor.Domain.Common.Article;
-    using ICSharpCode.AvalonEdit.CodeCompletion;
     using ICSharpCode.AvalonEdit;
     using System.Windows.Threading;
     using Editor.Domain.Setting;
@@ -28,7 +23,6 @@ namespace Editor.Application.Operate.Advanced
     using Microsoft.Win32;
     using System.Resources;
     using System.ComponentModel;
-    using Privonex.Ads;
 
     /// <summary>
     /// FengWuLinksEdit.xaml 的交互逻辑

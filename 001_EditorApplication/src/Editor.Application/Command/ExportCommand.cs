@@ -1,5 +1,4 @@
 using Editor.Application.CustomControls.CustomProgressBar;
-using Editor.Application.DataLoader;
 using Editor.Application.Manager;
 using Editor.BLL;
 using Editor.BLL.ImportExport.Export;
@@ -10,9 +9,6 @@ using Editor.Domain.CommEnum;
 using Jwsem.Tracking;
 using Jwsem.Tracking.model;
 using Pro.Common;
-using Pro.Common.Exception;
-using Pro.Common.Thread;
-using Pro.QH360API.Control;
 using System;
 using System.Collections.Generic;
 

@@ -6,8 +6,7 @@ using Editor.DAL;
 using Editor.Domain.Common;
 using Editor.Domain.Common.FWEdit;
 using Editor.Domain.CommEnum;
-using Pro.Common.Exception;
-using Pro.Common.Thread;
+using Pro.Common;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using Editor.Application.ImportExport.Import;
 using Editor.DAL;
 using Editor.Domain.Common;
-using Pro.Common.Exception;
+using Pro.Common;
 using System;
 using System.Windows;
 using System.Windows.Threading;

@@ -3,7 +3,7 @@ using Editor.Application.Manager;
 using Editor.BLL.Report;
 using Editor.DAL;
 using Editor.Domain.Common;
-using Pro.Common.Exception;
+using Pro.Common;
 using System;
 using Jwsem.Tracking;
 using Jwsem.Tracking.model;

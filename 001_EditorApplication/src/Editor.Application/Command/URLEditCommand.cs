@@ -5,8 +5,6 @@ using System.Windows;
 using Editor.Application.Manager;
 using Editor.Application.CustomControls.CustomProgressBar;
 using Editor.Domain.Common.FWEdit;
-using Editor.Domain.AdvEditResult;
-using Editor.Resource.Lang;
 namespace Editor.Application.Command
 {
     public class URLEditCommand

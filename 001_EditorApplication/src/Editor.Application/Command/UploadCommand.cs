@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Editor.Domain.Common;
-using Editor.Domain.AdvEditResult;
 using Pro.Common;
-using Editor.Resource.Lang;
 using Editor.Domain.CommEnum;
 using Editor.BLL.EditorDB;
 using Editor.Application.Online.Upload;

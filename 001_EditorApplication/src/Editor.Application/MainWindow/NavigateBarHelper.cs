@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using Editor.Domain.Common;
 using System.Windows.Threading;
-using Editor.Application.Logging;
 
 namespace Editor.Application.MainWindow
 {

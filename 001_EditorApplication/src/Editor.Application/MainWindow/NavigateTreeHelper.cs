@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Editor.Application.CustomControls.CustomTreeView;
 
-using Editor.Application.Logging;
 
 using Editor.Domain.CommEnum;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Editor.Domain.Common.Filter;
-using Editor.Domain.Common.Model;
 using Editor.BLL.Factory;
 using Pro.QH360API.Common;
 using Pro.ServicesAPI.Model.Data;
@@ -15,15 +14,8 @@ using Editor.Domain.Common;
 using Pro.ExControls.Windows;
 using Editor.Application.Selector;
 using Editor.Application.MainWindow;
-using Editor.Application.AccountInfo;
-using Pro.QH360API.Service.UserService;
-using Pro.QH360API.Contract;
-using Pro.QH360API.Request;
-using Pro.QH360API.Response;
-using Editor.Application.Templates.Search;
 using Editor.Application.CustomControls;
 using System.Linq;
-using Editor.Domain.Common.Helper;
 
 namespace Editor.Application.Manager
 {
@@ -252,7 +244,7 @@ namespace Editor.Application.Manager
             try
             {
                 AccountSelector accountSelector = new AccountSelector();
-                accountSelector.Owner = App.Current.MainWindow;
+                accountSelector.Owner = System.Windows.Application.Current.MainWindow;
                 accountSelector.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 accountSelector.ShowDialog();
 
@@ -664,7 +656,7 @@ namespace Editor.Application.Manager
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void ToSelectTreeItem(List<Int64> aIndexs)
         {
-            _EditorWindowHelper.ToSelectTreeItem(aIndexs);
+            _EditorWindowHelper.ToSelectTreeItems(aIndexs);
         }
 
         /// <summary>
@@ -678,7 +670,7 @@ namespace Editor.Application.Manager
                 //判断是当前账户
                 if (CurrentUser != null && CurrentUser.PlatformAccountID == aIndex)
                 {
-                    _EditorWindowHelper.ToBringIntotem(aIndex);
+                    _EditorWindowHelper.ToBringIntoView(aIndex);
                 }
             }
             catch (Exception ex)
@@ -704,7 +696,7 @@ namespace Editor.Application.Manager
                 {//打开的账户与指定账户不同，忽略打开
                     return;
                 }
-                _EditorWindowHelper.ToDisplayTree();
+                _EditorWindowHelper.ToUpdateTreeDisplay();
             }
             catch (Exception ex)
             {
@@ -776,7 +768,7 @@ namespace Editor.Application.Manager
                 //判断是当前账户
                 if (CurrentUser != null && CurrentUser.PlatformAccountID == tID)
                 {
-                    _EditorWindowHelper.AccountLoadEditData(aKey);
+                    _EditorWindowHelper.ToAccountLoadEditData(aKey);
                 }
             }
             catch (Exception ex)
@@ -799,7 +791,7 @@ namespace Editor.Application.Manager
                 //判断是当前账户
                 if (CurrentUser != null && CurrentUser.PlatformAccountID == tID)
                 {
-                    _EditorWindowHelper.AccountSetStatus(aKey, aStatus);
+                    _EditorWindowHelper.ToAccountSetStatus(aKey, aStatus);
                 }
             }
             catch (Exception ex)
@@ -822,7 +814,7 @@ namespace Editor.Application.Manager
                 //判断是当前账户
                 if (CurrentUser != null && CurrentUser.PlatformAccountID == tID)
                 {
-                    _EditorWindowHelper.AccountLoadReportData(aKey, aReload);
+                    _EditorWindowHelper.ToAccountLoadReportData(aKey, aReload);
                 }
             }
             catch (Exception ex)
@@ -943,7 +935,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.ToDisplayTree();
+                _EditorWindowHelper.ToUpdateTreeDisplay();
             }
             catch (Exception ex)
             {
@@ -964,7 +956,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.TreeNodeFactory_TreeUpdateNameFun(model);
+                _EditorWindowHelper.ToUpdateTreeName(model);
             }
             catch (Exception ex)
             {
@@ -985,7 +977,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.TreeNodeFactory_TreeUpdatePauseFun(model);
+                _EditorWindowHelper.ToUpdateTreePause(model);
             }
             catch (Exception ex)
             {
@@ -1006,7 +998,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.TreeNodeFactory_TreeRemoveFun(index);
+                _EditorWindowHelper.ToRemoveTreeNode(index);
             }
             catch (Exception ex)
             {
@@ -1027,7 +1019,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.TreeNodeFactory_TreeAddFun(model);
+                _EditorWindowHelper.ToAddTreeNode(model);
             }
             catch (Exception ex)
             {
@@ -1048,7 +1040,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.GridIndexFactory_DataGridDeleteFun(key, type, aData);
+                _EditorWindowHelper.ToRefreshItems(key, type, aData);
             }
             catch (Exception ex)
             {
@@ -1069,7 +1061,7 @@ namespace Editor.Application.Manager
                 {
                     return;
                 }
-                _EditorWindowHelper.GridIndexFactory_DataGridAddFun(key, type, aData);
+                _EditorWindowHelper.ToReloadItems(key, type, aData);
             }
             catch (Exception ex)
             {
@@ -1193,7 +1185,7 @@ namespace Editor.Application.Manager
         /// <param name="index"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static CustomTreeView.TreeViewNode GetTreeNodeByIndex(Int64 index)
+        public static CustomControls.CustomTreeView.TreeViewNode GetTreeNodeByIndex(Int64 index)
         {
             return _EditorWindowHelper.GetTreeNodeByIndex(index);
         }
@@ -1202,7 +1194,7 @@ namespace Editor.Application.Manager
         /// </summary>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static List<CustomTreeView.TreeViewNode> GetTreePlanNodes()
+        public static List<CustomControls.CustomTreeView.TreeViewNode> GetTreePlanNodes()
         {
             return _EditorWindowHelper.GetPlanNodes();
         }
@@ -1212,7 +1204,7 @@ namespace Editor.Application.Manager
         /// <param name="planIndex"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static List<CustomTreeView.TreeViewNode> GetTreeGroupNodes(Int64 planIndex)
+        public static List<CustomControls.CustomTreeView.TreeViewNode> GetTreeGroupNodes(Int64 planIndex)
         {
             return _EditorWindowHelper.GetGroupNodes(planIndex);
         }

@@ -52,7 +52,7 @@ namespace Editor.Application.MainWindow
         /// </summary>
         /// <param name="aUser">当前用户信息</param>
         /// <param name="aSelectIndex">唯一索引</param>
-        public void ToLoadAccountData(AccountViewModel aUser, List<Int64> aSelectIndex)
+        public void ToLoadAccountData(AccountViewModel aUser = null, List<Int64> aSelectIndex = null)
         {
             try
             {
@@ -341,12 +341,12 @@ namespace Editor.Application.MainWindow
 
         internal void ToReloadItems(DBKey a, EDataType b, List<Int64> aUuids)
         {
-            this.mCenterGridHelper.ToReloadItems(a, b, aUuids, null);
+            this.mCenterGridHelper.ToBindItemsSource(a, b, aUuids, null);
         }
 
         internal void ToRefreshItems(DBKey a, EDataType b, List<Int64> aUuids)
         {
-            this.mCenterGridHelper.ToRefreshItems(a, b, aUuids);
+            this.mCenterGridHelper.ToBindItemsSource(a, b, aUuids);
         }
         #endregion
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 
+using Editor.Domain.Common;
 using System.Text;
 
-using Editor.Application.Logging;
 
 namespace Editor.Application.ImportExport.Import
 {

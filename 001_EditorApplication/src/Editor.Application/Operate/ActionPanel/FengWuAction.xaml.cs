@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using Pro.Common;
-using Editor.Application.Windows;
 using Editor.DalInterface;
 using Editor.Domain;
-using Editor.Application.Operate.Guide;
-using Editor.Application.Operate.List;
-using Editor.Application.Operate.Link;
 using Microsoft.Win32;
 
 namespace Editor.Application.Operate.ActionPanel

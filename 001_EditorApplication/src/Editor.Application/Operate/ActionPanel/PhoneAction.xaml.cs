@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents.DocumentStructures;
-using Editor.Application.FrameWork;
 
 namespace Editor.Application.Operate.ActionPanel
 {

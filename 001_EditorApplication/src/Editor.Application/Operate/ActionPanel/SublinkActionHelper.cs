@@ -460,7 +460,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                UploadCommand.Action(key, indexs);
+                UploadCommand.UploadSublink(key, indexs);
             }
             catch (Exception e)
             {
@@ -496,7 +496,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var model = viewer.ReturnData;
-                URLEditCommand.Action(key, indexs, model);
+                URLEditCommand.URLEditSublink(key, indexs, model);
             }
             catch (Exception e)
             {               
@@ -543,9 +543,9 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     switch (data.EditType)
                     {
-                        case EWordEditType.Insert: WordEditCommand.Insert(key, indexs, (WordInsertEditModel)data.EditModel); break;
-                        case EWordEditType.Replace: WordEditCommand.Replace(key, indexs, (WordReplaceEditModel)data.EditModel); break;
-                        case EWordEditType.Delete: WordEditCommand.Delete(key, indexs, (WordDeleteEditModel)data.EditModel); break;
+                        case EWordEditType.Insert: WordEditCommand.WorkInsertSublink(key, indexs, (WordInsertEditModel)data.EditModel); break;
+                        case EWordEditType.Replace: WordEditCommand.WordReplaceSublink(key, indexs, (WordReplaceEditModel)data.EditModel); break;
+                        case EWordEditType.Delete: WordEditCommand.WorkDeleteSublink(key, indexs, (WordDeleteEditModel)data.EditModel); break;
                     }
                 }
             }

@@ -10,7 +10,6 @@ using Editor.Domain.Common;
 using Editor.Application.MainWindow;
 using Editor.Domain.Config;
 using Editor.Application.Selector;
-using Editor.Domain.Global;
 using Pro.Common;
 using Editor.Domain.EditorDB;
 using Pro.ExControls.Windows;

@@ -70,15 +70,15 @@ namespace Editor.Application.Operate.EditPanel
 				this._control.CheckBox_IsGroupPrice.IsChecked = new bool?(false);
 				this._control.CheckBox_IsGroupPrice.Checked += new System.Windows.RoutedEventHandler(this.CheckBox_IsGroupPrice_Checked);
 				this._control.CheckBox_IsGroupPrice.Unchecked += new System.Windows.RoutedEventHandler(this.CheckBox_IsGroupPrice_Unchecked);
-				this._control.Label_PCLowestPrice.Content = StringTable.Get(21360);
-				this._control.Label_MobileLowestPrice.Content = StringTable.Get(21370);
-				this._control.ComboBox_MatchType.SelectedValuePath = StringTable.Get(21380);
-				this._control.ComboBox_MatchType.DisplayMemberPath = StringTable.Get(21394);
+				this._control.Label_PCLowestPrice.Content = "";
+				this._control.Label_MobileLowestPrice.Content = "";
+				this._control.ComboBox_MatchType.SelectedValuePath = "Value";
+				this._control.ComboBox_MatchType.DisplayMemberPath = "Text";
 				this._control.ComboBox_MatchType.ItemsSource = Editor.Domain.Common.CommonDataSource.MatchTypeSource;
 				this._control.ComboBox_MatchType.SelectedItem = null;
 				this._control.ComboBox_MatchType.SelectionChanged += new SelectionChangedEventHandler(this.ComboBox_MatchType_SelectionChanged);
-				this._control.ComboBox_Pause.SelectedValuePath = StringTable.Get(21406);
-				this._control.ComboBox_Pause.DisplayMemberPath = StringTable.Get(21420);
+				this._control.ComboBox_Pause.SelectedValuePath = "Value";
+				this._control.ComboBox_Pause.DisplayMemberPath = "Text";
 				this._control.ComboBox_Pause.ItemsSource = Editor.Domain.Common.CommonDataSource.PauseSource;
 				this._control.ComboBox_Pause.SelectedItem = null;
 				this._control.ComboBox_Pause.SelectionChanged += new SelectionChangedEventHandler(this.ComboBox_Pause_SelectionChanged);
@@ -190,12 +190,12 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.Pause != value;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21432), value);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Pause", value);
 						}
 					}
 					else
 					{
-						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21446), value);
+						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Pause", value);
 					}
 				}
 			}
@@ -223,12 +223,12 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.MatchType != value;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21460), value);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "MatchType", value);
 						}
 					}
 					else
 					{
-						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21482), value);
+						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "MatchType", value);
 					}
 				}
 			}
@@ -264,7 +264,7 @@ namespace Editor.Application.Operate.EditPanel
 				if (!flag)
 				{
 					this._control.TextBox_Price.IsEnabled = false;
-					this._control.TextBox_Price.Text = StringTable.Get(21504);
+					this._control.TextBox_Price.Text = "";
 					double num = 0.0;
 					bool flag2 = this._model != null;
 					if (flag2)
@@ -272,12 +272,12 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.Price != num;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21510), num);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Price", num);
 						}
 					}
 					else
 					{
-						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21524), num);
+						EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Price", num);
 					}
 				}
 			}
@@ -315,7 +315,7 @@ namespace Editor.Application.Operate.EditPanel
 				if (!flag)
 				{
 					CheckBox elementUnderMouse = GetElementHelper.GetElementUnderMouse<CheckBox>();
-					bool flag2 = elementUnderMouse != null && elementUnderMouse.Name == StringTable.Get(21538);
+					bool flag2 = elementUnderMouse != null && elementUnderMouse.Name == "CheckBox_IsGroupPrice";
 					if (!flag2)
 					{
 						string mStr = this._control.TextBox_Price.Text.Trim();
@@ -327,7 +327,7 @@ namespace Editor.Application.Operate.EditPanel
 						}
 						else
 						{
-							num = MyConvert.ToDouble(MyConvert.ToDouble(mStr).ToString(StringTable.Get(21584)));
+							num = MyConvert.ToDouble(MyConvert.ToDouble(mStr).ToString("f2"));
 						}
 						bool flag4 = num == 0.0;
 						if (flag4)
@@ -354,7 +354,7 @@ namespace Editor.Application.Operate.EditPanel
 								bool flag8 = this._model.Price != num;
 								if (flag8)
 								{
-									EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21592), num);
+									EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Price", num);
 								}
 							}
 							else
@@ -363,7 +363,7 @@ namespace Editor.Application.Operate.EditPanel
 								if (flag9)
 								{
 									this._data.Price = num;
-									EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21606), num);
+									EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Price", num);
 								}
 							}
 						}
@@ -412,7 +412,7 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.MobileVisitUrl != text;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21620), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "MobileVisitUrl", text);
 						}
 					}
 					else
@@ -421,7 +421,7 @@ namespace Editor.Application.Operate.EditPanel
 						if (flag4)
 						{
 							this._data.MobileVisitUrl = text;
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21652), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "MobileVisitUrl", text);
 						}
 					}
 				}
@@ -468,7 +468,7 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.VisitUrl != text;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21684), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "VisitUrl", text);
 						}
 					}
 					else
@@ -477,7 +477,7 @@ namespace Editor.Application.Operate.EditPanel
 						if (flag4)
 						{
 							this._data.VisitUrl = text;
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21704), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "VisitUrl", text);
 						}
 					}
 				}
@@ -522,7 +522,7 @@ namespace Editor.Application.Operate.EditPanel
 						bool flag3 = this._model.Word != text;
 						if (flag3)
 						{
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21724), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Word", text);
 						}
 					}
 					else
@@ -531,7 +531,7 @@ namespace Editor.Application.Operate.EditPanel
 						if (flag4)
 						{
 							this._data.Word = text;
-							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, StringTable.Get(21736), text);
+							EditCommand.Keyword_Edit(this._dbKey, this._selectedUuid, "Word", text);
 						}
 					}
 				}
@@ -635,31 +635,31 @@ namespace Editor.Application.Operate.EditPanel
 					{
 						this._control.TextBox_Price.IsEnabled = false;
 						this._control.CheckBox_IsGroupPrice.IsChecked = new bool?(true);
-						this._control.TextBox_Price.Text = StringTable.Get(61074);
+						this._control.TextBox_Price.Text = "";
 					}
 					else
 					{
 						this._control.TextBox_Price.IsEnabled = true;
 						this._control.CheckBox_IsGroupPrice.IsChecked = new bool?(false);
-						this._control.TextBox_Price.Text = aModel.Price.ToString(StringTable.Get(61080));
+						this._control.TextBox_Price.Text = aModel.Price.ToString("f2");
 					}
 					bool flag3 = aModel.PCLowestPrice == 0.0;
 					if (flag3)
 					{
-						this._control.Label_PCLowestPrice.Content = StringTable.Get(61088);
+						this._control.Label_PCLowestPrice.Content = "";
 					}
 					else
 					{
-						this._control.Label_PCLowestPrice.Content = aModel.PCLowestPrice.ToString(StringTable.Get(61098));
+						this._control.Label_PCLowestPrice.Content = aModel.PCLowestPrice.ToString("f2");
 					}
 					bool flag4 = aModel.MobileLowestPrice == 0.0;
 					if (flag4)
 					{
-						this._control.Label_MobileLowestPrice.Content = StringTable.Get(61106);
+						this._control.Label_MobileLowestPrice.Content = "";
 					}
 					else
 					{
-						this._control.Label_MobileLowestPrice.Content = aModel.MobileLowestPrice.ToString(StringTable.Get(61116));
+						this._control.Label_MobileLowestPrice.Content = aModel.MobileLowestPrice.ToString("f2");
 					}
 					foreach (object obj in this._control.ComboBox_MatchType.ItemsSource)
 					{
@@ -781,11 +781,11 @@ namespace Editor.Application.Operate.EditPanel
 						text = string.Concat(new object[]
 						{
 							count,
-							StringTable.Get(21766),
+							"个：",
 							aSelectedUuid[0],
-							StringTable.Get(21772),
+							"，…，",
 							aSelectedUuid[num2],
-							StringTable.Get(21778),
+							"，…，",
 							aSelectedUuid[count - 1]
 						});
 					}
@@ -794,16 +794,16 @@ namespace Editor.Application.Operate.EditPanel
 						text = string.Concat(new object[]
 						{
 							count,
-							StringTable.Get(21754),
+							"个：",
 							aSelectedUuid[0],
-							StringTable.Get(21760),
+							"，",
 							aSelectedUuid[1]
 						});
 					}
 				}
 				else
 				{
-					text = count + StringTable.Get(21748) + aSelectedUuid[0];
+					text = count + "个：" + aSelectedUuid[0];
 				}
 			}
 			catch (Exception ex)
@@ -817,10 +817,10 @@ namespace Editor.Application.Operate.EditPanel
 		{
 			try
 			{
-				bool flag = !string.IsNullOrEmpty(aUrl) && !aUrl.StartsWith(StringTable.Get(21784)) && !aUrl.StartsWith(StringTable.Get(21802));
+				bool flag = !string.IsNullOrEmpty(aUrl) && !aUrl.StartsWith("http://") && !aUrl.StartsWith("https://");
 				if (flag)
 				{
-					aUrl = StringTable.Get(21822) + aUrl;
+					aUrl = "http://" + aUrl;
 				}
 			}
 			catch (Exception ex)
@@ -970,12 +970,12 @@ namespace Editor.Application.Operate.EditPanel
 			this._control.TextBox_Price.Text = "";
 			this._control.TextBox_Price.IsEnabled = true;
 			this._control.CheckBox_IsGroupPrice.IsChecked = new bool?(false);
-			this._control.Label_PCLowestPrice.Content = StringTable.Get(21840);
-			this._control.Label_MobileLowestPrice.Content = StringTable.Get(21856);
+			this._control.Label_PCLowestPrice.Content = "";
+			this._control.Label_MobileLowestPrice.Content = "";
 			this._control.ComboBox_MatchType.SelectedItem = null;
 			this._control.ComboBox_Pause.SelectedItem = null;
-			this._control.Label_Status.Content = StringTable.Get(21872);
-			this._control.Label_MobileStatus.Content = StringTable.Get(21888);
+			this._control.Label_Status.Content = "";
+			this._control.Label_MobileStatus.Content = "";
 		}
 	}
 }

@@ -9,22 +9,17 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Editor.Domain.CommEnum;
-using Editor.Domain.DataModel;
 using Editor.Application.Selector;
 using Pro.Common;
-using Pro.ExControls.TreeViews;
-using Pro.ServicesAPI.Export;
 using Microsoft.Win32;
 using Editor.Application.Command;
 using Editor.Domain.Common;
 using System.Windows.Threading;
 using Pro.ServicesAPI;
-using Pro.ServicesAPI.Dal;
 using Pro.ServicesAPI.Model;
 using Pro.ExControls.UserControls;
 using Pro.ExControls.Windows;
 using Editor.Domain.Common.Export;
-using Pro.Common.Sql;
 using Editor.Domain.Common.Report;
 using Editor.Application.Manager;
 namespace Editor.Application.Operate.ActionPanel
@@ -114,7 +109,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (key == null)
                     return;
                 List<long> selectGroupIndex = MainManager.GetTreeSelectGroupIndex();
-                AddCommand.j1xexVTgwl(key, selectGroupIndex);
+                AddCommand.AddIdea(key, selectGroupIndex);
             }
             catch (Exception ex)
             {
@@ -139,7 +134,7 @@ namespace Editor.Application.Operate.ActionPanel
                     List<long> selectedGroupId = MainManager.GetTreeSelectGroupIndex();
                     if (selectedGroupId != null && selectedGroupId.Count == 1)
                     {
-                        CopyCutPasteCommand.LtGZ7UcN9S(key, selectedGroupId[0], model);
+                        CopyCutPasteCommand.Paste(key, selectedGroupId[0], model);
                     }
                     else
                     {
@@ -156,7 +151,7 @@ namespace Editor.Application.Operate.ActionPanel
                         if (!selector.ReturnResult)
                             return;
                         long groupId = selector.ReturnGroupuuid;
-                        CopyCutPasteCommand.LtGZ7UcN9S(key, groupId, model);
+                        CopyCutPasteCommand.Paste(key, groupId, model);
                     }
                 }
             }
@@ -187,7 +182,7 @@ namespace Editor.Application.Operate.ActionPanel
                 model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                 model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                CopyCutPasteCommand.pgCZSoOxNp(key, selectUuid, model);
+                CopyCutPasteCommand.Copy(key, selectUuid, model);
             }
             catch (Exception ex)
             {
@@ -216,7 +211,7 @@ namespace Editor.Application.Operate.ActionPanel
                 model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                 model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                CopyCutPasteCommand.wKGZ4WrnGf(key, selectUuid, model);
+                CopyCutPasteCommand.Cut(key, selectUuid, model);
             }
             catch (Exception ex)
             {
@@ -239,7 +234,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 if (MessageDialog.Show("确定要删除选择的思路吗？", "提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    DeleteCommand.DH8ZcQB5ho(key, selectUuid);
+                    DeleteCommand.Delete(key, selectUuid);
                 }
             }
             catch (Exception ex)
@@ -261,7 +256,7 @@ namespace Editor.Application.Operate.ActionPanel
                 List<long> selectUuid = GetSelectedUuid();
                 if (!CheckManager.SelectCheck(selectUuid))
                     return;
-                DeleteCommand.J0WZtTcmyB(key, selectUuid);
+                DeleteCommand.DeleteReAdd(key, selectUuid);
             }
             catch (Exception ex)
             {
@@ -299,7 +294,7 @@ namespace Editor.Application.Operate.ActionPanel
                     model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                     model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                     model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                    ExportCommand.ACF9809prB(key, selectUuid, model);
+                    ExportCommand.DoExportIdeasCsv(key, selectUuid, model);
                 }
             }
             catch (Exception ex)
@@ -323,7 +318,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 if (MessageDialog.Show("确定要恢复选择(勾选)的思路吗？", "提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    RestoreCommand.II2m1WoBWT(key, selectUuid);
+                    RestoreCommand.Restore(key, selectUuid);
                 }
             }
             catch (Exception ex)
@@ -345,7 +340,7 @@ namespace Editor.Application.Operate.ActionPanel
                 List<long> selectUuid = GetSelectedUuid();
                 if (!CheckManager.SelectCheck(selectUuid))
                     return;
-                UploadCommand.lW7mYaUkhy(key, selectUuid);
+                UploadCommand.UploadIdea(key, selectUuid);
             }
             catch (Exception ex)
             {
@@ -371,7 +366,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (!view.ReturnResult)
                     return;
                 URLEditModel model = view.ReturnData;
-                URLEditCommand.OhbmVhFpxj(key, selectUuid, model);
+                URLEditCommand.URLEditIdea(key, selectUuid, model);
             }
             catch (Exception ex)
             {
@@ -402,13 +397,13 @@ namespace Editor.Application.Operate.ActionPanel
                     switch (model.EditType)
                     {
                         case EWordEditType.Insert:
-                            WordEditCommand.QMhe7HIrMD(key, selectUuid, (WordInsertEditModel)model.EditModel);
+                            WordEditCommand.WorkInsertIdea(key, selectUuid, (WordInsertEditModel)model.EditModel);
                             break;
                         case EWordEditType.Replace:
-                            WordEditCommand.z6Ye4lpshB(key, selectUuid, (WordReplaceEditModel)model.EditModel);
+                            WordEditCommand.WordReplaceIdea(key, selectUuid, (WordReplaceEditModel)model.EditModel);
                             break;
                         case EWordEditType.Delete:
-                            WordEditCommand.WJxeTxuZQt(key, selectUuid, (WordDeleteEditModel)model.EditModel);
+                            WordEditCommand.WorkDeleteIdea(key, selectUuid, (WordDeleteEditModel)model.EditModel);
                             break;
                         default:
                             break;

@@ -19,7 +19,6 @@ using Pro.Common;
 using Pro.ExControls.Windows;
 using Editor.Domain.Common.StringCache;
 using Editor.Domain.Common.Tracking;
-using Editor.Domain.Online;
 using Jwsem.Tracking;
 using Jwsem.Tracking.model;
 
@@ -102,7 +101,7 @@ namespace Editor.Application.Online.Upload
                     aSelect.DataType = mSelectInfo.DataType;
                     aSelect.UuidList = new List<long>();
                     aSelect.UuidList.AddRange(mSelectInfo.UUID);
-                    MyUploadCheck.ToLoadData(mKey, stringBuffer, aSelect);
+                    MyUploadCheck.FillData(mKey, stringBuffer, aSelect);
                 }
             }
             catch (Exception ex)
@@ -120,7 +119,7 @@ namespace Editor.Application.Online.Upload
                     case EUploadStep.Check:
                         if (MyUploadCheck.mTaskStatus == ETaskStatus.Running)
                         {
-                            MyUploadCheck.ToCheckCancelXML();
+                            MyUploadCheck.CancelWork();
                         }
                         break;
                     case EUploadStep.Work:
@@ -236,7 +235,7 @@ namespace Editor.Application.Online.Upload
                     //更换账户后要暂时隐藏窗口
                     ToHiddenSelf();
                     MainManager.AddBackTask(mTaskCommand);
-                    TaskCommand aTask = CommandManager.GetCommand(new DBKey() { Key = aAccountID.ToString(), DBType = EDBType.Account });
+                    TaskCommand aTask = Manager.CommandManager.GetCommand(new DBKey() { Key = aAccountID.ToString(), DBType = EDBType.Account });
                     if (aTask != null)
                     {
                         MainManager.ReturenBackTask(aTask);
@@ -519,7 +518,7 @@ namespace Editor.Application.Online.Upload
             {
                 mStep = EUploadStep.Check;
                 ToCenterControl();
-                MyUploadCheck.ToLoadData(mKey, stringBuffer, aSelectResult);
+                MyUploadCheck.FillData(mKey, stringBuffer, aSelectResult);
             }
             catch (Exception ex)
             {
@@ -548,7 +547,7 @@ namespace Editor.Application.Online.Upload
                 mStep = EUploadStep.Work;
                 ToLastControl();
                 mTaskStatus = ETaskStatus.Running;
-                mTaskCommand = CommandManager.CreateCommand(mKey, "上传", UploadWork, ETaskType.MainExecute, false);
+                mTaskCommand = Manager.CommandManager.CreateCommand(mKey, "上传", UploadWork, ETaskType.MainExecute, false);
                 mTaskCommand.CancelEvent += CancelEvent;
                 mTaskCommand.CompleteEvent += CompleteEvent;
                 mTaskCommand.HiddenEvent += HiddenEvent;

@@ -13,9 +13,7 @@ using Editor.Application.Selector;
 using Editor.Domain.CommEnum;
 using Editor.Application.MainWindow;
 using System.Collections.Concurrent;
-using Editor.Application.MainWindow.Tree;
 using Editor.Application.Command;
-using Editor.Domain.CommEvent;
 using Pro.QH360API;
 using Pro.ExControls.Windows;
 

@@ -68,7 +68,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -317,7 +317,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -359,7 +359,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -418,7 +418,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -437,7 +437,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -472,7 +472,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -490,7 +490,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -508,7 +508,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -526,7 +526,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -561,7 +561,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -605,7 +605,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -673,7 +673,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -719,7 +719,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -767,7 +767,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -820,7 +820,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -936,7 +936,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
 
@@ -982,7 +982,7 @@ namespace Editor.Application.MainWindow
             }
             catch (Exception ex)
             {
-                App.logger.Print.Error(ex);
+                LogHelper.Print.Error(ex);
             }
         }
     }

@@ -1,6 +1,3 @@
-using Editor.Application.Command.Action;
-using Editor.Application.Search;
-using Editor.Domain.Action;
 using Editor.Domain.CommEnum;
 using Pro.ExControls.Windows;
 using System.Windows;

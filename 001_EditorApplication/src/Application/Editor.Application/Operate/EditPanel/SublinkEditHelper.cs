@@ -5,13 +5,11 @@ using Editor.Domain.Common.TaskQueue;
 using Editor.Domain.EditorDB;
 using Editor.Domain.SQL.Model;
 using Editor.BLL.EditorDB;
-using Editor.Domain.SQL.Factory;
 using Pro.Common;
 using Editor.Application.Operate;
-using Editor.Domain.SQL.ColumnHelper;
 using Editor.Domain.CommEnum;
 using System.Windows.Input;
-using Pro.GardeLio.API;
+using Pro.GardeLio;
 using Editor.Application.Command;
 
 namespace Editor.Application.Operate.EditPanel

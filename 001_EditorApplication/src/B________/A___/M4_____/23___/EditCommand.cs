@@ -3,10 +3,10 @@ using Editor.DalInterface;
 using System;
 using Editor.Domain;
 using Editor.Domain.Common;
+using CommEnum = Editor.Domain.CommEnum;
 using Editor.Application.Manager;
-using Editor.Application.Controls;
 using System.Collections.Generic;
-using Pro.QH360API.Model.Request;
+using FengWuRequest = Pro.QH360API.Model.Request.FengWuRequest;
 using Jwsem.Tracking.model;
 using Jwsem.Tracking;
 

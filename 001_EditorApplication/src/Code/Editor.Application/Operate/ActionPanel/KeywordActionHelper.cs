@@ -441,7 +441,7 @@ namespace Editor.Application.Operate.ActionPanel
                     model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                     model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                     model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                    ExportCommand.ToExport(key, indexs, model);
+                    ExportCommand.DoExportKeywordsCsv(key, indexs, model);
                 }    
             }
             catch (Exception ex)
@@ -475,7 +475,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 URLEditModel model = select.ReturnData;
-                URLEditCommand.ToEdit(key, indexs, model);
+                URLEditCommand.URLEditKeyword(key, indexs, model);
             }
             catch (Exception ex)
             {
@@ -559,7 +559,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                UploadCommand.ToUpload(key, indexs);
+                UploadCommand.UploadKeyword(key, indexs);
             }
             catch (Exception ex)
             {
@@ -603,13 +603,13 @@ namespace Editor.Application.Operate.ActionPanel
                     switch (model.EditType)
                     {
                         case EWordEditType.Insert:
-                            WordEditCommand.ToInsert(key, indexs, (WordInsertEditModel)model.EditModel);
+                            WordEditCommand.WorkInsertKeyword(key, indexs, (WordInsertEditModel)model.EditModel);
                             break;
                         case EWordEditType.Replace:
-                            WordEditCommand.ToReplace(key, indexs, (WordReplaceEditModel)model.EditModel);
+                            WordEditCommand.WordReplaceKeyword(key, indexs, (WordReplaceEditModel)model.EditModel);
                             break;
                         case EWordEditType.Delete:
-                            WordEditCommand.ToDelete(key, indexs, (WordDeleteEditModel)model.EditModel);
+                            WordEditCommand.WorkDeleteKeyword(key, indexs, (WordDeleteEditModel)model.EditModel);
                             break;
                         default:
                             break;

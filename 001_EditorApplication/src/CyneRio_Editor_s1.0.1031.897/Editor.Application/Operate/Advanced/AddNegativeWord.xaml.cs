@@ -1,9 +1,7 @@
 using Editor.Domain.Common;
-using Editor.Domain.Model;
 using Pro.ExControls.Controls;
 using Pro.ExControls.UserControls;
 using Pro.ExControls.Windows;
-using Pro.Language;
 using Pro.QH360API;
 using Pro.GardeLio;
 using System;
@@ -11,7 +9,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using WMxjcMxeoc3SFQ1P1J;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -200,7 +197,7 @@ namespace Editor.Application.Operate.Advanced
             {
                 if (!this.IsLoaded) { return; }
                 IList<DocumentLine> _Lines = this.TextEditor_ExactNegative.TextArea.Document.Lines;
-                string _CharsPattern = UXywfEli6sa6e6ic89.B2OcjPpO32(27224);//特殊字符正则            
+                string _CharsPattern = @"[\r\n\t]";//特殊字符正则            
 
                 _ExactNegativesDic.Clear();
 
@@ -243,7 +240,7 @@ namespace Editor.Application.Operate.Advanced
             {
                 if (!this.IsLoaded) { return; }
                 IList<DocumentLine> _Lines = this.TextEditor_Negative.TextArea.Document.Lines;
-                string _CharsPattern = UXywfEli6sa6e6ic89.B2OcjPpO32(27246);//特殊字符正则            
+                string _CharsPattern = @"[\r\n\t]";//特殊字符正则            
 
                 _NegativesDic.Clear();
 
@@ -441,7 +438,7 @@ namespace Editor.Application.Operate.Advanced
                         foreach (ValidResult item in ErrorsList)
                         {
                             string message = string.Format("第{0}行,第{1}行,", LeftIndex, RightIndex) + item.Message;
-                            message += MUhvedkAM1Oz6bGUJG.B2OcjPpO32(8809);
+                            message += "\r\n";
                             DisplayLable.Text = DisplayLable.Text + message;
                         }
 

@@ -14,7 +14,6 @@ using Editor.Domain.SQL.Model;
 using Editor.Application.Operate.Advanced;
 using Pro.GardeLio;
 using Pro.Common;
-using WMxjcMxeoc3SFQ1P1J;
 
 namespace Editor.Application.Operate.EditPanel
 {
@@ -168,7 +167,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -201,7 +200,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -232,7 +231,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -263,7 +262,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -294,7 +293,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -330,7 +329,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -361,7 +360,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -415,7 +414,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -461,7 +460,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -507,7 +506,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -526,7 +525,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -557,7 +556,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -577,7 +576,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -597,7 +596,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -617,7 +616,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -657,7 +656,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -712,7 +711,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -743,7 +742,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -757,7 +756,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -790,7 +789,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -830,7 +829,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -898,7 +897,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -929,7 +928,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
 
@@ -948,7 +947,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
 
@@ -986,7 +985,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -1043,7 +1042,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -1078,7 +1077,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -1115,7 +1114,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }
@@ -1269,7 +1268,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception exp)
             {
-                NHoU1wAh5cODDWoFiA.cJwJT5rqm().Print.Error(exp);
+                LogHelper.Print.Error(exp);
                 ;
             }
         }

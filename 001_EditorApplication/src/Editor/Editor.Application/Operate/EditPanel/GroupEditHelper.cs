@@ -3,6 +3,7 @@ using Editor.Application.Operate.Advanced;
 using Editor.BLL.EditorDB;
 using Editor.Domain;
 using Editor.Domain.Common;
+using CommEnum = Editor.Domain.CommEnum;
 using Editor.Domain.Common.TaskQueue;
 using Editor.Domain.EditorDB;
 using Pro.Common;

@@ -12,7 +12,7 @@ using Editor.Domain.CommEnum;
 using Editor.Domain.Config;
 using Editor.Domain.EditorDB;
 using Pro.ExControls.Windows;
-using Pro.QH360API.Model.Request;
+using FengWuRequest = Pro.QH360API.Model.Request.FengWuRequest;
 
 namespace Editor.Application.Operate.Add
 {

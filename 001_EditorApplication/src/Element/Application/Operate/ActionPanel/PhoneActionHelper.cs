@@ -6,11 +6,10 @@ using Editor.Application.Command;
 using Editor.Application.Manager;
 using Editor.Application.Operate.Advanced;
 using Editor.Application.Selector;
-using Editor.BLL.FullText;
 using Editor.Domain;
 using Editor.Domain.Common;
+using CommEnum = Editor.Domain.CommEnum;
 using Editor.Domain.Common.Export;
-using Editor.Domain.Common.GridList;
 using Editor.Domain.Common.Report;
 using Pro.Common;
 
@@ -422,7 +421,7 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     return;
                 }
-                UploadCommand.UploadPhone(key, indexs);
+                UploadCommand.UploadFWSublink(key, indexs);
             }
             catch (Exception err)
             {
@@ -458,15 +457,15 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     if (model.EditType == CommEnum.EWordEditType.InsertWord)
                     {
-                        WordEditCommand.InsertWord(key, indexs, (WordInsertEditModel)model.EditModel);
+                        WordEditCommand.WorkInsertPhone(key, indexs, (WordInsertEditModel)model.EditModel);
                     }
                     else if (model.EditType == CommEnum.EWordEditType.ReplaceWord)
                     {
-                        WordEditCommand.ReplaceWord(key, indexs, (WordReplaceEditModel)model.EditModel);
+                        WordEditCommand.WordReplacePhone(key, indexs, (WordReplaceEditModel)model.EditModel);
                     }
                     else if (model.EditType == CommEnum.EWordEditType.DeleteWord)
                     {
-                        WordEditCommand.DeleteWord(key, indexs, (WordDeleteEditModel)model.EditModel);
+                        WordEditCommand.WorkDeletePhone(key, indexs, (WordDeleteEditModel)model.EditModel);
                     }
                 }
             }

@@ -48,7 +48,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 if (MainManager.CurrentDBKey != null)
                 {
-                    UploadCommand.Account(MainManager.CurrentDBKey);
+                    UploadCommand.UploadScheme(MainManager.CurrentDBKey);
                 }
             }
             catch (Exception ex)

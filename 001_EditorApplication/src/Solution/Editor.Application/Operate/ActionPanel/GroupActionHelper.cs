@@ -7,7 +7,6 @@ using Editor.Application.Manager;
 using Editor.Application.Operate.Advanced;
 using Editor.Application.Selector;
 using Editor.Domain.Common;
-using Editor.Domain.Common.Db;
 using Editor.Domain.Common.Export;
 using Editor.Domain.Common.Report;
 using Editor.Domain.CommEnum;
@@ -390,7 +389,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
                 var data = win.ReturnData;
 
-                ExportCommand.Group(key,selected, data);
+                ExportCommand.DoExportGroupsCsv(key,selected, data);
 
             }
             catch (Exception ex)
@@ -467,7 +466,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                UploadCommand.Group(key,selected);
+                UploadCommand.UploadUnit(key,selected);
 
             }
             catch (Exception ex)
@@ -500,13 +499,13 @@ namespace Editor.Application.Operate.ActionPanel
                     switch (data.EditType)
                     {
                         case EWordEditType.Add:
-                            WordEditCommand.GroupInsert(key, selected, (WordInsertEditModel)data.EditModel);
+                            WordEditCommand.WorkInsertGroup(key, selected, (WordInsertEditModel)data.EditModel);
                             break;
                         case EWordEditType.Replace:
-                            WordEditCommand.GroupReplace(key, selected, (WordReplaceEditModel)data.EditModel);
+                            WordEditCommand.WordReplaceGroup(key, selected, (WordReplaceEditModel)data.EditModel);
                             break;
                         case EWordEditType.Delete:
-                            WordEditCommand.GroupDelete(key, selected, (WordDeleteEditModel)data.EditModel);
+                            WordEditCommand.WorkDeleteGroup(key, selected, (WordDeleteEditModel)data.EditModel);
                             break;
                     }
                 }

@@ -1,5 +1,4 @@
 using Editor.BLL;
-using Editor.DalInterface.EditorReport;
 using Editor.Domain.Common;
 using Editor.Domain.Common.Report;
 using Editor.Domain.Config;
@@ -18,7 +17,6 @@ using Editor.Domain.CommEnum;
 using System.Data.Common;
 using System.Windows.Threading;
 using Editor.BLL.Factory;
-using Editor.Domain.Common.DB.LocalDB;
 
 namespace Editor.Application.Operate.Report
 {

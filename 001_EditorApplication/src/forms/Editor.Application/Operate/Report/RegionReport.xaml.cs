@@ -1,7 +1,6 @@
 using Editor.BLL;
 using Editor.BLL.EditorReport;
 using Editor.BLL.Factory;
-using Editor.DalInterface.EditorReport;
 using Editor.Domain.Common;
 using Editor.Domain.Common.Report;
 using Editor.Domain.Config;

@@ -486,7 +486,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (key == null) return;
                 List<long> indexs = GetSelectedUuid();
                 if (!CheckManager.SelectCheck(indexs)) { return; }
-                UploadCommand.DoUpload(key, indexs);
+                UploadCommand.UploadFWIdea(key, indexs);
             }
             catch (Exception ex)
             {
@@ -511,7 +511,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
                 FWURLEditModel editModel = edit.ReturnData;
-                URLEditCommand.UndoableURLEdit(key, indexs, editModel);
+                URLEditCommand.URLEditFWIdea(key, indexs, editModel);
             }
             catch (Exception ex)
             {
@@ -537,7 +537,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
                 FWImageEditModel editModel = edit.ReturnData;
-                ImageEditCommand.UndoableImageEdit(key, indexs, editModel);
+                ImageEditCommand.FWImageEdit(key, indexs, editModel);
             }
             catch (Exception ex)
             {
@@ -568,13 +568,13 @@ namespace Editor.Application.Operate.ActionPanel
                     switch (editModel.EditType)
                     {
                         case EWordEditType.Insert:
-                            WordEditCommand.UndoableInsertWordByFW(key, indexs, (FWInsertEditModel)editModel.EditModel);
+                            WordEditCommand.WorkInsertFwGroup(key, indexs, (FWInsertEditModel)editModel.EditModel);
                             break;
                         case EWordEditType.Replace:
-                            WordEditCommand.UndoableReplaceWordByFW(key, indexs, (FWReplaceEditModel)editModel.EditModel);
+                            WordEditCommand.WordReplaceFwGroup(key, indexs, (FWReplaceEditModel)editModel.EditModel);
                             break;
                         case EWordEditType.Delete:
-                            WordEditCommand.UndoableDeleteWordByFW(key, indexs, (FWDeleteEditModel)editModel.EditModel);
+                            WordEditCommand.WorkDeleteFwGroup(key, indexs, (FWDeleteEditModel)editModel.EditModel);
                             break;
                     }
                 }

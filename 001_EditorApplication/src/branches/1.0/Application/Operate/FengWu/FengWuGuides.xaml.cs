@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media.TextFormatting;
 using Editor.Domain.Common;
 using Editor.DalInterface;
-using Editor.Components.Tips;
 using Pro.Common;
 namespace Editor.Application.Operate.FengWu
 {

@@ -11,13 +11,10 @@ using Editor.BLL.Factory;
 using Editor.Domain.Common;
 using Editor.BLL;
 using Editor.DalInterface;
-using Editor.BLL.ViewModelAdaptation;
 using Editor.Domain;
-using Editor.Domain.ProcessModule;
 using Pro.Common;
 using Pro.ExControls.Windows;
 using System.Windows.Threading;
-using Editor.Domain.Enum;
 
 namespace Editor.Application.Operate.Advanced
 {

@@ -385,7 +385,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var emodel = window.ReturnData;
-                ExportCommand.ExportPlan(key, uuids, emodel);
+                ExportCommand.DoExportPlansCsv(key, uuids, emodel);
             }
             catch (Exception e)
             {
@@ -442,7 +442,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                UploadCommand.Upload(key, uuids);
+                UploadCommand.UploadSubject(key, uuids);
             }
             catch (Exception e)
             {
@@ -482,13 +482,13 @@ namespace Editor.Application.Operate.ActionPanel
                     switch (value.EditType)
                     {
                         case EWordEditType.Insert:
-                            WordEditCommand.Insert(key, uuids, (WordInsertEditModel)(object)value.EditModel);
+                            WordEditCommand.WorkInsertPlan(key, uuids, (WordInsertEditModel)(object)value.EditModel);
                             break;
                         case EWordEditType.Replace:
-                            WordEditCommand.Replace(key, uuids, (WordReplaceEditModel)(object)value.EditModel);
+                            WordEditCommand.WordReplacePlan(key, uuids, (WordReplaceEditModel)(object)value.EditModel);
                             break;
                         case EWordEditType.Delete:
-                            WordEditCommand.Delete(key, uuids, (WordDeleteEditModel)(object)value.EditModel);
+                            WordEditCommand.WorkDeletePlan(key, uuids, (WordDeleteEditModel)(object)value.EditModel);
                             break;
                     }
                 }

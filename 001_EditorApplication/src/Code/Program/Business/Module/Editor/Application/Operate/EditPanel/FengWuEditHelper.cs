@@ -9,18 +9,12 @@ using Editor.Domain.CommEnum;
 using Editor.Domain.EditorDB;
 using Editor.Application.Command;
 using Editor.Domain.Common;
-using Editor.Domain.Common.Conflict;
-using Editor.Domain.DataTransfer.Model;
-using Editor.Domain.DataTransfer.ViewModel;
 using Editor.Domain.SQL.Model;
 using Editor.BLL.EditorDB;
-using Pro.Common.WinForm;
 using Pro.Common;
 using Editor.Application.Operate.Advanced;
 using log4net.Layout.Pattern;
-using SQLHelper;
 using System.CodeDom;
-using Editor.Domain.DataTransfer;
 using Pro.GardeLio;
 using Editor.Domain.Common.TaskQueue;
 using System.Windows;
@@ -162,11 +156,11 @@ namespace Editor.Application.Operate.EditPanel
                                 fengWuWindowsEdit.Owner = System.Windows.Application.Current.MainWindow;
                                 fengWuWindowsEdit.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                                 fengWuWindowsEdit.ShowDialog();
-                                if (!fengWuWindowsEdit.IsOk)
+                                if (!fengWuWindowsEdit.pResult)
                                 {
                                     return;
                                 }
-                                FengWuEditModel fwwindows = fengWuWindowsEdit.FengWuModel;
+                                FengWuEditModel fwwindows = fengWuWindowsEdit.pData;
                                 EditCommand.FengWu_Edit(_Key, _selectedUUids, "Ad", fwwindows);
                                 break;
                             case EFWType.Guides:
@@ -174,11 +168,11 @@ namespace Editor.Application.Operate.EditPanel
                                 fengWuGuidesEdit.Owner = System.Windows.Application.Current.MainWindow;
                                 fengWuGuidesEdit.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                                 fengWuGuidesEdit.ShowDialog();
-                                if (!fengWuGuidesEdit.IsOk)
+                                if (!fengWuGuidesEdit.Result)
                                 {
                                     return;
                                 }
-                                FengWuEditModel fwguides = fengWuGuidesEdit.FengWuModel;
+                                FengWuEditModel fwguides = fengWuGuidesEdit.ReturnData;
                                 EditCommand.FengWu_Edit(_Key, _selectedUUids, "Ad", fwguides);
                                 break;
                             case EFWType.Links:
@@ -186,11 +180,11 @@ namespace Editor.Application.Operate.EditPanel
                                 fengWuLinksEdit.Owner = System.Windows.Application.Current.MainWindow;
                                 fengWuLinksEdit.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                                 fengWuLinksEdit.ShowDialog();
-                                if (!fengWuLinksEdit.IsOk)
+                                if (!fengWuLinksEdit.Result)
                                 {
                                     return;
                                 }
-                                FengWuEditModel fwlinks = fengWuLinksEdit.FengWuModel;
+                                FengWuEditModel fwlinks = fengWuLinksEdit.ReturnData;
                                 EditCommand.FengWu_Edit(_Key, _selectedUUids, "Ad", fwlinks);
                                 break;
                             case EFWType.Lists:
@@ -198,11 +192,11 @@ namespace Editor.Application.Operate.EditPanel
                                 fengWuListsEdit.Owner = System.Windows.Application.Current.MainWindow;
                                 fengWuListsEdit.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                                 fengWuListsEdit.ShowDialog();
-                                if (!fengWuListsEdit.IsOk)
+                                if (!fengWuListsEdit.pResult)
                                 {
                                     return;
                                 }
-                                FengWuEditModel fwlists = fengWuListsEdit.FengWuModel;
+                                FengWuEditModel fwlists = fengWuListsEdit.pData;
                                 EditCommand.FengWu_Edit(_Key, _selectedUUids, "Ad", fwlists);
                                 break;
                         }
