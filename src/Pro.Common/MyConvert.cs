@@ -11,7 +11,7 @@ namespace Pro.Common
         /// <summary>
         /// 转为长整型
         /// </summary>
-        public static long ToLong(object aValue)
+        public static long ToLong(this object aValue)
         {
             try
             {

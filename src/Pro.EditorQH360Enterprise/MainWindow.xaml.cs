@@ -6,6 +6,9 @@ using Pro.EditorQH360Enterprise.Controls;
 using Pro.EditorQH360Enterprise.Manager;
 using Pro.ExControls.Windows;
 using Pro.ServicesAPI.Model.Common;
+using Pro.ServicesAPI.Model.Data;
+using System.Collections.Generic;
+using Report.MainReport;
 
 namespace Pro.EditorQH360Enterprise
 {
@@ -59,6 +62,10 @@ namespace Pro.EditorQH360Enterprise
                 return;
             }
             ListBox_Accounts.ItemsSource = UserManager.Accounts;
+
+            // 报告模块: 先给它账户钩子, 再放进报告页
+            ReportModule.SetHooks();
+            Grid_Report.Children.Add(new ReportMain());
         }
 
         #endregion
@@ -67,8 +74,10 @@ namespace Pro.EditorQH360Enterprise
 
         private void Button_AccountManage_Click(object sender, RoutedEventArgs e)
         {
+            List<AccountViewModel> aBefore = UserManager.Accounts;
             new AccountManageWindow { Owner = this }.ShowDialog();
             ListBox_Accounts.ItemsSource = UserManager.Accounts;
+            ReportModule.SyncAccounts(aBefore, UserManager.Accounts);
         }
 
         #endregion

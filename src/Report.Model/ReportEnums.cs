@@ -81,3 +81,23 @@ namespace Report.Model
         Count
     }
 }
+
+namespace Report.Model
+{
+    /// <summary>
+    /// 报告文件状态(报告文件的 FileStatus 存其数值; 完成后由列表写 3 成功 / 4 失败)
+    /// </summary>
+    public enum ReportFileState
+    {
+        [AttachBinderData("生成中")]
+        UnComplete = 0
+    }
+
+    /// <summary>
+    /// 新建报告文件的类别(即 ReportCatagory, 报告文件的 ReportType 存其数值)
+    /// </summary>
+    public enum ReportFileType
+    {
+        AccountUpdate = (int)ReportCatagory.Basic
+    }
+}

@@ -5,8 +5,14 @@ namespace Pro.PlatformQH360
     {
         Success,
         Timeout,
-        AccountNormal,
-        NoUCRelation
+        NoUCRelation,
+        /// <summary>
+        /// 账户未绑定或没有令牌
+        /// </summary>
+        LoginFailed,
+
+        // 调用方使用的其他名称
+        AccountNormal = Success
     }
 
     /// <summary>

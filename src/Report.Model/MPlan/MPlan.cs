@@ -110,5 +110,24 @@ namespace Report.Model.MPlan
         }
 
         #endregion
+
+        #region 赋值(读取数据)
+
+        public void SetPlanName(object aValue)
+        {
+            PlanName = ModelValue.ToStr(aValue);
+        }
+
+        public void SetRType(object aValue)
+        {
+            RType = (short)MyConvert.ToLong(aValue);
+        }
+
+        public void SetRCost(object aValue)
+        {
+            RCost = MyConvert.ToDouble(aValue);
+        }
+
+        #endregion
     }
 }

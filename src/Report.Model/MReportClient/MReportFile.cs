@@ -1,12 +1,14 @@
 using System;
+using System.ComponentModel;
+using System.Reflection;
 using Pro.Common;
 
 namespace Report.Model.MReportClient
 {
     /// <summary>
-    /// 报告文件
+    /// 报告文件(列表行的基类: 属性变化通知界面)
     /// </summary>
-    public class MReportFile
+    public class MReportFile : INotifyPropertyChanged
     {
         /// <summary>
         /// 表名
@@ -89,6 +91,29 @@ namespace Report.Model.MReportClient
         /// 备注
         /// </summary>
         public string Remark { get; set; }
+
+        #endregion
+
+        #region 通知与复制
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void NotifyPropertyChanged(string aPropertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(aPropertyName));
+        }
+
+        /// <summary>
+        /// 复制另一个文件的各列
+        /// </summary>
+        public void Copy(MReportFile aFile)
+        {
+            if (aFile == null) return;
+            foreach (PropertyInfo aProperty in typeof(MReportFile).GetProperties())
+            {
+                aProperty.SetValue(this, aProperty.GetValue(aFile));
+            }
+        }
 
         #endregion
 

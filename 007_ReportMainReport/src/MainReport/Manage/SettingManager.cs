@@ -1,5 +1,5 @@
 using Pro.Common.FileHelper;
-using Report.Model.Log.MyLog;
+using Report.Model.Log;
 using Report.Model.Setting;
 using Report.Model.Config;
 using Report.Model.Common;

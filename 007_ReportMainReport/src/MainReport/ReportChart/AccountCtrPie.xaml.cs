@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 
-using Report.Bll;
+using BLLManager = Report.Bll.BLLManager;
 using Report.Bll.ReportDB;
 using Report.Model;
 using Report.Model.Report;

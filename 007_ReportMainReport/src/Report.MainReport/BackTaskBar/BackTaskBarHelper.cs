@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using Editor.Application.BackTaskBar;
 using System.Collections.Concurrent;
 using Report.Model.Config;
-using Report.Bll;
+using BLLManager = Report.Bll.BLLManager;
 using Report.Model;
 using System.Windows.Threading;
 using Report.ExControls.Windows;

@@ -4,6 +4,7 @@ using Report.MainReport.CustomProgressBar;
 using Report.MainReport.Log;
 using Report.MainReport.Manage;
 using Report.Model;
+using CommEnum = Report.Model.CommEnum;
 using Report.Model.Common;
 using System;
 using System.Collections.Generic;
@@ -93,22 +94,23 @@ namespace Report.MainReport.Command
                 bool getBanner = (bool)param[1];
                 bool getBody = (bool)param[2];
 
-                System.Threading.Tasks.Parallel.Invoke(
-                    () =>
-                    {
-                        if (getBanner)
-                        {
-                            GetBannerReport(taskCommand, reportFileFilter);
-                        }
-                    },
+                // 先下载报告, 概况再读下载后的数据
+                System.Array.ForEach(new System.Action[] {
                     () =>
                     {
                         if (getBody)
                         {
                             GetBodyReport(taskCommand, reportFileFilter);
                         }
+                    },
+                    () =>
+                    {
+                        if (getBanner)
+                        {
+                            GetBannerReport(taskCommand, reportFileFilter);
+                        }
                     }
-                );
+                }, aStep => aStep());
             }
             catch (Exception ex)
             {

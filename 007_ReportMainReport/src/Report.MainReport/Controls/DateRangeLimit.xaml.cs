@@ -7,10 +7,8 @@ using Pro.Common;
 using Report.ExControls.Windows;
 using Report.Model;
 using Report.Model.CommonEnum;
-using Report.MainReport.ViewModel;
 using Report.DataInterface;
 using Report.Bll;
-using Report.Model.BindingBase;
 using Report.MainReport.Log;
 
 namespace Report.MainReport.Controls
@@ -65,16 +63,16 @@ namespace Report.MainReport.Controls
                 switch (mPermission)
                 {
                     case EDateType.Seven:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002110"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002110")) { UseShellExecute = true });
                         break;
                     case EDateType.All:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002111"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002111")) { UseShellExecute = true });
                         break;
                     case EDateType.Month:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002112"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002112")) { UseShellExecute = true });
                         break;
                     default:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002110"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002110")) { UseShellExecute = true });
                         break;
                 }
             }

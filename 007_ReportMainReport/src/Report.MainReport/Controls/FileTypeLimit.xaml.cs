@@ -1,12 +1,8 @@
 using Report.Bll;
 using Report.DataInterface;
 using Report.ExControls.Windows;
-using Report.MainReport.BindingData;
 using Report.MainReport.Log;
-using Report.MainReport.Properties;
-using Report.MainReport.ViewModel;
 using Report.Model;
-using Report.Model.BindingBase;
 using System;
 using System.Diagnostics;
 using System.Windows;
@@ -67,16 +63,16 @@ namespace Report.MainReport.Controls
                 switch (mPermission)
                 {
                     case FileExtension.HTML:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002113"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002113")) { UseShellExecute = true });
                         break;
                     case FileExtension.PDF:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002114"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002114")) { UseShellExecute = true });
                         break;
                     case FileExtension.Image:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002115"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002115")) { UseShellExecute = true });
                         break;
                     default:
-                        Process.Start(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002113"));
+                        Process.Start(new ProcessStartInfo(string.Format("http://www.shop.example/assist/buy/dianjing.html?xlnum={0}", "119018000002113")) { UseShellExecute = true });
                         break;
                 }
             }

@@ -1,6 +1,5 @@
 using Pro.Common;
 using Report.ExControls.Windows;
-using Report.MainReport.Properties;
 using Report.Model;
 using Report.Model.Common;
 using System;

@@ -1,9 +1,7 @@
 using Pro.Common;
 using Report.ExControls.Windows;
-using Report.MainReport.Helper.TaskHelper;
 using Report.MainReport.Log;
-using Report.MainReport.ViewModel;
-using Report.MainReport.Views;
+using Report.Bll.BCommons;
 using Report.Model;
 using Report.Model.Common;
 using Report.Model.Config;

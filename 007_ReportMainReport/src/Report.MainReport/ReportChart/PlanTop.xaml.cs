@@ -3,7 +3,7 @@ using Report.Bll.BLLManager;
 using Report.Model;
 using Report.Model.Common;
 using Report.Model.Config;
-using Report.Model.Log.MyLog;
+using Report.Model.Log;
 using Report.Model.MPlan;
 using Report.Model.Report;
 using System;
@@ -320,7 +320,7 @@ namespace Report.MainReport.ReportChart
             {
 
                 string sqldata = "";
-                if (aType == Model.DeviceType.综合)
+                if (aType == Report.Model.DeviceType.综合)
                 {
                     sqldata = "select  planname,sum(rcost) RCost ,rtype from [plan] where planname like @word and rdate>= '" + GetStartDateString(aStartDate) + "' and rdate <='" + GetEndDateString(aEndDate) + "' group by planid order by RCost desc limit " + aTopNum;
                 }

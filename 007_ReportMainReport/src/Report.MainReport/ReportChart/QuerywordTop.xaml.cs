@@ -2,7 +2,7 @@ using Report.Bll.BLLManager;
 using Report.Model;
 using Report.Model.Common;
 using Report.Model.Config;
-using Report.Model.Log.MyLog;
+using Report.Model.Log;
 using Report.Model.Report;
 using System;
 using System.Collections.Generic;
@@ -141,11 +141,11 @@ namespace Report.MainReport.ReportChart
                 if (type == DeviceType.综合)
                 {
 
-                    sqldata = "select queryword, rclick from queryword where rstartdate>= '" + GetStartDateString(startDate) + "' and renddate <='" + GetEndDateString(endDate) + "' order by rclick desc limit " + topNum;
+                    sqldata = "select queryword, sum(rclick) rclick from queryword where rstartdate>= '" + GetStartDateString(startDate) + "' and renddate <='" + GetEndDateString(endDate) + "' group by queryword order by rclick desc limit " + topNum;
                 }
                 else
                 {
-                    sqldata = "select queryword, rclick from queryword where rtype=" + (short)type + " and rstartdate>= '" + GetStartDateString(startDate) + "' and renddate <='" + GetEndDateString(endDate) + "' order by rclick desc limit " + topNum;
+                    sqldata = "select queryword, sum(rclick) rclick from queryword where rtype=" + (short)type + " and rstartdate>= '" + GetStartDateString(startDate) + "' and renddate <='" + GetEndDateString(endDate) + "' group by queryword order by rclick desc limit " + topNum;
                 }
 
                 var conn = BLLFactory.DBManager.DbCon.GetConn(akey);
@@ -257,11 +257,11 @@ namespace Report.MainReport.ReportChart
                 string sqldata = "";
                 if (aType == DeviceType.综合)
                 {
-                    sqldata = "select queryword, rclick from queryword where queryword like @word and rstartdate>= '" + GetStartDateString(aStartDate) + "' and renddate <='" + GetEndDateString(aEndDate) + "' order by rclick desc limit " + aTopNum;
+                    sqldata = "select queryword, sum(rclick) rclick from queryword where queryword like @word and rstartdate>= '" + GetStartDateString(aStartDate) + "' and renddate <='" + GetEndDateString(aEndDate) + "' group by queryword order by rclick desc limit " + aTopNum;
                 }
                 else
                 {
-                    sqldata = "select queryword, rclick from queryword where queryword like @word and rtype=" + (short)aType + " and rstartdate>= '" + GetStartDateString(aStartDate) + "' and renddate <='" + GetEndDateString(aEndDate) + "' order by rclick desc limit " + aTopNum;
+                    sqldata = "select queryword, sum(rclick) rclick from queryword where queryword like @word and rtype=" + (short)aType + " and rstartdate>= '" + GetStartDateString(aStartDate) + "' and renddate <='" + GetEndDateString(aEndDate) + "' group by queryword order by rclick desc limit " + aTopNum;
                 }
 
 

@@ -1,4 +1,3 @@
-using Privonex.Ads;
 using Privonex.Tracking;
 using Report.MainReport.Manage;
 using System.Reflection.Emit;

@@ -48,6 +48,11 @@ namespace Pro.ServicesAPI.Model.Data
         /// 360 API 访问令牌
         /// </summary>
         public string AccessToken { get; set; }
+
+        /// <summary>
+        /// 在线状态
+        /// </summary>
+        public bool OnlineStatus { get; set; }
     }
 
     /// <summary>

@@ -1,14 +1,6 @@
-using Pro.PlatformQH360.Api;
 using Report.Model.Common;
-using Report.Model.Log.MyLog;
-using Report.Model.MQHAccount;
-using QH360Api;
+using Report.Model.Log;
 using Report.Model.Report;
-using Report.Model.Task.Collect;
-using Report.Model.Task.Download;
-using Report.Model.TaskCreateReport;
-using Report.Model.TaskCreateReport.QIHU;
-using Report.Model.Task.CampaignTask;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -18,7 +10,6 @@ using LiveCharts.Configurations;
 using Report.Model.Config;
 using System.Windows.Threading;
 using Report.Model;
-using Report.Model.Account;
 
 namespace Report.MainReport.ReportChart
 {

@@ -105,9 +105,9 @@ namespace Report.MainReport.ReportChart
             {
                 ChartImpressionModel model = new ChartImpressionModel();
 
-                List<Report.Model.SQL.Model.SqlWhere> listWhere = new List<Model.SQL.Model.SqlWhere>();
-                Model.SQL.Model.SqlWhere whereBetweenAnd = BLLFactory.AccountRpt.
-                    GetWhereBetweenAnd(Model.SQL.Enum.ESqlConnectionSign.AND, "RDate", startDate, endDate);
+                List<Report.Model.SQL.Model.SqlWhere> listWhere = new List<Report.Model.SQL.Model.SqlWhere>();
+                Report.Model.SQL.Model.SqlWhere whereBetweenAnd = BLLFactory.AccountRpt.
+                    GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign.AND, "RDate", startDate, endDate);
                 listWhere.Add(whereBetweenAnd);
 
                 List<Report.Model.MAccount.MAccountRpt> listAccount = BAccountRpt.GetList(akey, listWhere);
@@ -117,11 +117,11 @@ namespace Report.MainReport.ReportChart
                     {
                         switch (item.RType)
                         {
-                            case Model.DeviceType.PC:
+                            case Report.Model.DeviceType.PC:
                                 model.PC_RImpression += item.RImpression;
                                 break;
 
-                            case Model.DeviceType.Mobile:
+                            case Report.Model.DeviceType.Mobile:
                                 model.Mobile_RImpression += item.RImpression;
                                 break;
                         }

@@ -510,7 +510,7 @@ namespace Report.MainReport.ReportChart
 
         public static string GetDateTimeEndStr(DateTime aValue)
         {
-            return aValue.ToString("yyyy-MM-dd 59:59:59");
+            return aValue.ToString("yyyy-MM-dd 23:59:59");
         }
 
         #endregion

@@ -1,5 +1,5 @@
 using log4net.Core;
-using Report.Bll;
+using BLLManager = Report.Bll.BLLManager;
 using Report.Bll.BReportClient;
 using Report.Bll.BReportFactory.OptimizeReport;
 using Report.ExControls.Controls.Date;
@@ -11,7 +11,6 @@ using Report.MainReport.Model;
 using Report.MainReport.Utils;
 using Report.MainReport.View;
 using Report.Model;
-using Report.Model.Business.AccountOptimize;
 using Report.Model.CommEnum;
 using Report.Model.Common;
 using Report.Model.CommonEnum;
@@ -27,7 +26,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using Pro.ServicesAPI.Model.Data;
-using Pro.ServicesAPI.Model.UserPermissionApi;
 
 namespace Report.MainReport.Windows
 {
@@ -138,7 +136,7 @@ namespace Report.MainReport.Windows
             if (cbAccount.SelectedItem != null)
             {
                 selectAcc = cbAccount.SelectedItem as AccountViewModel;
-                mKey = new DBKey() { DBType = EDBType.CompanyDB, Key = selectAcc.OutId };
+                mKey = new DBKey() { DBType = EDBType.CompanyDB, Key = selectAcc.PlatformAccountID.ToString() };
             }
             SetReportName(); //组合报告名
         }

@@ -221,7 +221,7 @@ namespace Report.MainReport.Manage
                 if (user != null)
                     ToSelectAccount(user.PlatformAccountID);
                 //检测数据库是否需要升级
-                new CustomProgressBar.TaskProgressBar(new TaskCommand(null, "数据库升级...", LoadControlDataFun, ETaskType.UnCancel, true), barType: false).ShowDialog(); ;
+                new CustomProgressBar.TaskProgressBar(new TaskCommand(null, "数据库升级...", LoadControlDataFun, ETaskType.UnCancel, true), false, false).ShowDialog(); ;
                 return true;
             }
             catch (Exception ex)

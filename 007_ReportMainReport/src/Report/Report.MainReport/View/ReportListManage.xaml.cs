@@ -8,9 +8,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using Report.Bll;
+using BLLManager = Report.Bll.BLLManager;
 using Report.Bll.BReportClient;
 using Report.Model;
+using CommEnum = Report.Model.CommEnum;
 using Report.Model.SQL.Model;
 using Report.Model.SQL.Enum;
 using Report.Model.Common;
@@ -251,7 +252,7 @@ namespace Report.MainReport.View
             {
                 ReportFileFilter filter = new ReportFileFilter
                 {
-                    AccountId = _Current_User.VAccountID,
+                    AccountId = _GL_Current_User.VAccountID,
                     DeviceType = (DeviceType)(int)cbDeviceType.SelectedValue,
                     StartDate = dp_ReportDateRange.SelectedStartDate,
                     EndDate = dp_ReportDateRange.SelectedEndDate,
@@ -579,10 +580,10 @@ namespace Report.MainReport.View
                 switch (btnTag.ToLower())
                 {
                     case "ppt":
-                        fileType = FileExtension.DOC;
+                        fileType = FileExtension.PPTX;
                         if (__PermissionConfig != null && !__PermissionConfig.IsShowPPT)
                         {
-                            fileTypeLimit = new FileTypeLimit(FileExtension.DOC);
+                            fileTypeLimit = new FileTypeLimit(FileExtension.PPTX);
                         }
                         break;
                     case "pdf":
@@ -873,9 +874,9 @@ namespace Report.MainReport.View
                     if (result)
                     {
                         ListFileInfoSource.Remove(file);
-                        if (File.Exists(Path.Combine(BGlobalConfig.ReportFileFolder, file.FileUuid + "." + file.FileExtension)))
+                        if (File.Exists(Path.Combine(BGlobalConfig.ReportFileFolder, file.FileName + "." + file.FileExtension)))
                         {
-                            File.Delete(Path.Combine(BGlobalConfig.ReportFileFolder, file.FileUuid + "." + file.FileExtension));
+                            File.Delete(Path.Combine(BGlobalConfig.ReportFileFolder, file.FileName + "." + file.FileExtension));
                         }
                     }
                 }
@@ -910,7 +911,7 @@ namespace Report.MainReport.View
                 string filePath = Path.Combine(BGlobalConfig.ReportFileFolder, fileName);
                 if (!File.Exists(filePath))
                     return;
-                Process.Start(filePath);
+                Process.Start(new ProcessStartInfo(filePath) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -924,7 +925,7 @@ namespace Report.MainReport.View
             {
                 if (reportFile != null)
                 {
-                    string fileName = reportFile.FileUuid + "." + reportFile.FileExtension;
+                    string fileName = reportFile.FileName + "." + reportFile.FileExtension;
                     string filePath = Path.Combine(BGlobalConfig.ReportFileFolder, fileName);
                     if (File.Exists(filePath))
                     {

@@ -1,4 +1,3 @@
-using Privonex.Tracking.Entities;
 using Pro.Common;
 using Report.Bll.BCommons;
 using BLLManager = Report.Bll.BLLManager;
@@ -345,7 +344,7 @@ namespace Report.MainReport.Utils
                     task.Remark = "";
 
                     BReportClient.BReportTask.Update(key,
-                        new List<SqlWhere>(), new List<MReportTask> { task }, new string[] { "TaskStatus", "Remark" });
+                        new List<SqlWhere> { new SqlWhere { ColumnName = "TaskUuid", Search = ESqlSearchSign.Equal, Connection = ESqlConnectionSign.And, Value = aTaskMate.TaskUuid } }, new List<MReportTask> { task }, new string[] { "TaskStatus", "Remark" });
                 }
                 else
                 {

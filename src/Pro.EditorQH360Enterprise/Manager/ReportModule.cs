@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Pro.PlatformQH360;
+using Pro.ServicesAPI.Model.Data;
+using Report.MainReport.Manage;
+using ReportAccountManager = Report.Bll.BLLManager.AccountManager;
+
+namespace Pro.EditorQH360Enterprise.Manager
+{
+    /// <summary>
+    /// 报告模块的宿主一侧: 给报告模块的账户钩子, 绑定/解绑后同步账户
+    /// </summary>
+    internal static class ReportModule
+    {
+        /// <summary>
+        /// 账户列表、按平台账户ID取账户、登录状态、报告合同设置: 都来自合同(UserManager)
+        /// </summary>
+        internal static void SetHooks()
+        {
+            ReportAccountManager.D_GetAccountList = () => UserManager.Accounts == null ? null : new List<AccountViewModel>(UserManager.Accounts);
+            ReportAccountManager.D_GetAccountByOID = FindAccount;
+            ReportAccountManager.CheckClientLoginStatus = (aId, aShowLogin) =>
+            {
+                AccountViewModel aAccount = FindAccount(aId);
+                bool aLoggedIn = aAccount != null && !string.IsNullOrEmpty(aAccount.AccessToken);
+                return new CheckLoginResult { ResultType = aLoggedIn ? LoginResultType.Success : LoginResultType.LoginFailed };
+            };
+            ReportAccountManager.D_GetReportPermission = () => UserManager.ReportPermission;
+        }
+
+        /// <summary>
+        /// 合同下的账户(平台账户ID)
+        /// </summary>
+        private static AccountViewModel FindAccount(long aPlatformAccountID)
+        {
+            return UserManager.Accounts == null ? null : UserManager.Accounts.Find(a => a.PlatformAccountID == aPlatformAccountID);
+        }
+
+        /// <summary>
+        /// 账户管理之后: 新绑定的账户加入报告模块, 解绑的移出
+        /// </summary>
+        internal static void SyncAccounts(List<AccountViewModel> aBefore, List<AccountViewModel> aAfter)
+        {
+            aBefore = aBefore ?? new List<AccountViewModel>();
+            aAfter = aAfter ?? new List<AccountViewModel>();
+            foreach (AccountViewModel aAccount in aAfter)
+            {
+                if (!aBefore.Exists(a => a.PlatformAccountID == aAccount.PlatformAccountID)) MainManager.F_Editor_AddAccount(aAccount);
+            }
+            foreach (AccountViewModel aAccount in aBefore)
+            {
+                if (!aAfter.Exists(a => a.PlatformAccountID == aAccount.PlatformAccountID)) MainManager.F_Editor_DeleteAccount(aAccount.PlatformAccountID);
+            }
+        }
+    }
+}
