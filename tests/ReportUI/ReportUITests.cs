@@ -275,6 +275,18 @@ namespace QH360Enterprise.Tests.ReportUI
         }
 
         [Fact]
+        public void TheSelectedAccountIsKeptForTheNextStart()
+        {
+            Assert.Equal(-1, SettingManager.LoadIsSelectSetting());
+
+            MainManager.ToSelectAccount(mAccount.PlatformAccountID);
+            // an account the contract does not hold changes nothing
+            MainManager.ToSelectAccount(mAccount.PlatformAccountID + 1);
+
+            Assert.Equal((mAccount.PlatformAccountID, OutId), (SettingManager.LoadIsSelectSetting(), BGlobalConfig.CurrentUser.OutId));
+        }
+
+        [Fact]
         public void ReportPermissionIsTheContractsUnpaidUntilATestSetsAPaidOne()
         {
             ReportContractViewModel aUnpaid = BGlobalConfig.ReportPermission;
