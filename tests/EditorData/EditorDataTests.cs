@@ -15,6 +15,7 @@ using Editor.Domain.Common.Report;
 using Editor.Domain.EditorDB;
 using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
+using Pro.Common;
 using Pro.ServicesAPI.Model.Data;
 using Xunit;
 

@@ -8,6 +8,7 @@ using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
 using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
+using Pro.Common;
 
 namespace Editor.BLL.EditorDB
 {

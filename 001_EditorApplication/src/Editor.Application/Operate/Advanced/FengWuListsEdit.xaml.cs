@@ -67,7 +67,7 @@ namespace Editor.Application.Operate.Advanced
                 //初始化
                 if (aData != null && !string.IsNullOrEmpty(aData.Content))
                 {
-                    List<ListsType> xFengWuListsList = Editor.Domain.Common.JsonHelper.Deserialize<List<ListsType>>(aData.Content);
+                    List<ListsType> xFengWuListsList = Pro.Common.JsonHelper.Deserialize<List<ListsType>>(aData.Content);
                     if (xFengWuListsList != null && xFengWuListsList.Count > 0)
                     {
                         FengWuControl.SetControlValue(xFengWuListsList);

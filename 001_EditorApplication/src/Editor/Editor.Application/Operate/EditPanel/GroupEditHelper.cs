@@ -149,8 +149,8 @@ namespace Editor.Application.Operate.EditPanel
                     if (tmpNegativeWordModel.EditType == NegativeWordEditType.Replace)
                     {
                         //许范否定序列化
-                        string tmpNegative = Editor.Domain.Common.JsonHelper.SerializeObject(tmpNegativeWordModel.ReplaceNegative);
-                        string tmpExactNegative = Editor.Domain.Common.JsonHelper.SerializeObject(tmpNegativeWordModel.ReplaceExactNegative);
+                        string tmpNegative = Pro.Common.JsonHelper.SerializeObject(tmpNegativeWordModel.ReplaceNegative);
+                        string tmpExactNegative = Pro.Common.JsonHelper.SerializeObject(tmpNegativeWordModel.ReplaceExactNegative);
 
                         if ((this._model.Negative != tmpNegative) || (this._model.ExactNegative != tmpExactNegative))
                         {
@@ -537,7 +537,7 @@ namespace Editor.Application.Operate.EditPanel
                 if (aModel.RepeatStatus != 0)
                     errors.Add(ErrorManager.GetValidationResult(aModel.RepeatStatus).Message);
 
-                var MoredStatus = Editor.Domain.Common.JsonHelper.Deserialize<List<LocalStatusModel>>(aModel.LocalStatus);
+                var MoredStatus = Pro.Common.JsonHelper.Deserialize<List<LocalStatusModel>>(aModel.LocalStatus);
                 if (MoredStatus != null && MoredStatus.Count > 0)
                 {
                     foreach (var item in MoredStatus)
@@ -620,8 +620,8 @@ namespace Editor.Application.Operate.EditPanel
                     _view.TextBox_Name.Text = model.Name;
                     _view.TextBox_Price.Text = model.Price.ToString("f2");
 
-                    var tmpNegative = Editor.Domain.Common.JsonHelper.Deserialize<List<string>>(model.Negative);
-                    var tmpExactNegative = Editor.Domain.Common.JsonHelper.Deserialize<List<string>>(model.ExactNegative);
+                    var tmpNegative = Pro.Common.JsonHelper.Deserialize<List<string>>(model.Negative);
+                    var tmpExactNegative = Pro.Common.JsonHelper.Deserialize<List<string>>(model.ExactNegative);
 
                     if ((tmpNegative == null || tmpNegative.Count == 0) && (tmpExactNegative == null || tmpExactNegative.Count == 0))
                     {
