@@ -160,7 +160,7 @@ namespace Editor.BLL.EditorDB
         /// <summary>
         /// 重复数: 同一上级下(计划在账户内)内容相同的其他未删除数据
         /// </summary>
-        private static void UpdateRepeatStatus(DbConnection aConn, MItem aRow, EDataType aType)
+        internal static void UpdateRepeatStatus(DbConnection aConn, MItem aRow, EDataType aType)
         {
             List<SqlWhere> _wheres = new List<SqlWhere>()
             {

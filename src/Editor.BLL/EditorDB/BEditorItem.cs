@@ -17,7 +17,7 @@ namespace Editor.BLL.EditorDB
     /// 读取, 新建的默认值/重复/备份, 添加, 粘贴, 删除, 删除后重新添加, 恢复
     /// 各业务类的其他部分写作 public partial class BPlan(不加 static: 本基类在第一部分上)
     /// </summary>
-    public abstract class BEditorItem<T> where T : MItem, new()
+    public abstract partial class BEditorItem<T> where T : MItem, new()
     {
         #region 定义
 

@@ -1,22 +1,33 @@
 using System.Collections.Generic;
-using Editor.BLL.Validate;
+using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
-using Pro.GardeLio;
 
 namespace Editor.BLL.EditorDB
 {
     /// <summary>
-    /// 电话: 校验
+    /// 电话: 字段编辑(EditCommand); 改后的数据标记为修改, 上传时更新线上
     /// </summary>
     public partial class BPhone
     {
+        #region 字段编辑
+
         /// <summary>
-        /// 校验(只查给定的列, null 为全部列; 出价只在 aCheckPrice 时查), 返回错误
+        /// 启用 / 暂停
         /// </summary>
-        public static List<ValidResult> ToValid(DBKey aKey, MPhone aModel, List<string> aColumns = null, bool aCheckPrice = true)
+        public static bool EditPause(TaskCommand aTask, DBKey aKey, List<long> aUuids, EPause aPause)
         {
-            return ItemValidate.Validate(aModel, aColumns, aCheckPrice);
+            return BEdit.Edit(Table, aTask, aKey, aUuids, m => m.Pause = aPause);
         }
+
+        /// <summary>
+        /// 电话号码
+        /// </summary>
+        public static bool EditNum(TaskCommand aTask, DBKey aKey, List<long> aUuids, string aNum)
+        {
+            return BEdit.Edit(Table, aTask, aKey, aUuids, m => m.Num = aNum, "Num");
+        }
+
+        #endregion
     }
 }

@@ -86,10 +86,9 @@ namespace Editor.BLL.Validate
             {
                 _check("Name", ValidHelper.IsEmpty(_plan.Name), 1020);
                 _check("Name", ValidHelper.Bytes(_plan.Name) > 30, 1021);
-                _check("Budget", _plan.Budget != 0 && (_plan.Budget < 50 || _plan.Budget > 1000000), 1022);
+                _check("Budget", _plan.Budget != 0 && (_plan.Budget < 30 || _plan.Budget > 1000000), 1022);
                 _check("EndDate", _plan.EndDate.Date < _plan.StartDate.Date, 1023);
                 _check("StartDate", _plan.EndDate.Date < _plan.StartDate.Date, 1023);
-                _check("PriceRatio", _plan.PriceRatio < 0.1 || _plan.PriceRatio > 10, 1024);
                 _check("Regions", ValidHelper.IsEmpty(_plan.Regions), 1027);
             }
             MGroup _group = aModel as MGroup;

@@ -409,7 +409,7 @@ namespace Editor.Application.Operate.Add
                 ConcurrentDictionary<string, int> aTempDic = new ConcurrentDictionary<string, int>();
 
                 IList<ICSharpCode.AvalonEdit.Document.DocumentLine> aTextBoxAllLines = TextBox_Word.TextArea.Document.Lines;
-                string aWordRegex = @"(?i)(\s*\+)?\s*(\d+)\s*$";
+                string aWordRegex = @"(?i)(\s*\+)\s*(\d+)\s*$";
 
                 aTempDic.Clear();
                 for (int i = 0; i < aTextBoxAllLines.Count; i++)
@@ -470,7 +470,7 @@ namespace Editor.Application.Operate.Add
                 ConcurrentDictionary<string, int> aTempDic = new ConcurrentDictionary<string, int>();
 
                 IList<ICSharpCode.AvalonEdit.Document.DocumentLine> aTextBoxAllLines = TextBox_Word.TextArea.Document.Lines;
-                string aWordRegex = @"(?i)(\s*\+)?\s*(\d+)\s*$";
+                string aWordRegex = @"(?i)(\s*\+)\s*(\d+)\s*$";
 
                 aTempDic.Clear();
                 for (int i = 0; i < aTextBoxAllLines.Count; i++)

@@ -240,9 +240,6 @@ namespace Editor.Application.Operate.Advanced
         {
             try
             {
-                if (IsLoaded == false)
-                    return;
-
                 IList<DocumentLine> lines = TextEditor_ExactNegative.TextArea.Document.Lines;
                 string strRegex = @"[^0-9 a-z A-Z \u4e00-\u9fa5]";
                 _UserExactNegativeDic.Clear();
@@ -278,9 +275,6 @@ namespace Editor.Application.Operate.Advanced
 
             try
             {
-                if (IsLoaded == false)
-                    return;
-
                 IList<DocumentLine> lines = TextEditor_Negative.TextArea.Document.Lines;
                 string strRegex = @"[^0-9 a-z A-Z \u4e00-\u9fa5]";
                 _UserNegativeDic.Clear();

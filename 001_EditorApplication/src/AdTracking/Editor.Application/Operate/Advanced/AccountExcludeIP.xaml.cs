@@ -89,7 +89,7 @@ namespace Editor.Application.Operate.Advanced
                 {
                     var documentLine = lines[i];
                     string lineText = this.TextEditor_tExcludeIP.Document.GetText(documentLine.Offset, documentLine.Length);
-                    lineText = Regex.Replace(lineText, regexip, "");
+                    lineText = Regex.Replace(lineText, @"\s", "");
                     if (!string.IsNullOrEmpty(lineText))
                     {
                         mDicIP[lineText] = 0;

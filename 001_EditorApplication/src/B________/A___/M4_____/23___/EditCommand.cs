@@ -19,6 +19,13 @@ namespace Editor.Application.Command
             TrackingManager.Click(EModuleCode.Editor, 180, "编辑" + Pro.Common.EnumExtensions.GetAttachBinderData(eDataType), EDepth.Root, "");
         }
 
+        //多选编辑的列名带后缀(Flag / Multi / Mulit / Plus / DataMulti_), 凤舞内容为 "Ad": 取原列名
+        private static string EditColumn(object aColumn)
+        {
+            string strc = System.Text.RegularExpressions.Regex.Replace((string)aColumn, "^DataMulti_|(Flag|Multi|Mulit|Plus)$", "");
+            return strc == "Start" || strc == "End" ? strc + "Date" : strc == "Ad" ? "FengWu_Data" : strc;
+        }
+
         //编辑账户
         public static void Account_Edit(DBKey aKey, string aColumn, object aValue)
         {
@@ -43,7 +50,7 @@ namespace Editor.Application.Command
                 }
 
                 DBKey oKey = aParams[0] as DBKey;
-                string strc = (string)aParams[1];
+                string strc = EditColumn(aParams[1]);
                 object value = (object)aParams[2];
                 bool bResult = false;
                 switch (strc)
@@ -102,7 +109,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -202,7 +209,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -270,7 +277,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -353,7 +360,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -435,7 +442,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -498,7 +505,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)
@@ -557,7 +564,7 @@ namespace Editor.Application.Command
 
                 DBKey oKey = aParams[0] as DBKey;
                 List<long> lstSelected = aParams[1] as List<long>;
-                string strc = (string)aParams[2];
+                string strc = EditColumn(aParams[2]);
                 object value = (object)aParams[3];
                 bool bResult = false;
                 switch (strc)

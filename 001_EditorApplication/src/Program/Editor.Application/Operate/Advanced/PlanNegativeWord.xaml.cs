@@ -219,10 +219,6 @@ namespace Editor.Application.Operate.Advanced
         {
             try
             {
-                if (!this.IsLoaded)
-                {
-                    return;
-                }
                 var _Lines = TextEditor_ExactNegative.TextArea.Document.Lines;
                 string _Pattern = @"\r+|\n+";
                 _ExactNegativeRows.Clear();
@@ -252,10 +248,6 @@ namespace Editor.Application.Operate.Advanced
         {
             try
             {
-                if (!this.IsLoaded)
-                {
-                    return;
-                }
                 var _Lines = TextEditor_Negative.TextArea.Document.Lines;
                 string _Pattern = @"[\t]";
                 _NegativeRows.Clear();

@@ -72,9 +72,6 @@ namespace Editor.Application.Operate.FengWu
                 ListsItem4.TextBox_ProductDesc.IsEnabled = false;
                 ListsItem4.mOwner = mOwner;
                 ListsItem4.mKey = mKey;
-
-                CheckBox_ProductDesc.IsChecked = false;
-                HasDesc = false;
             }
             catch (Exception ex)
             {
