@@ -8,6 +8,7 @@ using Editor.BLL.Factory;
 using Editor.BLL.Validate;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.Common.FWEdit;
 using Editor.Domain.EditorDB;
 using Editor.Domain.SQL.Enum;

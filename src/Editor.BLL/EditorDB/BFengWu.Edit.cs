@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.Common.FWEdit;
 using Editor.Domain.EditorDB;
 using Pro.QH360API.Model.Request.FengWuRequest;
