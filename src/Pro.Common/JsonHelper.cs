@@ -1,6 +1,4 @@
-using Pro.Common;
-
-namespace Editor.Domain.Common
+namespace Pro.Common
 {
     /// <summary>
     /// JSON 序列化(空字符串反序列化为默认值)
