@@ -1,6 +1,7 @@
 using Editor.Application.CustomControls.CustomScheduleSelector;
 using System;
 using Editor.Domain.Common;
+using Pro.Common;
 using Pro.ExControls.Windows;
 using System.Collections.Generic;
 

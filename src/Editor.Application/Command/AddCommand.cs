@@ -9,6 +9,7 @@ using Editor.BLL.EditorDB;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
+using Pro.Common;
 using Pro.ExControls.Windows;
 
 namespace Editor.Application.Command

@@ -4,6 +4,7 @@ using Editor.BLL.EditorDB;
 using Editor.BLL.Validate;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.Config;
 using Editor.Domain.EditorDB;
 using Pro.ExControls.Windows;

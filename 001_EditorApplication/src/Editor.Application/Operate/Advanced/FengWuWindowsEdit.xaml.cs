@@ -1,5 +1,6 @@
 using Editor.Application.Operate;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.EditorDB;
 using Editor.BLL.Validate;
 using Pro.QH360API.Model.Request.FengWuRequest;

@@ -1,4 +1,5 @@
 using Editor.Domain.Common;
+using Pro.Common;
 using Pro.ExControls.Windows;
 using System;
 using System.Collections.Concurrent;

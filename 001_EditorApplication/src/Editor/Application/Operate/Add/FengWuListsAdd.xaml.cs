@@ -1,5 +1,6 @@
 using Editor.Application.Command;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.Config;
 using Editor.Domain.EditorDB;
 using Editor.Domain.CommEnum;

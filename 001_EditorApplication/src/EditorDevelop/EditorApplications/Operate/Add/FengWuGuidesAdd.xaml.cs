@@ -8,6 +8,7 @@ using Editor.Application.Operate.FengWu;
 using Editor.BLL.EditorDB;
 using Editor.BLL.Validate;
 using Editor.Domain.Common;
+using Pro.Common;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Config;
 using Editor.Domain.EditorDB;
