@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -13,8 +14,10 @@ using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.Common.Export;
 using Editor.Domain.Common.Import;
+using Editor.Domain.Common.Report;
 using Editor.Domain.Config;
 using Editor.Domain.EditorDB;
+using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
 using MiniExcelLibs;
 using Xunit;
@@ -116,7 +119,7 @@ namespace QH360Enterprise.Tests.EditorImportExport
                 _line(new Dictionary<string, string>() { { "推广计划名称", "计划一" }, { "推广组名称", "组一" }, { "出价", "1.5" } }),
                 _line(new Dictionary<string, string>() { { "推广计划名称", "计划一" }, { "推广组名称", "组一" }, { "关键词", "鲜花" }, { "匹配方式", "精确" }, { "出价", "2.3" }, { "访问URL", "http://a.com/1" } }),
                 _line(new Dictionary<string, string>() { { "推广计划名称", "计划一" }, { "推广组名称", "组一" }, { "关键词", "\"玫瑰, 红色\"" }, { "匹配方式", "广泛" } }),
-                _line(new Dictionary<string, string>() { { "推广计划名称", "计划二" }, { "推广组名称", "组二" }, { "创意标题", "买花{鲜花}" }, { "创意描述1", "描述一" }, { "创意描述2", "描述二" }, { "显示URL", "a.com" } }));
+                _line(new Dictionary<string, string>() { { "推广计划名称", "计划二" }, { "推广组名称", "组二" }, { "创意标题", "买花{鲜花}" }, { "创意描述1", "描述一" }, { "创意描述2", "描述二" }, { "显示URL", "a.com" }, { "访问URL", "http://a.com/2" } }));
 
             ImportRun _run = Import(_key, CsvInfo(EPlatformType.QH360, _path, aDesc2: Desc2Operat.Ignore), ImportCsv);
 
@@ -170,9 +173,9 @@ namespace QH360Enterprise.Tests.EditorImportExport
         {
             TestSettings.NewDataFolder();
             DBKey _key = NewAccount();
-            string _path = WriteCsv("推广计划名称,推广单元名称,关键词名称,匹配模式,关键词出价,启用/暂停,创意标题,创意描述第一行,创意描述第二行",
-                "百度计划,百度单元,鲜花速递,短语-核心包含,3.5,暂停,,,",
-                "百度计划,百度单元,,,,,鲜花速递送到家,第一行,第二行");
+            string _path = WriteCsv("推广计划名称,推广单元名称,关键词名称,匹配模式,关键词出价,启用/暂停,创意标题,创意描述第一行,创意描述第二行,访问URL",
+                "百度计划,百度单元,鲜花速递,短语-核心包含,3.5,暂停,,,,",
+                "百度计划,百度单元,,,,,鲜花速递送到家,第一行,第二行,http://b.com");
 
             ImportRun _run = Import(_key, CsvInfo(EPlatformType.Baidu, _path), (t, m) => new CsvImportBaidu(t, m).Import());
 
@@ -198,6 +201,7 @@ namespace QH360Enterprise.Tests.EditorImportExport
                 "坏计划,组,好词,1,",
                 "计划,组,好词,1,",
                 "计划,组,坏价,abc,",
+                "计划,组,这是一个超过四十个字节的关键词一二三四五六七八九十,1,",
                 "计划,,无组词,1,",
                 ",组,无计划词,1,");
 
@@ -207,7 +211,10 @@ namespace QH360Enterprise.Tests.EditorImportExport
             Assert.Equal(new[] { "好词" }, All<MKeyword>(_key).Select(k => k.Word));
             Assert.Equal(new[] { "计划" }, All<MPlan>(_key).Select(p => p.Name));
             Dictionary<string, string> _errors = _run.Errors.ToDictionary(e => e.Name, e => e.Message);
-            Assert.Equal(new[] { "坏计划", "组", "好词", "坏价", "无组词", "无计划词" }.OrderBy(n => n, StringComparer.Ordinal), _errors.Keys.OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "坏计划", "组", "好词", "坏价", "这是一个超过四十个字节的关键词一二三四五六七八九十", "无组词", "无计划词" }.OrderBy(n => n, StringComparer.Ordinal),
+                _errors.Keys.OrderBy(n => n, StringComparer.Ordinal));
+            ImportErrorModel _long = _run.Errors.Single(e => e.Name.StartsWith("这是"));
+            Assert.Equal(new object[] { 1052L, Pro.GardeLio.ErrorManager.GetValidationResult(1052).Message, EDataType.Keyword }, new object[] { _long.ErrorCode, _long.Message, _long.DataType });
             Assert.Contains("每日预算", _errors["坏计划"]);
             Assert.Contains("所属计划", _errors["组"]);
             Assert.Contains("推广组名称", _errors["无组词"]);
@@ -229,15 +236,22 @@ namespace QH360Enterprise.Tests.EditorImportExport
         {
             TestSettings.NewDataFolder();
             DBKey _from = NewAccount("来源账户");
-            string _csv = WriteCsv("推广计划名称,推广组名称,关键词,创意标题,创意描述1", "计划一,组一,鲜花,,", "计划一,组一,,标题,描述", "计划二,组二,玫瑰,,");
+            string _csv = WriteCsv("推广计划名称,推广组名称,关键词,创意标题,创意描述1,访问URL,出价", "计划一,组一,,,,,1", "计划一,组一,鲜花,,,,", "计划一,组一,,标题,描述,http://a.com,", "计划二,组二,玫瑰,,,,");
             Import(_from, CsvInfo(EPlatformType.QH360, _csv), ImportCsv);
             MPlan _source = All<MPlan>(_from).Single(p => p.Name == "计划一");
             _source.Negative = JsonHelper.SerializeObject(new List<long>() { NegativeWordFactory.GetNegativeUUID(_from, "免费") });
             BPlan.Update(_from, _source);
             DBKey _key = NewAccount();
             NegativeWordFactory.GetNegativeUUID(_key, "其他");
+            // ImportPlan: 另一账户的计划列表(按名称搜索), 所选计划与导入名称; 列与表即 ImportPlanViewModel.NAME / TableName(该类带 WPF 类型, 测试中不用)
             ImportPlanSelectModel _select = new ImportPlanSelectModel() { Key = new DBKey() { DBType = EDBType.Default, Key = _from.Key } };
-            _select.DicSelectPlans[_source.UUID] = "新计划";
+            SqlColumn[] _columns = { new SqlColumn() { ColumnName = "UUID" }, new SqlColumn() { ColumnName = JW_Plan.PlanName } };
+            SqlWhere _search = new SqlWhere() { TableName = JW_Plan.TableName, ColumnName = JW_Plan.PlanName, Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Include, Value = "%划一%" };
+            using (DbDataReader _reader = BPlan.GridSelectIndexCommand(_select.Key, new GridReportFilter(), new List<SqlWhere>() { _search }, null, _columns).ExecuteReader())
+            {
+                while (_reader.Read()) _select.DicSelectPlans[Convert.ToInt64(_reader["UUID"])] = "新" + _reader[JW_Plan.PlanName];
+            }
+            Assert.Equal(new[] { _source.UUID }, _select.DicSelectPlans.Keys);
             ImportInfoModel _info = new ImportInfoModel() { PlatformType = EPlatformType.QH360, ImportType = EImportType.Plan, PlanSelect = _select, Setting = new ImportSettingModel() };
 
             ImportRun _run = Import(_key, _info, (t, m) => new AccountImportQH360(t, m).Import());
@@ -245,7 +259,7 @@ namespace QH360Enterprise.Tests.EditorImportExport
             Assert.True(_run.Result.Result);
             Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { EDataType.Plan, EDataType.Group, EDataType.Keyword, EDataType.Idea }.Select(_run.Success));
             MPlan _plan = All<MPlan>(_key).Single();
-            Assert.Equal(new object[] { "新计划", EEditStatus.Add, 0L }, new object[] { _plan.Name, _plan.EditStatus, _plan.ID });
+            Assert.Equal(new object[] { "新计划一", EEditStatus.Add, 0L }, new object[] { _plan.Name, _plan.EditStatus, _plan.ID });
             Assert.Equal("免费", NegativeWordFactory.GetNegativeWord(_key, JsonHelper.Deserialize<List<long>>(_plan.Negative).Single()));
             Assert.Equal("鲜花", All<MKeyword>(_key).Single().Word);
             Assert.Equal(_plan.UUID, All<MIdea>(_key).Single().PlanUUID);
@@ -281,8 +295,8 @@ namespace QH360Enterprise.Tests.EditorImportExport
         {
             string _folder = TestSettings.NewDataFolder();
             DBKey _key = NewAccount();
-            Import(_key, CsvInfo(EPlatformType.QH360, WriteCsv("推广计划名称,推广组名称,关键词,出价,访问URL,创意标题", "计划一,组一,鲜花,2,http://a.com,", "计划一,组一,玫瑰,3,,",
-                "计划一,组一,,,,标题", "计划二,组二,百合,4,,")), ImportCsv);
+            Import(_key, CsvInfo(EPlatformType.QH360, WriteCsv("推广计划名称,推广组名称,关键词,出价,访问URL", "计划一,组一,鲜花,2,http://a.com", "计划一,组一,玫瑰,3,",
+                "计划二,组二,百合,4,")), ImportCsv);
             List<MPlan> _plans = All<MPlan>(_key);
             MKeyword _rose = All<MKeyword>(_key).Single(k => k.Word == "玫瑰");
             MakeOnline(_key, _rose.UUID);

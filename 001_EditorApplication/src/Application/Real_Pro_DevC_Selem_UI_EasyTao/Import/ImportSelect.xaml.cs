@@ -86,7 +86,7 @@ namespace Editor.Application.ImportExport.Import
                 else
                 {
                     model.ImportType = EImportType.Plan;
-                    model.PlanSelect = this.MyImportPlan.GetPlanSelectMap();
+                    model.PlanSelect = this.MyImportPlan.ToGetSelectResult();
                 }
                 model.Setting = this.MyImportSetting.GetSetting();
                 return model;
@@ -206,7 +206,7 @@ namespace Editor.Application.ImportExport.Import
             {
                 //按平台初始化推广计划选择
                 EPlatformType plaform = (EPlatformType)(this.comboBox_Platform.SelectedItem as CommonControlItem).Value;
-                this.MyImportPlan.InitSelData(plaform);
+                this.MyImportPlan.SetAccountSelectItem(plaform);
             }
             catch (Exception ex)
             {

@@ -45,9 +45,9 @@ namespace Editor.Application.ImportExport.Import
         //刷新命令
         private RoutedCommand CommandGridRefresh = new RoutedCommand();
         //当前账户显示列
-        public List<SqlColumn> GridShowColumns;
+        public List<SqlColumn> GridShowColumns = new List<SqlColumn>() { new SqlColumn() { ColumnName = "UUID" }, new SqlColumn() { ColumnName = ImportPlanViewModel.NAME } };
         //索引列
-        public List<SqlColumn> IndexColumns;
+        public List<SqlColumn> IndexColumns = new List<SqlColumn>() { new SqlColumn() { ColumnName = "UUID" }, new SqlColumn() { ColumnName = ImportPlanViewModel.NAME } };
 
         //构造器
         public ImportPlan()
@@ -108,7 +108,7 @@ namespace Editor.Application.ImportExport.Import
                     //数据行所属UUID
                     MyDataGridHelper.UUIDColumn = "UUID";
                     //数据行数据字段
-                    MyDataGridHelper.DataColumns = new List<string>() { AdgroupViewModel.INDEX_NAME };
+                    MyDataGridHelper.DataColumns = new List<string>() { ImportPlanViewModel.NAME };
                     //初始化控件
                     MyDataGridHelper.InitControl();
 

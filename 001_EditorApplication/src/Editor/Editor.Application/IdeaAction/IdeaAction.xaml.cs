@@ -299,7 +299,7 @@ namespace Editor.Application.Operate.ActionPanel
                     model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                     model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                     model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                    ExportCommand.ACF9809prB(key, selectUuid, model);
+                    ExportCommand.DoExportIdeasCsv(key, selectUuid, model);
                 }
             }
             catch (Exception ex)

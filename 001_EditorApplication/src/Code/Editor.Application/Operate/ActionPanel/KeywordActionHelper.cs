@@ -441,7 +441,7 @@ namespace Editor.Application.Operate.ActionPanel
                     model.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                     model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                     model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                    ExportCommand.ToExport(key, indexs, model);
+                    ExportCommand.DoExportKeywordsCsv(key, indexs, model);
                 }    
             }
             catch (Exception ex)

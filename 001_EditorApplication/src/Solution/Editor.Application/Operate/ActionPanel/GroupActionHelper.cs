@@ -390,7 +390,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
                 var data = win.ReturnData;
 
-                ExportCommand.Group(key,selected, data);
+                ExportCommand.DoExportGroupsCsv(key,selected, data);
 
             }
             catch (Exception ex)

@@ -385,7 +385,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var emodel = window.ReturnData;
-                ExportCommand.ExportPlan(key, uuids, emodel);
+                ExportCommand.DoExportPlansCsv(key, uuids, emodel);
             }
             catch (Exception e)
             {
