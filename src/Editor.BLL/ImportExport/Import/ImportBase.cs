@@ -146,7 +146,7 @@ namespace Editor.BLL.ImportExport.Import
                 }
                 foreach (Tuple<ImportNode, MItem, bool> _target in _targets)
                 {
-                    Report(_target.Item1, _target.Item3 ? new ImportReportModel() { DataType = _type.Key } : null);
+                    Report(_target.Item3 ? new ImportReportModel() { DataType = _type.Key } : null);
                     Write(_target.Item2.UUID != 0 ? _target.Item2.UUID : _uuids[_target.Item2], _target.Item1.Children);
                 }
             }
@@ -257,7 +257,7 @@ namespace Editor.BLL.ImportExport.Import
         /// <summary>
         /// 报告一个对象的结果(不修改的已有对象不计数), 进度加一
         /// </summary>
-        private void Report(ImportNode aNode, ImportReportModel aResult)
+        private void Report(ImportReportModel aResult)
         {
             mTask.ReportValue(++mDone, mTotal, aResult);
         }
@@ -267,7 +267,7 @@ namespace Editor.BLL.ImportExport.Import
         /// </summary>
         private MItem Fail(ImportNode aNode, string aMessage, long aCode)
         {
-            Report(aNode, new ImportReportModel()
+            Report(new ImportReportModel()
             {
                 DataType = aNode.DataType,
                 isError = true,
