@@ -33,5 +33,14 @@ namespace Editor.Application.CustomControls.MyControls.GroupPanel
             AddParentNames(aKey, row, (MItem)aModel);
             return row;
         }
+
+        /// <summary>
+        /// 报告: 推广组名称
+        /// </summary>
+        protected override string ReportCondition(MBase aModel, out object aValue)
+        {
+            aValue = ((MGroup)aModel).Name;
+            return "GroupName = @v";
+        }
     }
 }

@@ -42,5 +42,14 @@ namespace Editor.Application.CustomControls.MyControls.KeywordPanel
             row["WordLength"] = ((MKeyword)aModel).Word.Length;
             return row;
         }
+
+        /// <summary>
+        /// 报告: 关键词的线上ID
+        /// </summary>
+        protected override string ReportCondition(MBase aModel, out object aValue)
+        {
+            aValue = aModel.ID;
+            return "ID = @v";
+        }
     }
 }

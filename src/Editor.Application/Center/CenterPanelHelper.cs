@@ -199,7 +199,10 @@ namespace Editor.Application.Center
             foreach (long uuid in aUuids ?? new List<long>())
             {
                 MBase model = mGetByIndex(aKey, uuid);
-                if (model != null) rows.Add(CreateRow(aKey, model));
+                if (model == null) continue;
+                GridRow row = CreateRow(aKey, model);
+                AddReport(aKey, row, model);
+                rows.Add(row);
             }
             return rows;
         }
@@ -210,6 +213,52 @@ namespace Editor.Application.Center
         protected virtual GridRow CreateRow(DBKey aKey, MBase aModel)
         {
             return new GridRow(aModel);
+        }
+
+        /// <summary>
+        /// 报告列的条件: 编辑器报告(关键词的日报告, ReportCacheInfo)中属于此行的数据(如 "ID = @v"), 没有报告为 null
+        /// </summary>
+        protected virtual string ReportCondition(MBase aModel, out object aValue)
+        {
+            aValue = null;
+            return null;
+        }
+
+        /// <summary>
+        /// 报告列: 报告时段(与设备)内的消费、点击、展现、平均点击价格、点击率
+        /// </summary>
+        private void AddReport(DBKey aKey, GridRow aRow, MBase aModel)
+        {
+            object value;
+            string condition = ReportCondition(aModel, out value);
+            GridReportFilter filter = FilterManager.ReportFilter;
+            if (!filter.IsShowReport || condition == null) return;
+            using (DbCommand command = BLL.Factory.DalFactory.DBManager.DBConn.GetConn(aKey).CreateCommand())
+            {
+                command.CommandText = "SELECT IFNULL(SUM(Cost),0), IFNULL(SUM(Click),0), IFNULL(SUM(Impression),0) FROM ReportCacheInfo WHERE DataDate >= @s AND DataDate <= @e"
+                    + (filter.DeviceType == EDeviceType.All ? "" : " AND DeviceType = " + (int)filter.DeviceType) + " AND " + condition;
+                AddParameter(command, "@s", filter.StartDate.ToString("yyyy-MM-dd 00:00:00"));
+                AddParameter(command, "@e", filter.EndDate.ToString("yyyy-MM-dd 23:59:59"));
+                AddParameter(command, "@v", value);
+                using (DbDataReader reader = command.ExecuteReader())
+                {
+                    if (!reader.Read()) return;
+                    double cost = Convert.ToDouble(reader[0]), click = Convert.ToDouble(reader[1]), impression = Convert.ToDouble(reader[2]);
+                    aRow["RCost"] = cost.ToString("f2");
+                    aRow["RClick"] = click;
+                    aRow["RImpression"] = impression;
+                    aRow["RCpc"] = click > 0 ? (cost / click).ToString("f2") : "0";
+                    aRow["RCtr"] = impression > 0 ? (click / impression).ToString("P2") : "0";
+                }
+            }
+        }
+
+        private static void AddParameter(DbCommand aCommand, string aName, object aValue)
+        {
+            DbParameter parameter = aCommand.CreateParameter();
+            parameter.ParameterName = aName;
+            parameter.Value = aValue;
+            aCommand.Parameters.Add(parameter);
         }
 
         /// <summary>

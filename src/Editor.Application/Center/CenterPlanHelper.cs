@@ -26,5 +26,14 @@ namespace Editor.Application.CustomControls.MyControls.PlanPanel
                 BPlan.GridSelectIndexCommand, (k, u) => BPlan.GetByIndex(k, u),
                 mAction.SetRecordCount, mAction.SetSelectedCount, mEdit.ToLoadData, mEdit.ToClear);
         }
+
+        /// <summary>
+        /// 报告: 计划名称
+        /// </summary>
+        protected override string ReportCondition(MBase aModel, out object aValue)
+        {
+            aValue = ((MPlan)aModel).Name;
+            return "PlanName = @v";
+        }
     }
 }
