@@ -75,7 +75,7 @@ namespace QH360Enterprise.Tests.ReportBll
             BLLFactory.DBManager.DbCon.GetConn(Key(EDBType.Plan));
             BLLFactory.DBManager.DbCon.GetConn(Key(EDBType.Group));
 
-            Assert.True(UpdateDBHelper.ToUpdateDB(new List<AccountViewModel> { new AccountViewModel { OutId = Account } }));
+            Assert.True(UpdateDBHelper.ToUpdateDB(new List<AccountViewModel> { new AccountViewModel { PlatformAccountID = long.Parse(Account) } }));
 
             Assert.Equal("1.0.0.1", Query(EDBType.Plan, "select DataBaseVer from DBVersion")[0][0]);
             Assert.Equal("1.0.0.0", Query(EDBType.Group, "select DataBaseVer from DBVersion")[0][0]);
