@@ -6,7 +6,10 @@ namespace Pro.PlatformQH360
         Success,
         Timeout,
         AccountNormal,
-        NoUCRelation
+        NoUCRelation,
+
+        // 调用方使用的其他名称(编辑器的上传)
+        LoginSucceed = Success, LoginRequestSucceed = Timeout
     }
 
     /// <summary>

@@ -69,7 +69,10 @@ namespace Editor.Domain.CommEnum
     /// </summary>
     public enum EUploadMessageCodeType
     {
+        [AttachBinderData("上传完成")]
         Complate,
+
+        [AttachBinderData("上传未全部完成, 请查看失败信息")]
         Erro
     }
 

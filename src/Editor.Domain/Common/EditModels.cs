@@ -160,6 +160,11 @@ namespace Editor.Domain.Common
     public class LocalStatusModel
     {
         public long ErrorCode { get; set; }
+
+        /// <summary>
+        /// 上传被拒绝时平台给出的信息
+        /// </summary>
+        public string Message { get; set; }
     }
 
     /// <summary>

@@ -5,6 +5,22 @@ using Report.Model;
 namespace Pro.QH360API.Common
 {
     /// <summary>
+    /// 每次API调用的结果事件(剩余配额, 结果码), 编辑器据此记录配额、标记过期账户
+    /// </summary>
+    public static class APICommon
+    {
+        public delegate void APIResultEventHandler(APIResult aResult);
+
+        public static event APIResultEventHandler APIResultEvent;
+
+        internal static void OnAPIResult(APIResult aResult)
+        {
+            APIResultEventHandler aHandler = APIResultEvent;
+            if (aHandler != null) aHandler(aResult);
+        }
+    }
+
+    /// <summary>
     /// 调用凭证: 账户的访问令牌与360账户ID
     /// </summary>
     public class APIAuthHeader

@@ -23,5 +23,17 @@ namespace Pro.QH360API.Services
             aInfo = aData;
             return aResult;
         }
+
+        /// <summary>
+        /// 修改账户的每日预算与排除的IP
+        /// </summary>
+        public APIResult updateInfo(InfoType aInfo)
+        {
+            return QH360Store.Call(mAuth, aStore =>
+            {
+                aStore.Account.budget = aInfo.budget;
+                aStore.Account.excludeIp = aInfo.excludeIp;
+            });
+        }
     }
 }

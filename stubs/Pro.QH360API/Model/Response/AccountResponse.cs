@@ -1,4 +1,6 @@
 // STAND-IN for the 360 API account responses (see README: stubs/Pro.QH360API).
+using System.Collections.Generic;
+
 namespace Pro.QH360API.Model.Response.AccountResponse
 {
     /// <summary>
@@ -23,5 +25,14 @@ namespace Pro.QH360API.Model.Response.AccountResponse
         public double balance { get; set; }
 
         public string status { get; set; }
+
+        /// <summary>
+        /// 排除的IP, 受限网址(计算机 / 移动)
+        /// </summary>
+        public List<string> excludeIp { get; set; } = new List<string>();
+
+        public List<string> domain { get; set; } = new List<string>();
+
+        public List<string> mobileDomain { get; set; } = new List<string>();
     }
 }

@@ -68,9 +68,11 @@ namespace Editor.Application.Online.Download
         ConcurrentDictionary<int, string> Ent_IndexList = new ConcurrentDictionary<int, string>();
         int Ent_Index = 0;
 
-        public DownloadWork()
+        public DownloadWork(DBKey aKey, DownloadSelectInfo aSelect)
         {
             InitializeComponent();
+            mKey = aKey;
+            mSelect = aSelect;
 
             try
             {

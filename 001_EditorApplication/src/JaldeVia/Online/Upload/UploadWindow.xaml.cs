@@ -101,7 +101,7 @@ namespace Editor.Application.Online.Upload
                     var aSelect = new UploadSelectResult();
                     aSelect.DataType = mSelectInfo.DataType;
                     aSelect.UuidList = new List<long>();
-                    aSelect.UuidList.AddRange(mSelectInfo.UUID);
+                    if (mSelectInfo.UUID != null) aSelect.UuidList.AddRange(mSelectInfo.UUID);
                     MyUploadCheck.ToLoadData(mKey, stringBuffer, aSelect);
                 }
             }

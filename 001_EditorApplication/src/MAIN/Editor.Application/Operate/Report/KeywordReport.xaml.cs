@@ -135,7 +135,7 @@ namespace Editor.Application.Operate.Report
                     case EDeviceType.Mobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 AND DeviceType = " + (int)aReportDeviceType + @"
@@ -145,7 +145,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
                     case EDeviceType.PCMobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DESC, SUM(Impression) DESC, SUM(Cost) DESC " + EditorConfig.AccountReport_KeywordCount + @" 
@@ -285,7 +285,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
                     case EDeviceType.Mobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 AND DeviceType = " + (int)aReportDeviceType + @"
@@ -295,7 +295,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
                     case EDeviceType.PCMobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impression) DESC, SUM(Click) DESC, SUM(Cost) DESC " + EditorConfig.AccountReport_KeywordCount + @" 
@@ -391,7 +391,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
                     case EDeviceType.Mobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 AND DeviceType = " + (int)aReportDeviceType + @"
@@ -401,7 +401,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Cost) > 0 ORDER BY SUM(Cost) DESC,
                     case EDeviceType.PCMobile:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
-FROM ReportCacheInfo WITH(NOLOCK) 
+FROM ReportCacheInfo 
 WHERE PromotionPlatform = 1 
 AND (DataDate BETWEEN '" + GetDateTimeBeginStr(aStartDate) + @"' AND '" + GetDateTimeEndStr(aEndDate) + @"')
 GROUP BY PlanName, GroupName, Word HAVING SUM(Cost) > 0 ORDER BY SUM(Cost) DESC, SUM(Click) DESC, SUM(Impression) DESC " + EditorConfig.AccountReport_KeywordCount + @" 

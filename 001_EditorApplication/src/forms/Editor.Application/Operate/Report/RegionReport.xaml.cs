@@ -143,7 +143,7 @@ namespace Editor.Application.Operate.Report
                                         LabelPoint = PointLabel
                                     };
                                     tPs.LabelPosition = PieLabelPosition.OutsideSlice;
-                                    tPs.Fill = mScbList[tIndex];
+                                    tPs.Fill = mScbList[tIndex % mScbList.Count];
                                     MyCartesianChart.Series.Add(tPs);
                                     tIndex++;
                                 }
