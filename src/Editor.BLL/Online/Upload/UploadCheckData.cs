@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using Editor.BLL.EditorDB;
+using Editor.BLL.Validate;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.Common.StringCache;
@@ -12,6 +13,7 @@ using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
 using Pro.Common;
 using Pro.GardeLio;
+using Pro.QH360API.Model.Request.FengWuRequest;
 
 namespace Editor.BLL.Online.Upload
 {
@@ -103,11 +105,25 @@ namespace Editor.BLL.Online.Upload
         }
 
         /// <summary>
-        /// 新增与修改的数据的校验
+        /// 新增与修改的数据的校验(B*.ToValid; 凤舞按类型校验内容)
         /// </summary>
         private static List<ValidResult> Valid(DBKey aKey, MItem aRow)
         {
-            return new List<ValidResult>();
+            switch (aRow)
+            {
+                case MPlan _plan: return BPlan.ToValid(aKey, _plan);
+                case MGroup _group: return BGroup.ToValid(aKey, _group);
+                case MKeyword _keyword: return BKeyword.ToValid(aKey, _keyword);
+                case MIdea _idea: return BIdea.ToValid(aKey, _idea);
+                case MSublink _sublink: return BSublink.ToValid(aKey, _sublink);
+                case MPhone _phone: return BPhone.ToValid(aKey, _phone);
+            }
+            MFengWu _fengWu = (MFengWu)aRow;
+            ValidResult _result = _fengWu.FWType == EFWType.Windows ? FengWuWindowsValidate.Validate(aKey, JsonHelper.Deserialize<List<WindowsType>>(_fengWu.Content))
+                : _fengWu.FWType == EFWType.Guides ? FengWuGuidesValidate.Validate(aKey, JsonHelper.Deserialize<List<GuidesType>>(_fengWu.Content))
+                : _fengWu.FWType == EFWType.Links ? FengWuLinksValidate.Validate(aKey, JsonHelper.Deserialize<List<LinksType>>(_fengWu.Content))
+                : FengWuListsValidate.Validate(aKey, JsonHelper.Deserialize<List<ListsType>>(_fengWu.Content), _fengWu.HasDesc);
+            return _result.IsError ? new List<ValidResult>() { _result } : new List<ValidResult>();
         }
 
         private static void Add(UploadCheckResult aResult, EUploadDataType aType, EEditStatus aStatus, long aUuid)
