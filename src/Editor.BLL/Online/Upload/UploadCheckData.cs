@@ -25,13 +25,12 @@ namespace Editor.BLL.Online.Upload
     public class UploadCheckData
     {
         private readonly TaskCommand mTask;
-        private readonly StringReference mSameString;
         private readonly UploadSelectResult mSelect;
 
+        /// <param name="aSameString">窗口的共用文字缓冲(业务层不用)</param>
         public UploadCheckData(TaskCommand aTask, StringReference aSameString, UploadSelectResult aSelect)
         {
             mTask = aTask;
-            mSameString = aSameString;
             mSelect = aSelect;
         }
 

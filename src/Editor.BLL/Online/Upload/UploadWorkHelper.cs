@@ -31,15 +31,14 @@ namespace Editor.BLL.Online.Upload
         private readonly TaskCommand mTask;
         private readonly DBKey mKey;
         private readonly UploadCheckResult mCheck;
-        private readonly StringReference mSameString;
         private int mDone, mTotal;
 
+        /// <param name="aSameString">窗口的共用文字缓冲(业务层不用)</param>
         public UploadWorkHelper(TaskCommand aTask, DBKey aKey, UploadCheckResult aCheck, StringReference aSameString)
         {
             mTask = aTask;
             mKey = aKey;
             mCheck = aCheck;
-            mSameString = aSameString;
         }
 
         /// <summary>
