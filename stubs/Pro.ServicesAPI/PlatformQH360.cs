@@ -11,8 +11,9 @@ namespace Pro.PlatformQH360
         /// </summary>
         LoginFailed,
 
-        // 调用方使用的其他名称
-        AccountNormal = Success
+        // 调用方使用的其他名称(报告模块; 编辑器的上传)
+        AccountNormal = Success,
+        LoginSucceed = Success, LoginRequestSucceed = Timeout
     }
 
     /// <summary>

@@ -12,18 +12,13 @@ namespace Pro.EditorQH360Enterprise.Manager
     internal static class ReportModule
     {
         /// <summary>
-        /// 账户列表、按平台账户ID取账户、登录状态、报告合同设置: 都来自合同(UserManager)
+        /// 账户列表、按平台账户ID取账户、报告合同设置: 都来自合同(UserManager); 登录状态问平台
         /// </summary>
         internal static void SetHooks()
         {
             ReportAccountManager.D_GetAccountList = () => UserManager.Accounts == null ? null : new List<AccountViewModel>(UserManager.Accounts);
             ReportAccountManager.D_GetAccountByOID = FindAccount;
-            ReportAccountManager.CheckClientLoginStatus = (aId, aShowLogin) =>
-            {
-                AccountViewModel aAccount = FindAccount(aId);
-                bool aLoggedIn = aAccount != null && !string.IsNullOrEmpty(aAccount.AccessToken);
-                return new CheckLoginResult { ResultType = aLoggedIn ? LoginResultType.Success : LoginResultType.LoginFailed };
-            };
+            ReportAccountManager.CheckClientLoginStatus = (aId, aShowLogin) => ClientLogin.CheckClientLoginStatus(aId);
             ReportAccountManager.D_GetReportPermission = () => UserManager.ReportPermission;
         }
 
