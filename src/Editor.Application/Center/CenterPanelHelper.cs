@@ -84,7 +84,7 @@ namespace Editor.Application.Center
             {
                 mSetRecordCount?.Invoke(total.ToString());
                 mSetSelectedCount?.Invoke(selected.ToString());
-                if (mSelectAll != null) mSelectAll.IsChecked = total > 0 && selected == total ? true : selected == 0 ? (bool?)false : null;
+                if (mSelectAll != null) InvokeHelper.InvokeOnCheck(mSelectAll, () => mSelectAll.IsChecked = total > 0 && selected == total ? true : selected == 0 ? (bool?)false : null);
             };
             mGrid.GridEditorLoad = () => { if (mKey != null) mLoadEditData?.Invoke(mKey); };
             mGrid.GridSortBindingDataIndex = Sort;
