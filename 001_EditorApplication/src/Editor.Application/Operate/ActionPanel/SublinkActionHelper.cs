@@ -57,9 +57,9 @@ namespace Editor.Application.Operate.ActionPanel
                     Control.comboBox_Search.SelectedItem = 0;
                     Control.comboBox_Search.SelectionChanged += ComboBox_Search_SelectionChanged;
 
-                    Control.RecordCount.RecordLabelStr = "0225523029546657858";
-                    Control.RecordCount.RecordCountTextStr = "0225523029546657968";
-                    Control.RecordCount.SelectedCountTextStr = "0225523029546658008";
+                    Control.RecordCount.RecordLabelStr = "子链计数：";
+                    Control.RecordCount.RecordCountTextStr = "0";
+                    Control.RecordCount.SelectedCountTextStr = "0";
                 }
                 catch (Exception e)
                 {                 
@@ -361,8 +361,8 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 if (Pro.ExControls.Windows.MessageDialog.Show(
-                    "0225523029546658056",
-                    "0225523029546658168",
+                    "这将删除所选的子链，是否继续？",
+                    "提醒",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
                     DeleteCommand.Action(key, indexs);
@@ -428,8 +428,8 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 if (Pro.ExControls.Windows.MessageDialog.Show(
-                    "0225523029546658480",
-                    "0225523029546658592",
+                    "这将还原所选的子链，是否继续？",
+                    "提醒",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
                     RestoreCommand.Action(key, indexs);
