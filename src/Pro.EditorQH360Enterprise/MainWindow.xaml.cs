@@ -9,6 +9,7 @@ using Pro.ServicesAPI.Model.Common;
 using Pro.ServicesAPI.Model.Data;
 using System.Collections.Generic;
 using Report.MainReport;
+using Editor.Application.MainWindow;
 
 namespace Pro.EditorQH360Enterprise
 {
@@ -63,7 +64,9 @@ namespace Pro.EditorQH360Enterprise
             }
             ListBox_Accounts.ItemsSource = UserManager.Accounts;
 
-            // 报告模块: 先给它账户钩子, 再放进报告页
+            // 编辑器与报告模块: 先给它们账户钩子, 再放进各自的页
+            EditorModule.SetHooks(() => Button_AccountManage_Click(this, null));
+            Grid_Editor.Children.Add(new EditorWindow());
             ReportModule.SetHooks();
             Grid_Report.Children.Add(new ReportMain());
         }
@@ -78,6 +81,7 @@ namespace Pro.EditorQH360Enterprise
             new AccountManageWindow { Owner = this }.ShowDialog();
             ListBox_Accounts.ItemsSource = UserManager.Accounts;
             ReportModule.SyncAccounts(aBefore, UserManager.Accounts);
+            EditorModule.SyncAccounts(aBefore, UserManager.Accounts);
         }
 
         #endregion

@@ -131,19 +131,19 @@ namespace Editor.Application.Operate.Advanced
                 //类型
                 this.ComboBox_FengWuType.SelectedValuePath = "Value";
                 this.ComboBox_FengWuType.DisplayMemberPath = "Text";
-                this.ComboBox_FengWuType.SelectedIndex = 0;
                 this.ComboBox_FengWuType.ItemsSource = new ObservableCollection<CommonControlItem>() { new CommonControlItem() { Text = EnumExtensions.GetAttachBinderData(EFWType.Image), Value = (int)EFWType.Image } };
+                this.ComboBox_FengWuType.SelectedIndex = 0;
                 this.ComboBox_FengWuType.SelectionChanged += new SelectionChangedEventHandler(ComboBox_FengWuType_SelectionChanged);
                 //范围 
                 this.ComboBox_FengWuRange.SelectedValuePath = "Value";
                 this.ComboBox_FengWuRange.DisplayMemberPath = "Text";
-                this.ComboBox_FengWuRange.SelectedIndex = 0;
                 this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
+                this.ComboBox_FengWuRange.SelectedIndex = 0;
                 //列数
                 this.ComboBox_FengWuColumn.SelectedValuePath = "Value";
                 this.ComboBox_FengWuColumn.DisplayMemberPath = "Text";
-                this.ComboBox_FengWuColumn.SelectedIndex = 0;
                 this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsImageColoumSource;
+                this.ComboBox_FengWuColumn.SelectedIndex = 0;
                 //图片更改
                 this.Button_ChangeImage1.Click += new RoutedEventHandler(Button_ChangeImage10_Click);
             }

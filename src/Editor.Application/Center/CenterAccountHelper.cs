@@ -10,7 +10,7 @@ using Editor.Domain.Common;
 namespace Editor.Application.Center
 {
     /// <summary>
-    /// 账户面板的控制: 操作栏(上传整个账户), 账户信息与编辑, 账户报告(最近7天, 按报告设备)
+    /// 账户面板的控制: 操作栏(上传整个账户), 账户信息与编辑, 账户报告(最近7天, 按报告设备; 刷新时重新下载)
     /// </summary>
     public class CenterAccountHelper
     {
@@ -24,6 +24,13 @@ namespace Editor.Application.Center
             mPanel = aPanel;
             mAction = new AccountActionHelper(aPanel.ActionPanel_Account);
             mEdit = new AccountEditHelper(aPanel.Edit_Account);
+            // 刷新报告: 在前台重新下载最近7天的账户报告
+            aPanel.Button_ReportRefresh.Click += (s, e) =>
+            {
+                if (!CheckManager.ActionCheck()) return;
+                DateTime end = DateTime.Today.AddDays(-1);
+                Command.ReportCommand.Account_Report(Pro.Common.MyConvert.ToLong(MainManager.CurrentDBKey.Key), end.AddDays(-6), end);
+            };
         }
 
         /// <summary>

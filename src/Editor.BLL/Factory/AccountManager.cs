@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Editor.BLL.EditorDB;
 using Editor.BLL.Online;
-using Editor.BLL.Report;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
-using Editor.Domain.Common.Report;
 using Editor.Domain.EditorDB;
 using Pro.Common;
 using Pro.PlatformQH360;
@@ -119,18 +117,6 @@ namespace Editor.BLL.Factory
             }
             BEditor.Write(aKey, c => BEditor.Account.Dal.Update(c, new MAccount[] { _row }));
             return _ok;
-        }
-    }
-
-    /// <summary>
-    /// 账户报告在后台下载(打开账户时): 最近7天(不含今天)
-    /// </summary>
-    public static class AccountReportManager
-    {
-        public static void ToBackgroundDownload(DBKey aKey)
-        {
-            GridReportFilter _range = new GridReportFilter();
-            new TaskCommand(aKey, "账户报告", (t, p) => t.Complate(new BAccountReport(t).Download(_range.StartDate, _range.EndDate)), ETaskType.Write).AsynExcute();
         }
     }
 }

@@ -60,6 +60,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.ACCOUNT_EXPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 
@@ -124,6 +125,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.PLAN_EXPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 
@@ -193,6 +195,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.GROUP_EXPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 
@@ -261,6 +264,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.KEYWORD_EXPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 
@@ -329,6 +333,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.IDEA_EXPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 

@@ -41,6 +41,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.WRITE_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 

@@ -65,6 +65,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.ACCOUNT_REPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 
@@ -121,6 +122,7 @@ namespace Editor.Application.Command
         {
             if (!ConfigValue.EDITOR_REPORT_OLD)
             {
+                aTaskCommand.Complate(null, null, "strTaskCancel");
                 return;
             }
 

@@ -217,6 +217,10 @@ namespace Editor.Application.Manager
                     //打开账户
                     ToSelectAccount(signViewModel.PlatformAccountID);
                 }
+                else
+                {//没有账户: 提示去账户管理绑定
+                    InvokeHelper.Invoke(Main, () => new Notice() { Owner = System.Windows.Application.Current.MainWindow }.ShowDialog());
+                }
             }
             catch (Exception ex)
             {

@@ -44,6 +44,10 @@ namespace Editor.Application.MainWindow
         /// 编辑器右侧快捷操作控制器
         /// </summary>
         private Operate.ActionPanel.QuickActionHelper mQuickActionHelper;
+        /// <summary>
+        /// 编辑器导航栏(账户 › 计划 › 推广组)控制器
+        /// </summary>
+        private NavigateBarHelper mNavigateBarHelper;
 
         private LIFOTaskTimer mLoadAccountData;
 
@@ -170,6 +174,7 @@ namespace Editor.Application.MainWindow
                 this.mQuickActionHelper = new Operate.ActionPanel.QuickActionHelper(this.mEditorControl.MyQuickAction);
                 this.mBackTaskBarHelper = new BackTaskBar.BackTaskBarHelper(this.mEditorControl.MyBackTaskBar);
                 this.mLoadAccountData = new LIFOTaskTimer(OnLoadAccountTask);
+                this.mNavigateBarHelper = new NavigateBarHelper(this.mEditorControl.MyCenterGrid.MyNavigateBar);
             }
             catch (Exception exp)
             {
@@ -206,6 +211,7 @@ namespace Editor.Application.MainWindow
                 this.mCenterGridHelper.ToClearCenter();
                 this.mNavigateTreeHelper.ToClearTree();
                 this.mAccountTitleHelper.ToClear();
+                this.mNavigateBarHelper.ToClear();
             }
             catch (Exception exp)
             {
@@ -216,6 +222,20 @@ namespace Editor.Application.MainWindow
         public void ToDisplayCenter(DBKey aKey)
         {
             this.mCenterGridHelper.ToDisplayCenter(aKey, false);
+            this.ToSetNavigateBar();
+        }
+
+        /// <summary>
+        /// 导航栏: 树中选中的账户、计划、推广组
+        /// </summary>
+        private void ToSetNavigateBar()
+        {
+            CustomControls.CustomTreeView.TreeViewNode account = this.GetTreeNodeByIndex(-1);
+            List<long> plans = this.GetTreeSelectPlanIndex(), groups = this.GetTreeSelectGroupIndex();
+            CustomControls.CustomTreeView.TreeViewNode plan = plans != null && plans.Count == 1 ? this.GetTreeNodeByIndex(plans[0]) : null;
+            CustomControls.CustomTreeView.TreeViewNode group = groups != null && groups.Count == 1 ? this.GetTreeNodeByIndex(groups[0]) : null;
+            this.mNavigateBarHelper.ToSetNavigateBar(account == null ? "" : account.Data.Name, account == null ? 0 : -1,
+                plan == null ? "" : plan.Data.Name, plan == null ? 0 : plan.Data.UUID, group == null ? "" : group.Data.Name, group == null ? 0 : group.Data.UUID);
         }
 
         #endregion

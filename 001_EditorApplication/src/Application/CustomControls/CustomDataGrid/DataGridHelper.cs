@@ -440,9 +440,9 @@ namespace Editor.Application.CustomControls.CustomDataGrid
                 List<long> collect = new List<long>();
                 if (m_dataGridIndex != null)
                 {
-                    if (m_dataGridIndex.GetCount() > length)
+                    if (m_dataGridIndex.GetCount() > index + length - 1)
                     {
-                        collect = m_dataGridIndex[index, length];
+                        collect = m_dataGridIndex[index, index + length - 1];
                         return collect;
                     }
                     else

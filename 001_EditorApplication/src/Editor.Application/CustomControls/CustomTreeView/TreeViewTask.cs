@@ -337,7 +337,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
                                         return;
                                     }
 
-                                    long planuuid = reader[FieldUtils.Plan.UUID].ToLong();
+                                    long planuuid = reader[FieldUtils.Group.PlanID].ToLong();
                                     planuuids.Add(planuuid);
 
                                 }

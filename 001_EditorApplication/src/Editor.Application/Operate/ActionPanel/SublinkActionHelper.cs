@@ -54,7 +54,7 @@ namespace Editor.Application.Operate.ActionPanel
                     Control.comboBox_Search.SelectedValuePath = "Value";
                     Control.comboBox_Search.DisplayMemberPath = "Header";
                     Control.comboBox_Search.ItemsSource = CommonDataSource.SublinkSearchSource;
-                    Control.comboBox_Search.SelectedItem = 0;
+                    Control.comboBox_Search.SelectedIndex = 0;
                     Control.comboBox_Search.SelectionChanged += ComboBox_Search_SelectionChanged;
 
                     Control.RecordCount.RecordLabelStr = "子链计数：";
@@ -308,7 +308,7 @@ namespace Editor.Application.Operate.ActionPanel
         /// </summary>
         internal void Cut()
         {
-            if ("Yes".IsEquals("No"))
+            if ("No".IsEquals("No"))
             {
                 try
                 {

@@ -141,19 +141,19 @@ namespace Editor.Application.Operate.Advanced
                 //热区类型
                 ComboBox_FengWuType.SelectedValuePath = "Value";
                 ComboBox_FengWuType.DisplayMemberPath = "Text";
-                ComboBox_FengWuType.SelectedIndex = 0;
                 ComboBox_FengWuType.ItemsSource = CommonDataSource.FWTypeSource;
+                ComboBox_FengWuType.SelectedIndex = 0;
                 ComboBox_FengWuType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(ComboBox_FengWuType_SelectionChanged);
                 //热区范围
                 ComboBox_FengWuRange.SelectedValuePath = "Value";
                 ComboBox_FengWuRange.DisplayMemberPath = "Text";
-                ComboBox_FengWuRange.SelectedIndex = 0;
                 ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
+                ComboBox_FengWuRange.SelectedIndex = 0;
                 //热区列
                 ComboBox_FengWuColumn.SelectedValuePath = "Value";
                 ComboBox_FengWuColumn.DisplayMemberPath = "Text";
-                ComboBox_FengWuColumn.SelectedIndex = 0;
                 ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsURLColoumSource;
+                ComboBox_FengWuColumn.SelectedIndex = 0;
             }
             catch (Exception ex)
             {

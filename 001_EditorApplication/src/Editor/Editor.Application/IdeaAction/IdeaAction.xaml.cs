@@ -86,7 +86,7 @@ namespace Editor.Application.Operate.ActionPanel
                 actionControl.comboBox_Search.SelectedValuePath = "Value";
                 actionControl.comboBox_Search.DisplayMemberPath = "Text";
                 actionControl.comboBox_Search.ItemsSource = CommonDataSource.IdeaSearchSource;
-                actionControl.comboBox_Search.SelectedItem = 0;
+                actionControl.comboBox_Search.SelectedIndex = 0;
                 actionControl.comboBox_Search.SelectionChanged += new SelectionChangedEventHandler(ComboBoxSearch_SelectionChanged);
 
                 actionControl.RecordCount.RecordLabelStr = "记录总数";

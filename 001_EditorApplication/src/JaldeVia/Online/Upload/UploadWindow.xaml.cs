@@ -134,7 +134,7 @@ namespace Editor.Application.Online.Upload
                                 {
                                     break;
                                 }
-                                if (MessageDialog.Show("退出任务", "客户端正在上传数据，若退出任务需要向服务器发送取消请求。是否要退出任务", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                                if (MessageDialog.Show("客户端正在上传数据，若退出任务需要向服务器发送取消请求。是否要退出任务", "退出任务", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                                 {
                                     if (mTaskStatus == ETaskStatus.Complete)//防止最后一步报错
                                     {

@@ -20,7 +20,7 @@ namespace Editor.Application.MainWindow
     public class CenterGridHelper
     {
         private EDataType mType = EDataType.cAccount;
-        private EDataType mTmpCenterType = EDataType.cSubLink;
+        private EDataType mTmpCenterType = EDataType.cIdea;
         private CenterGrid mControl;
         private CenterAccountHelper mAccount;
         private CenterGroupHelper mGroup;
@@ -79,7 +79,7 @@ namespace Editor.Application.MainWindow
                 if (this.mControl.DateFrame_ReportRange.SelectedDateType == DateFilterType.cNone)
                 {
                     FilterManager.ReportFilter.IsShowReport = false;
-                    FilterManager.ReportFilter.DeviceType = EDeviceType.cPC;
+                    FilterManager.ReportFilter.DeviceType = EDeviceType.All;
                     FilterManager.ReportFilter.StartDate = DateTime.Now;
                     FilterManager.ReportFilter.EndDate = DateTime.Now;
                     this.ShowReportControl(false);
@@ -88,7 +88,7 @@ namespace Editor.Application.MainWindow
                 else
                 {
                     FilterManager.ReportFilter.IsShowReport = true;
-                    FilterManager.ReportFilter.DeviceType = EDeviceType.cPC;
+                    FilterManager.ReportFilter.DeviceType = (EDeviceType)this.mControl.ComboBox_ReportDevice.SelectedValue;
                     FilterManager.ReportFilter.StartDate = this.mControl.DateFrame_ReportRange.SelectedStartDate;
                     FilterManager.ReportFilter.EndDate = this.mControl.DateFrame_ReportRange.SelectedEndDate;
                     this.ShowReportControl(true);
@@ -155,10 +155,10 @@ namespace Editor.Application.MainWindow
                         switch (tTabItem.Name)
                         {
                             case "IdeaTabItem":
-                                mTmpCenterType = EDataType.cSubLink;
+                                mTmpCenterType = EDataType.cIdea;
                                 break;
                             case "SublinkTabItem":
-                                mTmpCenterType = EDataType.cPhoneKeyword;
+                                mTmpCenterType = EDataType.cSubLink;
                                 break;
 
                             default:
@@ -202,7 +202,7 @@ namespace Editor.Application.MainWindow
                                 this.mType = this.mTmpCenterType;
                                 break;
                             case "PhoneTabItem":
-                                this.mType = EDataType.cIdea;
+                                this.mType = EDataType.cPhoneKeyword;
                                 break;
 
                             case "FengWuTabItem":

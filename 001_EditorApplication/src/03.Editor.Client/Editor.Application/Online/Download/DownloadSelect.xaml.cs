@@ -194,7 +194,7 @@ namespace Editor.Application.Online.Download
                 {
                     if (ReturnData.PlanIDs == null || ReturnData.PlanIDs.Count == 0)
                     {
-                        MessageDialog.Show("警告", "请选择需要下载的账户！", MessageBoxButton.OK);
+                        MessageDialog.Show("请选择需要下载的账户！", "警告", MessageBoxButton.OK);
                         return;
                     }
                 }
@@ -203,7 +203,7 @@ namespace Editor.Application.Online.Download
                 {
                     if (ReturnData.PlanIDs == null || ReturnData.PlanIDs.Count == 0)
                     {
-                        MessageDialog.Show("警告", "请选择需要下载账户，点击账户后面空白区域选择", MessageBoxButton.OK);
+                        MessageDialog.Show("请选择需要下载账户，点击账户后面空白区域选择", "警告", MessageBoxButton.OK);
                         return;
                     }
                 }

@@ -62,7 +62,7 @@ namespace Editor.Application.Operate.ActionPanel
                     this.UIBase.comboBox_Search.SelectedValuePath = "Value";
                     this.UIBase.comboBox_Search.DisplayMemberPath = "Name";
                     this.UIBase.comboBox_Search.ItemsSource = CommonDataSource.KeywordSearchSource;
-                    this.UIBase.comboBox_Search.SelectedItem = 0;
+                    this.UIBase.comboBox_Search.SelectedIndex = 0;
                     this.UIBase.comboBox_Search.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(comboBox_Search_SelectionChanged);
 
                     //計數顯示標題

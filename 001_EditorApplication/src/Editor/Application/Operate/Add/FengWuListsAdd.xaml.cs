@@ -179,7 +179,7 @@ namespace Editor.Application.Operate.Add
                 this.mIndex = this.mTreeViewHelper.GetSelectGroupIndex();
                 if (this.mIndex == null || this.mIndex.Count == 0)
                 {
-                    MessageDialog.Show("系统提示", "请至少选择一个投放计划！", MessageBoxButton.OK);
+                    MessageDialog.Show("请至少选择一个投放计划！", "系统提示", MessageBoxButton.OK);
                     return;
                 }
 

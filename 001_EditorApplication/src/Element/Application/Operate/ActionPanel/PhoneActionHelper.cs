@@ -64,7 +64,7 @@ namespace Editor.Application.Operate.ActionPanel
                 this._aControl.comboBox_Search.SelectedValuePath = "Value";
                 this._aControl.comboBox_Search.DisplayMemberPath = "Text";
                 this._aControl.comboBox_Search.ItemsSource = CommonDataSource.PhoneSearchSource;
-                this._aControl.comboBox_Search.SelectedItem = 0;
+                this._aControl.comboBox_Search.SelectedIndex = 0;
                 this._aControl.comboBox_Search.SelectionChanged += this.comboBox_Search_SelectionChanged;
 
                 this._aControl.RecordCount.RecordLabelStr = "第几条/共(总数):";

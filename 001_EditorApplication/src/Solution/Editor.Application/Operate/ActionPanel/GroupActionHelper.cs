@@ -150,7 +150,7 @@ namespace Editor.Application.Operate.ActionPanel
                 this.Control.comboBox_Search.SelectedValuePath = Res.Value;
                 this.Control.comboBox_Search.DisplayMemberPath = Res.Display;
                 this.Control.comboBox_Search.ItemsSource = CommonDataSource.GroupSearchSource;
-                this.Control.comboBox_Search.SelectedItem = 0;
+                this.Control.comboBox_Search.SelectedIndex = 0;
                 this.Control.comboBox_Search.SelectionChanged += (a, b) =>
                 {
                     try

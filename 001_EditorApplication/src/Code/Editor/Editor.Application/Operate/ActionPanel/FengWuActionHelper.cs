@@ -67,7 +67,7 @@ namespace Editor.Application.Operate.ActionPanel
                 mControl.comboBox_Search.SelectedValuePath = "Value";
                 mControl.comboBox_Search.DisplayMemberPath = "Text";
                 mControl.comboBox_Search.ItemsSource = CommonDataSource.FengWuSearchSource;
-                mControl.comboBox_Search.SelectedItem = (int)0;
+                mControl.comboBox_Search.SelectedIndex = 0;
                 mControl.comboBox_Search.SelectionChanged += Cbx_Search_SelectionChanged;
                 mControl.RecordCount.RecordLabelStr = "记录数：";
                 mControl.RecordCount.RecordCountTextStr = "0";

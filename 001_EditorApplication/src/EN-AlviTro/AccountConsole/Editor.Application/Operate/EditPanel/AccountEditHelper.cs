@@ -108,7 +108,7 @@ namespace Editor.Application.Operate.EditPanel {
                     return;
                 }
 
-                if (MessageDialog.Show(langx.WEN_XIN_TI_SHI, langx.SHI_FOU_HUI_FU_FENG_WU_QIAN_SHU_ZHI, MessageBoxButton.YesNo) == MessageBoxResult.Yes) {
+                if (MessageDialog.Show(langx.SHI_FOU_HUI_FU_FENG_WU_QIAN_SHU_ZHI, langx.WEN_XIN_TI_SHI, MessageBoxButton.YesNo) == MessageBoxResult.Yes) {
                     RestoreCommand.Restore(fKey);
                 }
             }

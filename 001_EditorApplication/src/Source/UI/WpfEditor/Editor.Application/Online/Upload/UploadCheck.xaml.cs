@@ -341,8 +341,8 @@ namespace Editor.Application.Online.Upload
                     if (MessageDialog.Show(UploadLanguageResource.Message31, UploadLanguageResource.Message32, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
                         mTaskCommand.Cancel();
+                        mTaskStatus = ETaskStatus.Cancel;
                     }
-                    mTaskStatus = ETaskStatus.Cancel;
                 }
             }
             catch (Exception ex)
@@ -369,7 +369,7 @@ namespace Editor.Application.Online.Upload
                     //提示,是否要终止任务
                     CancelWork();
                     //触发退出事件
-                    if (UploadCheck_Cancel != null) UploadCheck_Cancel();
+                    if (mTaskStatus == ETaskStatus.Cancel && UploadCheck_Cancel != null) UploadCheck_Cancel();
                 }
             }
             catch (Exception ex)

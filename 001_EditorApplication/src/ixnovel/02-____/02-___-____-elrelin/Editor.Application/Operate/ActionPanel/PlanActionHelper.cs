@@ -67,7 +67,7 @@ namespace Editor.Application.Operate.ActionPanel
                 Control.comboBox_Search.SelectedValuePath = PlanTestField.PlanSearch;
                 Control.comboBox_Search.DisplayMemberPath = PlanTestField.PlanSearchName;
                 Control.comboBox_Search.ItemsSource = CommonDataSource.PlanSearchSource;
-                Control.comboBox_Search.SelectedItem = 0;
+                Control.comboBox_Search.SelectedIndex = 0;
                 Control.comboBox_Search.SelectionChanged += new SelectionChangedEventHandler(comboBox_Search_SelectionChanged);
                 Control.RecordCount.RecordLabelStr = ItemStrRes.Plan;
                 Control.RecordCount.RecordCountTextStr = CtlStrRes.Plan_RecordCount;
