@@ -16,8 +16,8 @@ namespace Report.Bll.ReportDB
         {
             List<T> aList = new List<T>();
             DbCommand aComm = aDal.GetCustomCommand(BLLFactory.DBManager.DbCon.GetConn(aKey), aSql);
-            AddParameter(aComm, "@Start", aStartDate.ToString("yyyy-MM-dd 00:00:00"));
-            AddParameter(aComm, "@End", aEndDate.ToString("yyyy-MM-dd 23:59:59"));
+            aDal.SetParameter(aComm, "@Start", aStartDate.ToString("yyyy-MM-dd 00:00:00"));
+            aDal.SetParameter(aComm, "@End", aEndDate.ToString("yyyy-MM-dd 23:59:59"));
             using (DbDataReader aReader = aDal.ExecuteReader(aComm))
             {
                 while (aReader != null && aReader.Read())
@@ -26,14 +26,6 @@ namespace Report.Bll.ReportDB
                 }
             }
             return aList;
-        }
-
-        private static void AddParameter(DbCommand aComm, string aName, object aValue)
-        {
-            DbParameter aParameter = aComm.CreateParameter();
-            aParameter.ParameterName = aName;
-            aParameter.Value = aValue;
-            aComm.Parameters.Add(aParameter);
         }
     }
 }
