@@ -120,7 +120,7 @@ namespace Report.Model.MReportClient
 
         public void SetStatus(object aValue)
         {
-            Status = (int)MyConvert.ToLong(aValue);
+            Status = MyConvert.ToInt(aValue);
         }
 
         public void SetRemark(object aValue)

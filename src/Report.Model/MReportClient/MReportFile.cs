@@ -225,7 +225,7 @@ namespace Report.Model.MReportClient
 
         public void SetReportType(object aValue)
         {
-            ReportType = (int)MyConvert.ToLong(aValue);
+            ReportType = MyConvert.ToInt(aValue);
         }
 
         public void SetReportDetails(object aValue)
@@ -250,7 +250,7 @@ namespace Report.Model.MReportClient
 
         public void SetFileStatus(object aValue)
         {
-            FileStatus = (int)MyConvert.ToLong(aValue);
+            FileStatus = MyConvert.ToInt(aValue);
         }
 
         public void SetFileSendTime(object aValue)

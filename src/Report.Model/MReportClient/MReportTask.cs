@@ -145,7 +145,7 @@ namespace Report.Model.MReportClient
 
         public void SetReportType(object aValue)
         {
-            ReportType = (int)MyConvert.ToLong(aValue);
+            ReportType = MyConvert.ToInt(aValue);
         }
 
         public void SetReportStartDate(object aValue)
@@ -180,7 +180,7 @@ namespace Report.Model.MReportClient
 
         public void SetTaskStatus(object aValue)
         {
-            TaskStatus = (int)MyConvert.ToLong(aValue);
+            TaskStatus = MyConvert.ToInt(aValue);
         }
 
         public void SetRemark(object aValue)
