@@ -8,6 +8,7 @@ using LiveCharts;
 using LiveCharts.Wpf;
 using Report.Bll.BLLManager;
 using Report.Bll.ReportDB;
+using Report.MainReport.Utils;
 using Report.Model;
 using Report.Model.Common;
 using Report.Model.Config;
@@ -99,9 +100,9 @@ namespace Report.MainReport.ReportChart
                 List<ChartCtrModel> aData = aClicks.Keys.OrderBy(d => d).Select(d => new ChartCtrModel
                 {
                     RDate = d,
-                    PC_Ctr = Ctr(aClicks[d].PC_Click, aViews[d].PC_RImpression),
-                    Mobile_Ctr = Ctr(aClicks[d].Mobile_Click, aViews[d].Mobile_RImpression),
-                    Total_Ctr = Ctr(aClicks[d].Total_Click, aViews[d].Total_RImpression)
+                    PC_Ctr = NumberHelper.GetNumPercent(aClicks[d].PC_Click, aViews[d].PC_RImpression),
+                    Mobile_Ctr = NumberHelper.GetNumPercent(aClicks[d].Mobile_Click, aViews[d].Mobile_RImpression),
+                    Total_Ctr = NumberHelper.GetNumPercent(aClicks[d].Total_Click, aViews[d].Total_RImpression)
                 }).ToList();
                 int aStep = Math.Max(1, (int)Math.Ceiling(aData.Count / (double)ReportConfig.Chart_X_PrettyNum));
                 InvokeHelper.Invoke(AccountCtrChart, () =>
@@ -124,14 +125,6 @@ namespace Report.MainReport.ReportChart
             {
                 MyLog.Log.Print.Error(ex);
             }
-        }
-
-        /// <summary>
-        /// 点击率(%), 保留2位小数
-        /// </summary>
-        private static double Ctr(long aClick, long aImpression)
-        {
-            return Math.Round(aImpression == 0 ? 0 : aClick * 100.0 / aImpression, 2);
         }
     }
 }
