@@ -95,22 +95,14 @@ namespace Report.MainReport.Command
                 bool getBody = (bool)param[2];
 
                 // 先下载报告, 概况再读下载后的数据
-                System.Array.ForEach(new System.Action[] {
-                    () =>
-                    {
-                        if (getBody)
-                        {
-                            GetBodyReport(taskCommand, reportFileFilter);
-                        }
-                    },
-                    () =>
-                    {
-                        if (getBanner)
-                        {
-                            GetBannerReport(taskCommand, reportFileFilter);
-                        }
-                    }
-                }, aStep => aStep());
+                if (getBody)
+                {
+                    GetBodyReport(taskCommand, reportFileFilter);
+                }
+                if (getBanner)
+                {
+                    GetBannerReport(taskCommand, reportFileFilter);
+                }
             }
             catch (Exception ex)
             {
