@@ -99,8 +99,9 @@ namespace ICSharpCode.AvalonEdit
 
         private void UpdateLineNumbers()
         {
+            int aCount = Document.Lines.Count;
             StringBuilder aNumbers = new StringBuilder("1");
-            for (int i = 2; i <= Document.Lines.Count; i++)
+            for (int i = 2; i <= aCount; i++)
             {
                 aNumbers.Append('\n').Append(i);
             }
