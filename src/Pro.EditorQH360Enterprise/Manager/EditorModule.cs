@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Editor.Domain.Common;
 using Pro.ServicesAPI.Model.Data;
 using EditorAccountManager = Editor.BLL.Factory.AccountManager;
@@ -18,8 +17,8 @@ namespace Pro.EditorQH360Enterprise.Manager
         /// </summary>
         internal static void SetHooks(Action aGotoAccountManage)
         {
-            EditorAccountManager.GetAccountList = () => UserManager.Accounts == null ? null : new List<AccountViewModel>(UserManager.Accounts);
-            EditorAccountManager.GetAccountByID = aId => UserManager.Accounts == null ? null : UserManager.Accounts.Find(a => a.PlatformAccountID == aId);
+            EditorAccountManager.GetAccountList = UserManager.CopyAccounts;
+            EditorAccountManager.GetAccountByID = UserManager.FindAccount;
             EditorAccountManager.GotoAccountManage = aGotoAccountManage;
         }
 
@@ -28,16 +27,14 @@ namespace Pro.EditorQH360Enterprise.Manager
         /// </summary>
         internal static void SyncAccounts(List<AccountViewModel> aBefore, List<AccountViewModel> aAfter)
         {
-            aBefore = aBefore ?? new List<AccountViewModel>();
-            aAfter = aAfter ?? new List<AccountViewModel>();
-            foreach (AccountViewModel aAccount in aAfter.Where(a => !aBefore.Exists(b => b.PlatformAccountID == a.PlatformAccountID)))
+            foreach (AccountViewModel aAccount in UserManager.Except(aAfter, aBefore))
             {
                 EditorManager.F_Editor_AddAccount(aAccount);
             }
-            foreach (long aId in aBefore.Select(b => b.PlatformAccountID).Where(id => !aAfter.Exists(a => a.PlatformAccountID == id)))
+            foreach (AccountViewModel aAccount in UserManager.Except(aBefore, aAfter))
             {
-                EditorManager.F_Editor_DeleteAccount(aId);
-                while (!EditorManager.F_Editor_CheckDeleteAccount(aId))
+                EditorManager.F_Editor_DeleteAccount(aAccount.PlatformAccountID);
+                while (!EditorManager.F_Editor_CheckDeleteAccount(aAccount.PlatformAccountID))
                 {
                     DoEventHelper.DoEvent();
                 }

@@ -16,18 +16,10 @@ namespace Pro.EditorQH360Enterprise.Manager
         /// </summary>
         internal static void SetHooks()
         {
-            ReportAccountManager.D_GetAccountList = () => UserManager.Accounts == null ? null : new List<AccountViewModel>(UserManager.Accounts);
-            ReportAccountManager.D_GetAccountByOID = FindAccount;
+            ReportAccountManager.D_GetAccountList = UserManager.CopyAccounts;
+            ReportAccountManager.D_GetAccountByOID = UserManager.FindAccount;
             ReportAccountManager.CheckClientLoginStatus = (aId, aShowLogin) => ClientLogin.CheckClientLoginStatus(aId);
             ReportAccountManager.D_GetReportPermission = () => UserManager.ReportPermission;
-        }
-
-        /// <summary>
-        /// 合同下的账户(平台账户ID)
-        /// </summary>
-        private static AccountViewModel FindAccount(long aPlatformAccountID)
-        {
-            return UserManager.Accounts == null ? null : UserManager.Accounts.Find(a => a.PlatformAccountID == aPlatformAccountID);
         }
 
         /// <summary>
@@ -35,15 +27,13 @@ namespace Pro.EditorQH360Enterprise.Manager
         /// </summary>
         internal static void SyncAccounts(List<AccountViewModel> aBefore, List<AccountViewModel> aAfter)
         {
-            aBefore = aBefore ?? new List<AccountViewModel>();
-            aAfter = aAfter ?? new List<AccountViewModel>();
-            foreach (AccountViewModel aAccount in aAfter)
+            foreach (AccountViewModel aAccount in UserManager.Except(aAfter, aBefore))
             {
-                if (!aBefore.Exists(a => a.PlatformAccountID == aAccount.PlatformAccountID)) MainManager.F_Editor_AddAccount(aAccount);
+                MainManager.F_Editor_AddAccount(aAccount);
             }
-            foreach (AccountViewModel aAccount in aBefore)
+            foreach (AccountViewModel aAccount in UserManager.Except(aBefore, aAfter))
             {
-                if (!aAfter.Exists(a => a.PlatformAccountID == aAccount.PlatformAccountID)) MainManager.F_Editor_DeleteAccount(aAccount.PlatformAccountID);
+                MainManager.F_Editor_DeleteAccount(aAccount.PlatformAccountID);
             }
         }
     }

@@ -65,6 +65,31 @@ namespace Pro.EditorQH360Enterprise.Manager
         }
 
         /// <summary>
+        /// 账户列表的副本(给模块的钩子), 未加载时为空
+        /// </summary>
+        internal static List<AccountViewModel> CopyAccounts()
+        {
+            return Accounts == null ? null : new List<AccountViewModel>(Accounts);
+        }
+
+        /// <summary>
+        /// 合同下的账户(平台账户ID)
+        /// </summary>
+        internal static AccountViewModel FindAccount(long aPlatformAccountID)
+        {
+            return Accounts == null ? null : Accounts.Find(a => a.PlatformAccountID == aPlatformAccountID);
+        }
+
+        /// <summary>
+        /// aFrom 中有而 aOther 中没有的账户(按平台账户ID; 账户管理前后: 新绑定的, 解绑的)
+        /// </summary>
+        internal static List<AccountViewModel> Except(List<AccountViewModel> aFrom, List<AccountViewModel> aOther)
+        {
+            aOther = aOther ?? new List<AccountViewModel>();
+            return (aFrom ?? new List<AccountViewModel>()).FindAll(a => !aOther.Exists(b => b.PlatformAccountID == a.PlatformAccountID));
+        }
+
+        /// <summary>
         /// 失败结果的消息
         /// </summary>
         internal static string GetMessage(ServicesResult aResult)
