@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using Editor.BLL.Factory;
 using Editor.DalSQLite;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
@@ -103,26 +102,6 @@ namespace Editor.BLL.EditorDB
         #endregion
 
         #region 写入
-
-        /// <summary>
-        /// 修改数据: 逐行改后标记为修改(新增的仍为新增), 返回修改的行
-        /// </summary>
-        public List<T> Edit(DBKey aKey, List<long> aUuids, Action<T> aChange)
-        {
-            List<T> _rows = BEditor.Write(aKey, c =>
-            {
-                List<T> _list = Dal.Select(c, new List<SqlWhere>() { UuidWhere("UUID", aUuids) });
-                foreach (T _row in _list)
-                {
-                    aChange(_row);
-                    BEditor.MarkEdited(_row);
-                }
-                Dal.Update(c, _list);
-                return _list;
-            });
-            TreeEditStatusHelper.Update(aKey);
-            return _rows;
-        }
 
         public void UpdateRepeat(T aRow)
         {
