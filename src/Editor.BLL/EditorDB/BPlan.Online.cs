@@ -7,8 +7,6 @@ using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
 using Pro.QH360API.Common;
 using Pro.QH360API.Model.Online;
-using Pro.QH360API.Services;
-using Report.Model;
 
 namespace Editor.BLL.EditorDB
 {
@@ -28,14 +26,9 @@ namespace Editor.BLL.EditorDB
                 aNetMessage = "账户不存在或未登录";
                 return null;
             }
-            List<CampaignInfo> _list;
-            APIResult _result = new CampaignService(_auth).getList(null, out _list);
-            if (_result.Status != ResultStatus.SUCCESS)
-            {
-                aNetMessage = OnlineTables.Message(_result);
-                return null;
-            }
-            return _list.Select(c => new MPlan()
+            List<OnlineItem> _list = OnlineTables.Plan.GetList(_auth, null, ref aNetMessage);
+            if (_list == null) return null;
+            return _list.Cast<CampaignInfo>().Select(c => new MPlan()
             {
                 ID = c.id,
                 Name = c.name ?? "",
