@@ -154,7 +154,7 @@ namespace Editor.BLL.EditorDB
                 }
                 if (aBackup)
                 {
-                    foreach (IGrouping<long, T> _parent in _changed.GroupBy(r => aTable.DataType == EDataType.Plan ? 0 : aTable.DataType == EDataType.Group ? r.PlanUUID : r.GroupUUID))
+                    foreach (IGrouping<long, T> _parent in _changed.GroupBy(r => BEditor.ParentUuid(aTable.DataType, r)))
                     {
                         BEditor.Add(null, aKey, aTable.DataType, new List<long>() { _parent.Key }, _parent.ToList());
                     }

@@ -57,6 +57,14 @@ namespace Editor.BLL.EditorDB
             return aType == EDataType.Plan ? null : aType == EDataType.Group ? "PlanUUID" : "GroupUUID";
         }
 
+        /// <summary>
+        /// 上级(计划 / 推广组)的UUID; 计划为 0
+        /// </summary>
+        public static long ParentUuid(EDataType aType, MItem aRow)
+        {
+            return aType == EDataType.Plan ? 0 : aType == EDataType.Group ? aRow.PlanUUID : aRow.GroupUUID;
+        }
+
         #endregion
 
         #region 公共
@@ -170,7 +178,7 @@ namespace Editor.BLL.EditorDB
                 Plan.Dal.GetWhereNotEqual(ESqlConnectionSign.And, "EditStatus", EEditStatus.Delete)
             };
             string _parent = ParentColumn(aType);
-            if (_parent != null) _wheres.Add(Plan.Dal.GetWhereEqual(ESqlConnectionSign.And, _parent, aType == EDataType.Group ? aRow.PlanUUID : aRow.GroupUUID));
+            if (_parent != null) _wheres.Add(Plan.Dal.GetWhereEqual(ESqlConnectionSign.And, _parent, ParentUuid(aType, aRow)));
             aRow.RepeatStatus = string.IsNullOrEmpty(aRow.RepeatKey) ? 0 : Get(aType).SelectBase(aConn, _wheres).Count;
         }
 
@@ -371,7 +379,7 @@ namespace Editor.BLL.EditorDB
         {
             List<long> _result = new List<long>();
             foreach (IGrouping<long, MItem> _parent in Write(aKey, c => Get(aType).SelectBase(c, Where("UUID", aUuids)).Cast<MItem>().Where(r => r.ID != 0).ToList())
-                .GroupBy(r => aType == EDataType.Plan ? 0 : aType == EDataType.Group ? r.PlanUUID : r.GroupUUID))
+                .GroupBy(r => ParentUuid(aType, r)))
             {
                 List<long> _uuids = _parent.Select(r => r.UUID).ToList();
                 _result.AddRange(Paste(aTask, aKey, _parent.Key, new CopyCutPasteModel() { DataType = aType, Indexs = _uuids, IsCut = true }));
