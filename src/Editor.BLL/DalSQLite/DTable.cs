@@ -53,14 +53,6 @@ namespace Editor.DalSQLite
 
         public string TableName { get; private set; }
 
-        /// <summary>
-        /// 模型属性的列名
-        /// </summary>
-        public string GetColumn(string aProperty)
-        {
-            return mColumns.Where(c => c.Key.Name == aProperty).Select(c => c.Value).FirstOrDefault() ?? aProperty;
-        }
-
         #endregion
 
         #region 条件与排序
