@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Editor.BLL.EditorDB;
 using Editor.BLL.Factory;
+using Editor.BLL.Validate;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.Common.Import;
@@ -241,14 +242,11 @@ namespace Editor.BLL.ImportExport.Import
         #region 校验与报告
 
         /// <summary>
-        /// 校验(B*.ToValid, 与添加、编辑相同的规则; 只被引用的上级不查出价), 不通过时报告失败
+        /// 校验(B*.ToValid 的规则 ItemValidate, 与添加、编辑相同; 只被引用的上级不查出价), 不通过时报告失败
         /// </summary>
         private bool Valid(ImportNode aNode, MItem aModel)
         {
-            bool _price = aNode.Apply != null;
-            List<ValidResult> _errors = aModel is MPlan ? BPlan.ToValid(Key, (MPlan)aModel, null, _price) : aModel is MGroup ? BGroup.ToValid(Key, (MGroup)aModel, null, _price)
-                : aModel is MKeyword ? BKeyword.ToValid(Key, (MKeyword)aModel, null, _price) : aModel is MIdea ? BIdea.ToValid(Key, (MIdea)aModel, null, _price)
-                : aModel is MSublink ? BSublink.ToValid(Key, (MSublink)aModel, null, _price) : aModel is MPhone ? BPhone.ToValid(Key, (MPhone)aModel, null, _price) : new List<ValidResult>();
+            List<ValidResult> _errors = ItemValidate.Validate(aModel, null, aNode.Apply != null);
             if (_errors.Count == 0) return true;
             Fail(aNode, string.Join("; ", _errors.Select(e => e.Message)), _errors[0].ErrorCode);
             return false;

@@ -104,20 +104,12 @@ namespace Editor.BLL.Online.Upload
         }
 
         /// <summary>
-        /// 新增与修改的数据的校验(B*.ToValid; 凤舞按类型校验内容)
+        /// 新增与修改的数据的校验(B*.ToValid 的规则 ItemValidate; 凤舞按类型校验内容)
         /// </summary>
         private static List<ValidResult> Valid(DBKey aKey, MItem aRow)
         {
-            switch (aRow)
-            {
-                case MPlan _plan: return BPlan.ToValid(aKey, _plan);
-                case MGroup _group: return BGroup.ToValid(aKey, _group);
-                case MKeyword _keyword: return BKeyword.ToValid(aKey, _keyword);
-                case MIdea _idea: return BIdea.ToValid(aKey, _idea);
-                case MSublink _sublink: return BSublink.ToValid(aKey, _sublink);
-                case MPhone _phone: return BPhone.ToValid(aKey, _phone);
-            }
-            MFengWu _fengWu = (MFengWu)aRow;
+            MFengWu _fengWu = aRow as MFengWu;
+            if (_fengWu == null) return ItemValidate.Validate(aRow, null, true);
             ValidResult _result = _fengWu.FWType == EFWType.Windows ? FengWuWindowsValidate.Validate(aKey, JsonHelper.Deserialize<List<WindowsType>>(_fengWu.Content))
                 : _fengWu.FWType == EFWType.Guides ? FengWuGuidesValidate.Validate(aKey, JsonHelper.Deserialize<List<GuidesType>>(_fengWu.Content))
                 : _fengWu.FWType == EFWType.Links ? FengWuLinksValidate.Validate(aKey, JsonHelper.Deserialize<List<LinksType>>(_fengWu.Content))
