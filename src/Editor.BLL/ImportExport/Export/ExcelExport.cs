@@ -43,7 +43,7 @@ namespace Editor.BLL.ImportExport.Export
         {
             List<SqlWhere> _wheres = new List<SqlWhere>()
             {
-                BEditor.Plan.Dal.GetWhereContain(ESqlConnectionSign.And, aColumn, aUuids.Distinct().ToArray()),
+                BEditor.Plan.UuidWhere(aColumn, aUuids),
                 BEditor.Plan.Dal.GetWhereNotEqual(ESqlConnectionSign.And, "EditStatus", EEditStatus.Delete)
             };
             return BEditor.Get(aType).SelectBase(BEditor.Conn(mKey), _wheres).Cast<MItem>().ToList();

@@ -98,7 +98,7 @@ namespace Editor.BLL.Online.Upload
             {
                 bool _tree = _type == EDataType.Plan || _type == EDataType.Group;
                 if (_tree ? _type == EDataType.Group && aTable == OnlineTables.Plan : aTable.Local.DataType != _type) return new List<MItem>();
-                _wheres.Add(BEditor.Plan.Dal.GetWhereContain(ESqlConnectionSign.And, _type == EDataType.Plan ? "PlanUUID" : _type == EDataType.Group ? "GroupUUID" : "UUID", (mSelect.UuidList ?? new List<long>()).ToArray()));
+                _wheres.Add(BEditor.Plan.UuidWhere(_type == EDataType.Plan ? "PlanUUID" : _type == EDataType.Group ? "GroupUUID" : "UUID", mSelect.UuidList ?? new List<long>()));
             }
             return aTable.Local.SelectBase(aConn, _wheres).Cast<MItem>().ToList();
         }

@@ -70,7 +70,7 @@ namespace Editor.BLL.Online.Upload
                     ConcurrentDictionary<EEditStatus, List<long>> _status;
                     if (!mCheck.Result.TryGetValue(_table.UploadType, out _status)) continue;
                     mTask.ReportMessage("正在上传" + _table.UploadType.GetAttachBinderData());
-                    List<SqlWhere> _wheres = new List<SqlWhere>() { BEditor.Plan.Dal.GetWhereContain(ESqlConnectionSign.And, "UUID", _status.Values.SelectMany(l => l).ToArray()) };
+                    List<SqlWhere> _wheres = new List<SqlWhere>() { BEditor.Plan.UuidWhere("UUID", _status.Values.SelectMany(l => l)) };
                     foreach (MItem _row in _table.Local.SelectBase(_conn, _wheres).Cast<MItem>().Where(r => r.EditStatus != EEditStatus.None)
                         .OrderBy(r => r.EditStatus == EEditStatus.Delete ? 0 : r.EditStatus == EEditStatus.Edit ? 1 : 2).ToList())
                     {
