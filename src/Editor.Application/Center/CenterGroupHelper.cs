@@ -5,7 +5,6 @@ using Editor.Application.Operate.ActionPanel;
 using Editor.Application.Operate.EditPanel;
 using Editor.BLL.EditorDB;
 using Editor.Domain.CommEnum;
-using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
 
 namespace Editor.Application.CustomControls.MyControls.GroupPanel
@@ -25,13 +24,6 @@ namespace Editor.Application.CustomControls.MyControls.GroupPanel
             InitGrid(aPanel, aPanel.CenterGroupGrid, aPanel.MyScrollBar, aPanel.SelectAllCheck, aPanel.Filter_LabelControl, aPanel.TextBox_Search, new DataGridColumn[] { aPanel.RCost, aPanel.RClick, aPanel.RImpression, aPanel.RCpc, aPanel.RCtr },
                 BGroup.GridSelectIndexCommand, (k, u) => BGroup.GetByIndex(k, u),
                 mAction.SetRecordCountTxt, mAction.SetChooseCountTxt, mEdit.ToLoadData, mEdit.ToClear);
-        }
-
-        protected override GridRow CreateRow(DBKey aKey, MBase aModel)
-        {
-            GridRow row = base.CreateRow(aKey, aModel);
-            AddParentNames(aKey, row, (MItem)aModel);
-            return row;
         }
 
         /// <summary>

@@ -49,7 +49,6 @@ namespace Editor.Application.CustomControls.MyControls.IdeaPanel
         protected override GridRow CreateRow(DBKey aKey, MBase aModel)
         {
             GridRow row = base.CreateRow(aKey, aModel);
-            AddParentNames(aKey, row, (MItem)aModel);
             MIdea idea = (MIdea)aModel;
             row["IdeaContent"] = idea.Title + " | " + idea.Desc1 + " | " + idea.Desc2;
             return row;

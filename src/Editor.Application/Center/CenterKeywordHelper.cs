@@ -38,7 +38,6 @@ namespace Editor.Application.CustomControls.MyControls.KeywordPanel
         protected override GridRow CreateRow(DBKey aKey, MBase aModel)
         {
             GridRow row = base.CreateRow(aKey, aModel);
-            AddParentNames(aKey, row, (MItem)aModel);
             row["WordLength"] = ((MKeyword)aModel).Word.Length;
             return row;
         }

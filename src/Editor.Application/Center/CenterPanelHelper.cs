@@ -208,11 +208,13 @@ namespace Editor.Application.Center
         }
 
         /// <summary>
-        /// 一行的显示数据(各类型可加列)
+        /// 一行的显示数据: 模型各列与所属推广组、计划的名称(各类型可加列)
         /// </summary>
         protected virtual GridRow CreateRow(DBKey aKey, MBase aModel)
         {
-            return new GridRow(aModel);
+            GridRow row = new GridRow(aModel);
+            AddParentNames(aKey, row, (MItem)aModel);
+            return row;
         }
 
         /// <summary>
@@ -264,7 +266,7 @@ namespace Editor.Application.Center
         /// <summary>
         /// 所属推广组与计划的名称(GroupName, PlanName)
         /// </summary>
-        protected static void AddParentNames(DBKey aKey, GridRow aRow, MItem aModel)
+        private static void AddParentNames(DBKey aKey, GridRow aRow, MItem aModel)
         {
             MGroup group = aModel.GroupUUID > 0 && !(aModel is MGroup) ? BLL.EditorDB.BGroup.GetByIndex(aKey, aModel.GroupUUID) : null;
             MPlan plan = aModel.PlanUUID > 0 && !(aModel is MPlan) ? BLL.EditorDB.BPlan.GetByIndex(aKey, aModel.PlanUUID) : null;

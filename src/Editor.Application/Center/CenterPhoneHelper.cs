@@ -5,8 +5,6 @@ using Editor.Application.Operate.ActionPanel;
 using Editor.Application.Operate.EditPanel;
 using Editor.BLL.EditorDB;
 using Editor.Domain.CommEnum;
-using Editor.Domain.Common;
-using Editor.Domain.EditorDB;
 
 namespace Editor.Application.CustomControls.MyControls.PhonePanel
 {
@@ -25,13 +23,6 @@ namespace Editor.Application.CustomControls.MyControls.PhonePanel
             InitGrid(aPanel, aPanel.CenterPhoneGrid, aPanel.MyScrollBar, aPanel.SelectAllCheck, aPanel.Filter_LabelControl, aPanel.TextBox_Search, new DataGridColumn[] { aPanel.RCost, aPanel.RClick, aPanel.RImpression, aPanel.RCpc, aPanel.RCtr },
                 BPhone.GridSelectIndexCommand, (k, u) => BPhone.GetByIndex(k, u),
                 mAction.SetRecordCount, mAction.SetSelectedCount, mEdit.ToLoadData, mEdit.ToClear);
-        }
-
-        protected override GridRow CreateRow(DBKey aKey, MBase aModel)
-        {
-            GridRow row = base.CreateRow(aKey, aModel);
-            AddParentNames(aKey, row, (MItem)aModel);
-            return row;
         }
     }
 }
