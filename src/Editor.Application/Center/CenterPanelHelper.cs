@@ -292,8 +292,9 @@ namespace Editor.Application.Center
                 mGrid.ToClearSelect();
                 return;
             }
-            foreach (long uuid in mGrid.ToGetIndexAll()) mGridControl.SelectIndexDic[uuid] = 0;
-            mGrid.ToSetSelect(mGrid.ToGetIndexAll().FirstOrDefault());
+            List<long> all = mGrid.ToGetIndexAll();
+            foreach (long uuid in all) mGridControl.SelectIndexDic[uuid] = 0;
+            mGrid.ToSetSelect(all.FirstOrDefault());
         }
 
         /// <summary>
