@@ -26,7 +26,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void AddPlan(DBKey aKey)
         {
-            ShowDialog(new PlanAdd(aKey));
+            CommandHelper.ShowDialog(new PlanAdd(aKey));
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Editor.Application.Command
         {
             if (!ParentCheck(aPlans, "计划")) return;
             ItemAdd window = new ItemAdd("新增推广组", "推广组名称(每行一个)", true);
-            ShowDialog(window);
+            CommandHelper.ShowDialog(window);
             if (!window.ReturnResult) return;
             List<MGroup> models = window.ReturnNames.Select(n =>
             {
@@ -54,7 +54,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void ToAdd(DBKey aKey, List<long> aGroups, bool aContinue)
         {
-            ShowDialog(new KeywordAdd(aKey, aGroups, aContinue));
+            CommandHelper.ShowDialog(new KeywordAdd(aKey, aGroups, aContinue));
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void AddIdea(DBKey aKey, List<long> aGroups)
         {
-            ShowDialog(new IdeaAdd(aKey, aGroups));
+            CommandHelper.ShowDialog(new IdeaAdd(aKey, aGroups));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void Action(DBKey aKey, List<long> aGroups)
         {
-            ShowDialog(new SublinkAdd(aKey, aGroups));
+            CommandHelper.ShowDialog(new SublinkAdd(aKey, aGroups));
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Editor.Application.Command
         {
             if (!ParentCheck(aGroups, "推广组")) return;
             ItemAdd window = new ItemAdd("新增电话", "电话号码(每行一个)", false);
-            ShowDialog(window);
+            CommandHelper.ShowDialog(window);
             if (!window.ReturnResult) return;
             List<MPhone> models = window.ReturnNames.Select(n =>
             {
@@ -97,7 +97,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void UndoableAddGroup(DBKey aKey, List<long> aGroups)
         {
-            ShowDialog(new FengWuWindowsAdd(aKey, aGroups));
+            CommandHelper.ShowDialog(new FengWuWindowsAdd(aKey, aGroups));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void UndoableAddGuide(DBKey aKey, List<long> aGroups)
         {
-            ShowDialog(new FengWuGuidesAdd(aKey, aGroups));
+            CommandHelper.ShowDialog(new FengWuGuidesAdd(aKey, aGroups));
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void UndoableAddList(DBKey aKey, List<long> aGroups)
         {
-            ShowDialog(new FengWuListsAdd(aKey, aGroups));
+            CommandHelper.ShowDialog(new FengWuListsAdd(aKey, aGroups));
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace Editor.Application.Command
         {
             if (!ParentCheck(aGroups, "推广组")) return;
             FengWuLinksEdit window = new FengWuLinksEdit(aKey, new MFengWu() { FWType = EFWType.Links });
-            ShowDialog(window);
+            CommandHelper.ShowDialog(window);
             if (!window.Result || window.ReturnData == null) return;
             MFengWu model = new MFengWu();
             BFengWu.SetAddDefault(aKey, model);
@@ -228,13 +228,6 @@ namespace Editor.Application.Command
             if (aParents != null && aParents.Count > 0) return true;
             MessageDialog.Show("请先在左侧选择" + aName + "！", "提示", MessageBoxButton.OK);
             return false;
-        }
-
-        private static void ShowDialog(Window aWindow)
-        {
-            aWindow.Owner = System.Windows.Application.Current.MainWindow;
-            aWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            aWindow.ShowDialog();
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using Editor.Application.CustomControls.CustomProgressBar;
 using Editor.Application.Manager;
 using Editor.BLL.EditorDB;
@@ -51,6 +52,16 @@ namespace Editor.Application.Command
             }
             new TaskProgressBar(task, true, false, false).ShowDialog(aKey);
             return true;
+        }
+
+        /// <summary>
+        /// 在主窗口(或指定窗口)中间打开对话框
+        /// </summary>
+        internal static void ShowDialog(Window aWindow, Window aOwner = null)
+        {
+            aWindow.Owner = aOwner ?? System.Windows.Application.Current.MainWindow;
+            aWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            aWindow.ShowDialog();
         }
 
         /// <summary>

@@ -15,10 +15,7 @@ namespace Editor.Application.Command
         /// </summary>
         public static void DownloadPlanOrKeyword(DBKey aKey, DownloadSelectInfo aSelect, Window aOwner)
         {
-            DownloadWork window = new DownloadWork(aKey, aSelect);
-            window.Owner = aOwner ?? System.Windows.Application.Current.MainWindow;
-            window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            window.ShowDialog();
+            CommandHelper.ShowDialog(new DownloadWork(aKey, aSelect), aOwner);
         }
 
         /// <summary>

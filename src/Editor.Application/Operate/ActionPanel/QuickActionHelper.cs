@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using Editor.Application.Command;
 using Editor.Application.ImportExport.Export;
 using Editor.Application.Manager;
@@ -23,7 +22,7 @@ namespace Editor.Application.Operate.ActionPanel
             mControl.button_Import.Content = "导入";
             mControl.button_Export.Content = "导出";
             mControl.button_Upload.Click += (s, e) => Run(UploadCommand.UploadScheme);
-            mControl.button_Download.Click += (s, e) => Run(k => ShowDialog(new DownloadSelect(k)));
+            mControl.button_Download.Click += (s, e) => Run(k => CommandHelper.ShowDialog(new DownloadSelect(k)));
             mControl.button_Import.Click += (s, e) => Run(ImportCommand.FileImport);
             mControl.button_Export.Click += (s, e) => Run(Export);
         }
@@ -34,7 +33,7 @@ namespace Editor.Application.Operate.ActionPanel
         private static void Export(DBKey aKey)
         {
             AccountExportWindow window = new AccountExportWindow(aKey);
-            ShowDialog(window);
+            CommandHelper.ShowDialog(window);
             if (window.ReturnData != null)
             {
                 ExportCommand.DoExportAccountsExcel(aKey, window.ReturnData);
@@ -52,13 +51,6 @@ namespace Editor.Application.Operate.ActionPanel
             {
                 LogManager.Print.Error(ex);
             }
-        }
-
-        private static void ShowDialog(Window aWindow)
-        {
-            aWindow.Owner = System.Windows.Application.Current.MainWindow;
-            aWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            aWindow.ShowDialog();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Windows;
+using Editor.Application.Command;
 using Editor.Domain.Common;
 using Pro.Common;
 using Pro.ExControls.Windows;
@@ -31,9 +32,7 @@ namespace Editor.Application.Operate.Advanced
 
         public void ToShowDialog()
         {
-            Owner = System.Windows.Application.Current.MainWindow;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            ShowDialog();
+            CommandHelper.ShowDialog(this);
         }
 
         private void Button_Sure_Click(object sender, RoutedEventArgs e)

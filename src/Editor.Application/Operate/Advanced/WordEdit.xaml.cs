@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Editor.Application.Command;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Pro.ExControls.Windows;
@@ -41,9 +42,7 @@ namespace Editor.Application.Operate.Advanced
             {
                 ItemsControl_Columns.Items.Add(new CheckBox() { Content = column.Value, Tag = column.Key, IsChecked = true, Margin = new Thickness(0, 0, 10, 0), VerticalAlignment = VerticalAlignment.Center });
             }
-            Owner = System.Windows.Application.Current.MainWindow;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            ShowDialog();
+            CommandHelper.ShowDialog(this);
         }
 
         private static Dictionary<string, string> GetColumns(EDataType aDataType)
