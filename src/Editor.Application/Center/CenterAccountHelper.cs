@@ -28,8 +28,7 @@ namespace Editor.Application.Center
             aPanel.Button_ReportRefresh.Click += (s, e) =>
             {
                 if (!CheckManager.ActionCheck()) return;
-                DateTime end = DateTime.Today.AddDays(-1);
-                Command.ReportCommand.Account_Report(Pro.Common.MyConvert.ToLong(MainManager.CurrentDBKey.Key), end.AddDays(-6), end);
+                Command.ReportCommand.Account_Report(Pro.Common.MyConvert.ToLong(MainManager.CurrentDBKey.Key), AccountReportManager.StartDate, AccountReportManager.EndDate);
             };
         }
 
@@ -65,8 +64,7 @@ namespace Editor.Application.Center
         {
             DBKey key = mKey ?? MainManager.CurrentDBKey;
             if (key == null) return;
-            DateTime end = DateTime.Today.AddDays(-1);
-            DateTime start = end.AddDays(-6);
+            DateTime start = AccountReportManager.StartDate, end = AccountReportManager.EndDate;
             EDeviceType device = FilterManager.ReportFilter.DeviceType;
             InvokeHelper.InvokeOnCheck(mPanel, () =>
             {

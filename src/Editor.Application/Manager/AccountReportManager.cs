@@ -1,6 +1,6 @@
+using System;
 using Editor.Application.Command;
 using Editor.Domain.Common;
-using Editor.Domain.Common.Report;
 using Pro.Common;
 
 namespace Editor.Application.Manager
@@ -10,10 +10,22 @@ namespace Editor.Application.Manager
     /// </summary>
     public static class AccountReportManager
     {
+        /// <summary>
+        /// 账户报告的时段: 最近7天(不含今天)
+        /// </summary>
+        public static DateTime EndDate
+        {
+            get { return DateTime.Today.AddDays(-1); }
+        }
+
+        public static DateTime StartDate
+        {
+            get { return EndDate.AddDays(-6); }
+        }
+
         public static void ToBackgroundDownload(DBKey aKey)
         {
-            GridReportFilter range = new GridReportFilter();
-            ReportCommand.Account_Report_Background(MyConvert.ToLong(aKey.Key), range.StartDate, range.EndDate);
+            ReportCommand.Account_Report_Background(MyConvert.ToLong(aKey.Key), StartDate, EndDate);
         }
     }
 }
