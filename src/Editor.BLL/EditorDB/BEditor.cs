@@ -52,7 +52,7 @@ namespace Editor.BLL.EditorDB
         /// <summary>
         /// 上级(计划 / 推广组)的列; 计划在账户之下, 没有上级
         /// </summary>
-        private static string ParentColumn(EDataType aType)
+        internal static string ParentColumn(EDataType aType)
         {
             return aType == EDataType.Plan ? null : aType == EDataType.Group ? "PlanUUID" : "GroupUUID";
         }
@@ -135,7 +135,7 @@ namespace Editor.BLL.EditorDB
 
         private static List<SqlWhere> Where(string aColumn, IEnumerable<long> aUuids)
         {
-            return new List<SqlWhere>() { Plan.Dal.GetWhereContain(ESqlConnectionSign.And, aColumn, aUuids.Distinct().ToArray()) };
+            return new List<SqlWhere>() { Plan.UuidWhere(aColumn, aUuids) };
         }
 
         private static void Report(TaskCommand aTask, int aValue, int aMax)
@@ -288,24 +288,24 @@ namespace Editor.BLL.EditorDB
                 aAdded.Add(new KeyValuePair<EDataType, MItem>(aType, _row));
                 if (aType == EDataType.Plan)
                 {
-                    CopyRows(aTask, aConn, EDataType.Group, Children(aConn, Group, "PlanUUID", _source.UUID), _row.UUID, 0, aAdded);
+                    CopyRows(aTask, aConn, EDataType.Group, Children(aConn, Group, "PlanUUID", new long[] { _source.UUID }), _row.UUID, 0, aAdded);
                 }
                 else if (aType == EDataType.Group)
                 {
                     foreach (IBTable _child in GroupChildren)
                     {
-                        CopyRows(aTask, aConn, _child.DataType, Children(aConn, _child, "GroupUUID", _source.UUID), _row.PlanUUID, _row.UUID, aAdded);
+                        CopyRows(aTask, aConn, _child.DataType, Children(aConn, _child, "GroupUUID", new long[] { _source.UUID }), _row.PlanUUID, _row.UUID, aAdded);
                     }
                 }
             }
         }
 
         /// <summary>
-        /// 上级之下未删除的数据
+        /// 上级之下未删除的数据(没有上级列时: 全部未删除的数据)
         /// </summary>
-        private static List<MItem> Children(DbConnection aConn, IBTable aTable, string aParentColumn, long aParent)
+        internal static List<MItem> Children(DbConnection aConn, IBTable aTable, string aParentColumn, IEnumerable<long> aParents)
         {
-            List<SqlWhere> _wheres = Where(aParentColumn, new long[] { aParent });
+            List<SqlWhere> _wheres = aParentColumn == null ? new List<SqlWhere>() : Where(aParentColumn, aParents);
             _wheres.Add(Plan.Dal.GetWhereNotEqual(ESqlConnectionSign.And, "EditStatus", EEditStatus.Delete));
             return aTable.SelectBase(aConn, _wheres).Cast<MItem>().ToList();
         }

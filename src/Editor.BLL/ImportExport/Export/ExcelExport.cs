@@ -41,12 +41,7 @@ namespace Editor.BLL.ImportExport.Export
         /// </summary>
         protected List<MItem> Rows(EDataType aType, string aColumn, List<long> aUuids)
         {
-            List<SqlWhere> _wheres = new List<SqlWhere>()
-            {
-                BEditor.Plan.UuidWhere(aColumn, aUuids),
-                BEditor.Plan.Dal.GetWhereNotEqual(ESqlConnectionSign.And, "EditStatus", EEditStatus.Delete)
-            };
-            return BEditor.Get(aType).SelectBase(BEditor.Conn(mKey), _wheres).Cast<MItem>().ToList();
+            return BEditor.Children(BEditor.Conn(mKey), BEditor.Get(aType), aColumn, aUuids);
         }
 
         /// <summary>

@@ -232,9 +232,7 @@ namespace Editor.BLL.ImportExport.Import
         /// </summary>
         internal static List<MItem> Rows(DBKey aKey, EDataType aType, long aParent)
         {
-            List<SqlWhere> _wheres = new List<SqlWhere>() { BEditor.Plan.Dal.GetWhereNotEqual(ESqlConnectionSign.And, "EditStatus", EEditStatus.Delete) };
-            if (aType != EDataType.Plan) _wheres.Add(BEditor.Plan.Dal.GetWhereEqual(ESqlConnectionSign.And, aType == EDataType.Group ? "PlanUUID" : "GroupUUID", aParent));
-            return BEditor.Get(aType).SelectBase(BEditor.Conn(aKey), _wheres).Cast<MItem>().ToList();
+            return BEditor.Children(BEditor.Conn(aKey), BEditor.Get(aType), BEditor.ParentColumn(aType), new long[] { aParent });
         }
 
         #endregion
