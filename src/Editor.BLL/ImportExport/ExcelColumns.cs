@@ -7,6 +7,7 @@ using System.Text;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.Common.Import;
+using Editor.BLL.Validate;
 using Editor.Domain.EditorDB;
 using MiniExcelLibs;
 using MiniExcelLibs.Csv;
@@ -171,11 +172,6 @@ namespace Editor.BLL.ImportExport
     /// </summary>
     internal static class ExcelFile
     {
-        static ExcelFile()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         /// <summary>
         /// 读 CSV: 第一个非空行为表头, 列名经 aAliases(平台的列名 → 360 的列名)换算; 返回数据行(列名 → 去空格的值)
         /// </summary>
@@ -218,7 +214,7 @@ namespace Editor.BLL.ImportExport
             }
             catch (DecoderFallbackException)
             {
-                return Encoding.GetEncoding("GBK").GetString(aBytes);
+                return ValidHelper.GBK.GetString(aBytes);
             }
         }
 

@@ -16,7 +16,10 @@ namespace Editor.BLL.Validate
     /// </summary>
     internal static class ValidHelper
     {
-        private static readonly Encoding mGBK = GetGBK();
+        /// <summary>
+        /// GBK 编码(长度校验与读各平台导出的 CSV 共用)
+        /// </summary>
+        internal static readonly Encoding GBK = GetGBK();
 
         private static Encoding GetGBK()
         {
@@ -26,7 +29,7 @@ namespace Editor.BLL.Validate
 
         public static int Bytes(string aText)
         {
-            return string.IsNullOrEmpty(aText) ? 0 : mGBK.GetByteCount(aText);
+            return string.IsNullOrEmpty(aText) ? 0 : GBK.GetByteCount(aText);
         }
 
         public static bool IsEmpty(string aText)
