@@ -317,7 +317,7 @@ namespace Editor.BLL.EditorDB
         /// <summary>
         /// 数据及其下的全部数据(计划之下按 PlanUUID, 推广组之下按 GroupUUID)
         /// </summary>
-        private static List<KeyValuePair<IBTable, MItem>> WithChildren(DbConnection aConn, EDataType aType, List<long> aUuids)
+        internal static List<KeyValuePair<IBTable, MItem>> WithChildren(DbConnection aConn, EDataType aType, List<long> aUuids)
         {
             List<KeyValuePair<IBTable, MItem>> _rows = new List<KeyValuePair<IBTable, MItem>>();
             IBTable _table = Get(aType);

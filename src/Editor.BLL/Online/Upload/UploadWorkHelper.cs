@@ -10,7 +10,6 @@ using Editor.Domain.Common;
 using Editor.Domain.Common.StringCache;
 using Editor.Domain.Common.Upload;
 using Editor.Domain.EditorDB;
-using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
 using Pro.Common;
 using Pro.QH360API.Common;
@@ -61,7 +60,7 @@ namespace Editor.BLL.Online.Upload
                 {
                     MAccount _account = BAccount.GetByAccountID(mKey, MyConvert.ToLong(mKey.Key));
                     APIResult _result = new AccountService(_auth).updateInfo(new InfoType() { budget = _account.Budget, excludeIp = JsonHelper.Deserialize<List<string>>(_account.ExcludeIps) ?? new List<string>() });
-                    _ok &= Apply(null, BEditor.Account, EUploadDataType.Account, _account, _account.Name, _result, null);
+                    _ok &= Apply(BEditor.Account, EUploadDataType.Account, _account, _account.Name, _result, null);
                 }
                 // 计划与推广组的线上ID(新增成功后更新), 新增的下级用
                 Dictionary<long, long> _ids = BEditor.Plan.Dal.Select(_conn, null).Cast<MItem>().Concat(BEditor.Group.Dal.Select(_conn, null)).ToDictionary(r => r.UUID, r => r.ID);
@@ -85,7 +84,7 @@ namespace Editor.BLL.Online.Upload
                         }
                         OnlineItem _back;
                         APIResult _result = _table.Upload(_auth, mKey, _row, _plan, _group, out _back);
-                        _ok &= Apply(_table, _table.Local, _table.UploadType, _row, _table.NameOf(_row), _result, _back);
+                        _ok &= Apply(_table.Local, _table.UploadType, _row, _table.NameOf(_row), _result, _back);
                         if (_back != null) _ids[_row.UUID] = _back.id;
                     }
                 }
@@ -102,7 +101,7 @@ namespace Editor.BLL.Online.Upload
         /// <summary>
         /// 一条的结果写回账户库并报告: 成功的清除修改标记(删除的连同其下数据删去), 失败的写入错误
         /// </summary>
-        private bool Apply(IOnlineTable aOnline, IBTable aTable, EUploadDataType aType, MBase aRow, string aName, APIResult aResult, OnlineItem aBack)
+        private bool Apply(IBTable aTable, EUploadDataType aType, MBase aRow, string aName, APIResult aResult, OnlineItem aBack)
         {
             bool _ok = aResult.Status == ResultStatus.SUCCESS;
             bool _deleted = _ok && aRow.EditStatus == EEditStatus.Delete;
@@ -129,11 +128,9 @@ namespace Editor.BLL.Online.Upload
                     aTable.UpdateBase(c, new MBase[] { aRow });
                     return 1;
                 }
-                string _column = aOnline == OnlineTables.Plan ? "PlanUUID" : aOnline == OnlineTables.Group ? "GroupUUID" : "UUID";
-                List<SqlWhere> _wheres = new List<SqlWhere>() { BEditor.Plan.Dal.GetWhereEqual(ESqlConnectionSign.And, _column, aRow.UUID) };
-                foreach (IOnlineTable _table in OnlineTables.All)
+                foreach (IGrouping<IBTable, KeyValuePair<IBTable, MItem>> _table in BEditor.WithChildren(c, aTable.DataType, new List<long>() { aRow.UUID }).GroupBy(r => r.Key))
                 {
-                    _table.Local.DeleteUuids(c, _table.Local.SelectBase(c, _wheres).Select(r => r.UUID).ToList());
+                    _table.Key.DeleteUuids(c, _table.Select(r => r.Value.UUID).ToList());
                 }
                 return 0;
             });
