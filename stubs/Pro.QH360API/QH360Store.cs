@@ -22,14 +22,14 @@ namespace Pro.QH360API
         public const int DefaultQuota = 10000;
 
         /// <summary>
-        /// 结果码: 配额用完 / 请求出错
+        /// 结果码(各有 Error.resx 的消息, 不与本地校验码重合): 配额用完 / 请求出错
         /// </summary>
-        public const int QuotaCode = 1002, RequestErrorCode = 1001;
+        public const int QuotaCode = 80002, RequestErrorCode = 80001;
 
         /// <summary>
         /// 结果码: 对象(或其上级)不存在 / 内容为空 / 同一上级下重复; 账户授权过期 / 访问令牌失效
         /// </summary>
-        public const int NotExistCode = 1003, EmptyCode = 1010, RepeatCode = 1011, ExpiredCode = 80101, TokenCode = 80102;
+        public const int NotExistCode = 80003, EmptyCode = 80010, RepeatCode = 80011, ExpiredCode = 80101, TokenCode = 80102;
 
         private static readonly object mLock = new object();
 

@@ -28,8 +28,6 @@ namespace Pro.ServicesAPI
         /// </summary>
         public Dictionary<long, string> Tokens { get; set; } = new Dictionary<long, string>();
 
-        public long LastAccountID { get; set; }
-
         internal static readonly object Lock = new object();
 
         private static string FilePath

@@ -16,6 +16,7 @@ using Editor.Domain.EditorDB;
 using Editor.Domain.SQL.Enum;
 using Editor.Domain.SQL.Model;
 using Pro.Common;
+using Pro.GardeLio;
 using Pro.ServicesAPI.Model.Data;
 using Xunit;
 
@@ -241,7 +242,8 @@ namespace QH360Enterprise.Tests.EditorData
                 //关键词粘贴到推广组
                 long _pasted = BKeyword.Paste(null, _key, _copy, new CopyCutPasteModel() { DataType = EDataType.Keyword, Indexs = new List<long>() { _words[0] } }).Single();
                 Assert.Equal(_copy, BKeyword.GetByIndex(_key, _pasted).GroupUUID);
-                Assert.Equal(1, BKeyword.GetByIndex(_key, _pasted).RepeatStatus);
+                //重复: 编辑面板显示的是重复自己的消息
+                Assert.Equal("同一上级下已有内容相同的数据", ErrorManager.GetValidationResult(BKeyword.GetByIndex(_key, _pasted).RepeatStatus).Message);
             }
             finally
             {

@@ -12,26 +12,24 @@ using Editor.BLL.Report;
 using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Pro.Common;
+using Pro.GardeLio;
 using Editor.Domain.Common.Download;
 using Editor.Domain.Common.StringCache;
 using Editor.Domain.Common.Upload;
 using Editor.Domain.EditorDB;
 using Editor.Domain.EditorReport;
-using Pro.PlatformQH360;
 using Pro.QH360API;
 using Pro.QH360API.Common;
 using Pro.QH360API.Model.Online;
 using Pro.QH360API.Model.Response.AccountResponse;
 using Pro.QH360API.Model.Response.ReportResponse;
 using Pro.ServicesAPI.Model.Data;
-using Pro.ServicesAPI.Model.Request;
-using Pro.ServicesAPI.ServicesDeploy;
 using Xunit;
 
 namespace QH360Enterprise.Tests.EditorOnline
 {
     /// <summary>
-    /// 编辑器在线: 下载账户, 上传检查与上传, 账户信息、过期与配额, 编辑器报告, 客户端登录检查;
+    /// 编辑器在线: 下载账户, 上传检查与上传, 账户信息、过期与配额, 编辑器报告;
     /// 经360 API替身的账户存储(测试写入)与外壳挂上的账户(测试挂上)
     /// </summary>
     public class EditorOnlineTests : IDisposable
@@ -46,7 +44,7 @@ namespace QH360Enterprise.Tests.EditorOnline
         public EditorOnlineTests()
         {
             TestSettings.NewDataFolder();
-            mOutId = "360" + mID;
+            mOutId = mID.ToString();
             mKey = new DBKey() { DBType = EDBType.Account, Key = mID.ToString() };
             AccountManager.GetAccountByID = aId => aId == mID ? new AccountViewModel() { PlatformAccountID = mID, OutId = mOutId, AccessToken = "token", AccountName = "测试账户" } : null;
             APICommon.APIResultEvent += OnAPIResult;
@@ -295,6 +293,8 @@ namespace QH360Enterprise.Tests.EditorOnline
             LocalStatusModel _status = JsonHelper.Deserialize<List<LocalStatusModel>>(_row.LocalStatus).Single();
             Assert.Equal((EEditStatus.Add, 0L, QH360Store.RepeatCode), (_row.EditStatus, _row.ID, (int)_status.ErrorCode));
             Assert.Contains("百合", _status.Message);
+            //编辑面板: 平台拒绝的结果码有自己的消息
+            Assert.Equal("360平台上同一上级下已有相同的内容", ErrorManager.GetValidationResult(_status.ErrorCode).Message);
             Assert.Equal((EEditStatus.Add, ""), (BKeyword.GetByIndex(mKey, _tulip).EditStatus, BKeyword.GetByIndex(mKey, _tulip).LocalStatus));
             Assert.Equal((1, 0), (Online.Keywords.Count(k => k.word == "百合"), Online.Keywords.Count(k => k.word == "郁金香")));
         }
@@ -338,14 +338,6 @@ namespace QH360Enterprise.Tests.EditorOnline
             Assert.Null(BPlan.GetOnlinePlansInfo(mKey, ref _message));
             Assert.Equal((QH360Store.QuotaCode, 0), (mResults.Last().ResultCode, mResults.Last().QuotaRemain));
             Assert.False(string.IsNullOrEmpty(_message));
-        }
-
-        [Fact]
-        public void CheckClientLoginStatus_AsksThePlatform()
-        {
-            AccountViewModel _bound = AccountInterface.Binding(new MBindAccountReq() { OutId = mOutId, LoginName = "测试账户" }, 1).GetData<AccountViewModel>();
-            Assert.Equal(LoginResultType.Success, AccountManager.CheckClientLoginStatus(_bound.PlatformAccountID, true).ResultType);
-            Assert.Equal(LoginResultType.LoginFailed, AccountManager.CheckClientLoginStatus(_bound.PlatformAccountID + 1, true).ResultType);
         }
 
         #endregion

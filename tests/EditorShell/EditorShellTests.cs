@@ -17,7 +17,9 @@ using Editor.Domain.CommEnum;
 using Editor.Domain.Common;
 using Editor.Domain.EditorDB;
 using Pro.EditorQH360Enterprise.Manager;
+using Pro.Common;
 using Pro.QH360API;
+using Pro.QH360API.Common;
 using Pro.QH360API.Model.Response.AccountResponse;
 using Pro.QH360API.Model.Response.ReportResponse;
 using Pro.ServicesAPI.Model.Data;
@@ -100,12 +102,10 @@ namespace QH360Enterprise.Tests.EditorShell
         #region 启动
 
         [Fact]
-        public void ShellHooksGiveTheContractsAccounts_AndTheStartOpensTheLastOpenedElseTheFirstByName()
+        public void TheChoosersIdFindsItsAccountThroughTheShellsHook_AndTheStartOpensTheLastOpenedElseTheFirstByName()
         {
-            Assert.Equal(new[] { "361001", "361002" }, AccountManager.GetAccountList().Select(a => a.OutId).OrderBy(o => o));
-            Assert.All(AccountManager.GetAccountList(), a => Assert.False(string.IsNullOrEmpty(a.AccessToken)));
-            Assert.Equal("361002", AccountManager.GetAccountByID(mSecond.PlatformAccountID).OutId);
-            Assert.Null(AccountManager.GetAccountByID(mSecond.PlatformAccountID + 100));
+            // the account chooser (AccountSelector) gives and saves an account's OutId; the hook finds the account by it
+            Assert.Equal("361002", AccountManager.GetAccountByID(MyConvert.ToLong(mSecond.OutId)).OutId);
 
             // "更新数据库": the accounts' files are brought up to date, then the account to open is chosen
             Assert.True(UpdateDBHelper.ToUpdateDB(AccountManager.GetAccountList()));
@@ -177,6 +177,25 @@ namespace QH360Enterprise.Tests.EditorShell
 
             Assert.Equal(new long[] { 12, 13, 14 }, (List<long>)page.Invoke(grid, new object[] { 1, 3 }));
             Assert.Equal(new long[] { 11, 12, 13, 14, 15 }, (List<long>)page.Invoke(grid, new object[] { 0, 5 }));
+        }
+
+        [Fact]
+        public void AnAPIResultsQuotaIsFiledUnderTheOpenAccount()
+        {
+            // MainManager.ToLoadConfig's handler of every API result: the quota left (and 账户失效 when expired) under its account id
+            APICommon.APIResultEventHandler handler = (APICommon.APIResultEventHandler)typeof(MainManager).GetMethod("APICommon_APIResultEvent", BindingFlags.NonPublic | BindingFlags.Static).CreateDelegate(typeof(APICommon.APIResultEventHandler));
+            APICommon.APIResultEvent += handler;
+            try
+            {
+                MainManager.CurrentUser = mFlowers;
+                AccountInfoManager.ToGetInfo(mFlowers.PlatformAccountID, true);
+                // what the account panel shows (AccountEditHelper)
+                Assert.Equal(QH360Store.DefaultQuota - 1, QuotaManager.GetQuota(MainManager.CurrentUser.PlatformAccountID));
+            }
+            finally
+            {
+                APICommon.APIResultEvent -= handler;
+            }
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace QH360Enterprise.Tests.ReportBll
         protected ReportBllTestBase()
         {
             TestSettings.NewDataFolder();
-            AccountManager.D_GetAccountByOID = aId => aId.ToString() == Account ? new AccountViewModel { OutId = Account, AccessToken = "token-" + Account } : null;
+            AccountManager.D_GetAccountByOID = aId => aId.ToString() == Account ? new AccountViewModel { PlatformAccountID = aId, OutId = Account, AccessToken = "token-" + Account } : null;
         }
 
         public void Dispose()

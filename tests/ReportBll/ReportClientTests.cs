@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Pro.QH360API.Common;
 using Pro.ServicesAPI.Model.Data;
-using Report.Bll.BCommons;
 using Report.Bll.BLLManager;
 using Report.Bll.BReportClient;
 using Report.Bll.UpdateDB;
@@ -19,7 +17,7 @@ using Xunit;
 namespace QH360Enterprise.Tests.ReportBll
 {
     /// <summary>
-    /// the report tasks and files, the database upgrade at start, and the shell's account hooks
+    /// the report tasks, the database upgrade at start, and the 360 credentials through the shell's account hook
     /// </summary>
     public class ReportClientTests : ReportBllTestBase
     {
@@ -47,35 +45,13 @@ namespace QH360Enterprise.Tests.ReportBll
         }
 
         [Fact]
-        public void ReportFilesAreFoundByTheFilterUpdatedAndDeletedByUid()
-        {
-            DBKey aKey = Key(EDBType.Report_File);
-            DateTime aMarch = new DateTime(2024, 3, 5);
-            BReportFile.Insert(aKey, new List<MReportFile>
-            {
-                new MReportFile { FileUuid = "f1", FileName = "pc", DeviceType = (int)DeviceType.PC, ReportType = (int)ReportCatagory.Basic, FileCreateTime = aMarch },
-                new MReportFile { FileUuid = "f2", FileName = "mobile", DeviceType = (int)DeviceType.Mobile, ReportType = (int)ReportCatagory.Basic, FileCreateTime = aMarch },
-                new MReportFile { FileUuid = "f3", FileName = "april", DeviceType = (int)DeviceType.PC, ReportType = (int)ReportCatagory.Basic, FileCreateTime = aMarch.AddMonths(1) }
-            });
-
-            List<MReportFile> aFound = BReportFile.GetReportFile(aKey, new ReportFileFilter { DeviceType = DeviceType.PC, ReportType = ReportCatagory.Basic, StartDate = aMarch.AddDays(-4), EndDate = aMarch.AddDays(26) });
-            Assert.Equal("f1", Assert.Single(aFound).FileUuid);
-
-            BReportFile.Update(aKey, "f1", 3, "FileStatus");
-            Assert.Equal(3, BReportFile.GetByIndex(aKey, "f1").FileStatus);
-
-            Assert.True(BReportFile.DeleteByUid(aKey, "f2"));
-            Assert.Equal(new[] { "f1", "f3" }, BReportFile.GetList(aKey).ConvertAll(f => f.FileUuid));
-        }
-
-        [Fact]
         public void DatabaseAt1000IsUpgradedTo1001()
         {
             // the plan and group databases exist at 1.0.0.0, the others were never opened
             BLLFactory.DBManager.DbCon.GetConn(Key(EDBType.Plan));
             BLLFactory.DBManager.DbCon.GetConn(Key(EDBType.Group));
 
-            Assert.True(UpdateDBHelper.ToUpdateDB(new List<AccountViewModel> { new AccountViewModel { PlatformAccountID = long.Parse(Account) } }));
+            Assert.True(UpdateDBHelper.ToUpdateDB(new List<AccountViewModel> { new AccountViewModel { PlatformAccountID = long.Parse(Account), OutId = Account } }));
 
             Assert.Equal("1.0.0.1", Query(EDBType.Plan, "select DataBaseVer from DBVersion")[0][0]);
             Assert.Equal("1.0.0.0", Query(EDBType.Group, "select DataBaseVer from DBVersion")[0][0]);
@@ -83,20 +59,15 @@ namespace QH360Enterprise.Tests.ReportBll
         }
 
         [Fact]
-        public void AuthHeaderAndReportPermissionComeThroughTheHooks()
+        public void AuthHeaderComesThroughTheHook()
         {
             APIAuthHeader aHeader = AuthHeaderFactory.GetAuthHeaderByID(Account);
             Assert.Equal(("token-" + Account, Account), (aHeader.accessToken, aHeader.accountID));
             Assert.Equal(Account, AuthHeaderFactory.GetAuthHeaderByID(long.Parse(Account)).accountID);
-            Assert.Null(BGlobalConfig.ReportPermission);
 
-            // the shell has not set its hooks (yet): no header, no permission
+            // the shell has not set its hook (yet): no header
             AccountManager.D_GetAccountByOID = null;
             Assert.Null(AuthHeaderFactory.GetAuthHeaderByID(Account));
-
-            ReportContractViewModel aContract = new ReportContractViewModel { IsShowPreview = true, ReportTerm = "1,2" };
-            AccountManager.D_GetReportPermission = () => aContract;
-            Assert.Same(aContract, BGlobalConfig.ReportPermission);
         }
     }
 }

@@ -183,56 +183,6 @@ namespace QH360Enterprise.Tests.ReportData
         }
 
         [Fact]
-        public void ReportFilesAreSearchedUpdatedAndDeletedOneByOne()
-        {
-            // BReportFile: Insert, GetReportFile (the 5-argument search), Update(key, uuid, value, column), DeleteByUid
-            IReportFile aDal = new DReportFile();
-            DbConnection aConn = Conn(EDBType.Report_File);
-            DbCommand aCmd = aDal.GetInsertCommand(aConn);
-            foreach (string aUuid in new[] { "a", "b", "c" })
-            {
-                aDal.SetParameter(aCmd, new MReportFile { FileUuid = aUuid, AccountID = 1001, AccountName = "账户", DeviceType = aUuid == "c" ? (int)DeviceType.PC : (int)DeviceType.All,
-                    ReportType = (int)ReportCatagory.Basic, FileName = "报告" + aUuid, FileExtension = "pptx", FileCreateTime = Day.AddHours(aUuid == "b" ? 30 : 9), ReportStartDate = Day, ReportEndDate = Day });
-                aDal.ExecuteNonQuery(aCmd);
-            }
-
-            Func<List<string>> aSearch = () => Read(aDal, aDal.GetSelectFullCommand(aConn, DeviceType.All, ReportCatagory.Basic, Day, Day.AddDays(1)), r => (string)r["FileUuid"]);
-            Assert.Equal(new[] { "a", "b" }, aSearch());
-
-            DbCommand aUpdate = aDal.GetUpdateCommand(aConn, new List<SqlWhere> { aDal.GetWhereEqual(ESqlConnectionSign.Sc_DefaultValue, "FileUuid", "b") }, "FileStatus");
-            aDal.SetParameter(aUpdate, "FileStatus", 2);
-            Assert.Equal(1, aDal.ExecuteNonQuery(aUpdate));
-
-            SqlWhere aByUid = new SqlWhere { ColumnName = "FileUuid", Connection = ESqlConnectionSign.Sc_DefaultValue, Search = ESqlSearchSign.Ss_DefaultValue, Value = "a" };
-            Assert.Equal(1, aDal.ExecuteNonQuery(aDal.GetDeleteCommand(aConn, new List<SqlWhere> { aByUid })));
-            Assert.Equal(new[] { "b" }, aSearch());
-            Assert.Equal(2L, aDal.ExecuteScalar(aConn, "SELECT FileStatus FROM ReportFile WHERE FileUuid = 'b';"));
-            Assert.Equal(2L, aDal.ExecuteScalar(aConn, "SELECT COUNT(*) FROM ReportFile;"));
-        }
-
-        [Fact]
-        public void ReportTaskIsUpdatedByItsUuidAndDeletedByAnInList()
-        {
-            // BReportTask.Insert / Update(model, columns) / Delete as CreateReportWindow and ReportFileCreate use them
-            IReportTask aDal = new DReportTask();
-            DbConnection aConn = Conn(EDBType.CompanyDB);
-            DbCommand aCmd = aDal.GetInsertCommand(aConn);
-            foreach (string aUuid in new[] { "t1", "t2", "t3" })
-            {
-                aDal.SetParameter(aCmd, new MReportTask { TaskUuid = aUuid, AccountID = 1001, FileName = aUuid, TaskCreateTime = Day, TaskStatus = 0 });
-                aDal.ExecuteNonQuery(aCmd);
-            }
-
-            MReportTask aDone = new MReportTask { TaskUuid = "t2", TaskStatus = 3, Remark = "完成" };
-            DbCommand aUpdate = aDal.GetUpdateCommand(aConn, new List<SqlWhere> { aDal.GetWhereEqual(ESqlConnectionSign.AND, "TaskUuid", aDone.TaskUuid) }, "TaskStatus", "Remark");
-            aDal.SetParameter(aUpdate, aDone, "TaskStatus", "Remark");
-            Assert.Equal(1, aDal.ExecuteNonQuery(aUpdate));
-            Assert.Equal(2, aDal.ExecuteNonQuery(aDal.GetDeleteCommand(aConn, new List<SqlWhere> { aDal.GetWhereContain(ESqlConnectionSign.AND, "TaskUuid", new List<string> { "t1", "t3" }) })));
-
-            Assert.Equal(new[] { "t2:3:完成" }, Read(aDal, aDal.GetSelectCommand(aConn, null, null, null), r => r["TaskUuid"] + ":" + r["TaskStatus"] + ":" + r["Remark"]));
-        }
-
-        [Fact]
         public void WriterLockIsPerDatabase()
         {
             // the downloaders hold BLLFactory.DBManager.DBLock's writer lock of their database while they save

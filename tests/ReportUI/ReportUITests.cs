@@ -63,7 +63,7 @@ namespace QH360Enterprise.Tests.ReportUI
         }
 
         /// <summary>
-        /// the report module keys every database of an account by its platform account ID
+        /// the report module keys every database of an account by its account id (platform account ID = OutId)
         /// </summary>
         private DBKey Key(EDBType aType)
         {
@@ -162,7 +162,7 @@ namespace QH360Enterprise.Tests.ReportUI
         }
 
         [Fact]
-        public void ReportFilesOfTheCreateWindowAreFoundByTypeDeviceAndDate()
+        public void ReportFilesOfTheCreateWindowAreFoundByTypeDeviceAndDate_AndDeletedByTheirUuid()
         {
             // CreateReportWindow writes the rows under CompanyDB, the list reads them under Report_File
             BReportFile.Insert(Key(EDBType.CompanyDB), new List<MReportFile>
@@ -179,6 +179,11 @@ namespace QH360Enterprise.Tests.ReportUI
 
             ReportCommand.SearchReport(Key(EDBType.Report_File), (f, filter) => aFound = f);
             Assert.Equal(3, aFound.Count);
+
+            // 删除, as ReportListManage.DeleteReport keys it: the file's account id
+            Assert.True(BReportFile.DeleteByUid(new DBKey { DBType = EDBType.Report_File, Key = aFound[0].AccountID.ToString() }, "old"));
+            ReportCommand.SearchReport(Key(EDBType.Report_File), (f, filter) => aFound = f);
+            Assert.Equal(new[] { "now", "pc" }, aFound.Select(f => f.FileUuid).OrderBy(u => u));
         }
 
         #endregion
@@ -256,10 +261,9 @@ namespace QH360Enterprise.Tests.ReportUI
         #region 壳子的钩子
 
         [Fact]
-        public void ShellHooksFindTheContractsAccountsAndFollowBindAndUnbind()
+        public void ShellHooksAnswerTheLoginCheckAndFollowBindAndUnbind()
         {
             long aId = mAccount.PlatformAccountID;
-            Assert.Equal(OutId, AccountManager.D_GetAccountByOID(aId).OutId);
             // both report screens accept the answer for a bound account (Success / AccountNormal)
             Assert.Equal((LoginResultType.AccountNormal, LoginResultType.LoginFailed), (AccountManager.CheckClientLoginStatus(aId, true).ResultType, AccountManager.CheckClientLoginStatus(aId + 1, true).ResultType));
 

@@ -167,7 +167,12 @@ namespace Editor.BLL.EditorDB
         }
 
         /// <summary>
-        /// 重复数: 同一上级下(计划在账户内)内容相同的其他未删除数据
+        /// 重复的错误码(Error.resx): 同一上级下(计划在账户内)有内容相同的其他未删除数据
+        /// </summary>
+        internal const long RepeatCode = 1090;
+
+        /// <summary>
+        /// 重复状态: 有重复时为 RepeatCode, 否则为 0
         /// </summary>
         internal static void UpdateRepeatStatus(DbConnection aConn, MItem aRow, EDataType aType)
         {
@@ -179,7 +184,7 @@ namespace Editor.BLL.EditorDB
             };
             string _parent = ParentColumn(aType);
             if (_parent != null) _wheres.Add(Plan.Dal.GetWhereEqual(ESqlConnectionSign.And, _parent, ParentUuid(aType, aRow)));
-            aRow.RepeatStatus = string.IsNullOrEmpty(aRow.RepeatKey) ? 0 : Get(aType).SelectBase(aConn, _wheres).Count;
+            aRow.RepeatStatus = !string.IsNullOrEmpty(aRow.RepeatKey) && Get(aType).SelectBase(aConn, _wheres).Count > 0 ? RepeatCode : 0;
         }
 
         /// <summary>

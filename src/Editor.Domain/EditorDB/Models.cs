@@ -33,7 +33,7 @@ namespace Editor.Domain.EditorDB
         public long ConflictsStatus { get; set; }
 
         /// <summary>
-        /// 同一上级下内容重复的个数(RepeatKey 相同)
+        /// 同一上级下内容重复(RepeatKey 相同)时为重复的错误码(Error.resx), 否则为 0
         /// </summary>
         public long RepeatStatus { get; set; }
 

@@ -23,7 +23,7 @@ namespace Pro.ServicesAPI.ServicesDeploy
         }
 
         /// <summary>
-        /// 绑定账户, 并发放它的360 API令牌
+        /// 绑定账户, 并发放它的360 API令牌; 平台账户ID就是360账户ID(OutId)
         /// </summary>
         public static ServicesResult Binding(MBindAccountReq aAccount, int aContractId)
         {
@@ -36,14 +36,18 @@ namespace Pro.ServicesAPI.ServicesDeploy
                 {
                     return ServicesStore.Fail(1001, "账户名和账户ID不能为空");
                 }
-                if (aContract.Accounts.Exists(a => a.OutId == aAccount.OutId.Trim()))
+                if (!int.TryParse(aAccount.OutId, out int aId) || aId <= 0)
+                {
+                    return ServicesStore.Fail(1003, "账户ID须为正整数");
+                }
+                if (aContract.Accounts.Exists(a => a.PlatformAccountID == aId))
                 {
                     return ServicesStore.Fail(1002, "该账户已绑定");
                 }
                 AccountViewModel aNew = new AccountViewModel
                 {
-                    PlatformAccountID = ++aStore.LastAccountID,
-                    OutId = aAccount.OutId.Trim(),
+                    PlatformAccountID = aId,
+                    OutId = aId.ToString(),
                     LoginName = aAccount.LoginName.Trim(),
                     AccountName = aAccount.LoginName.Trim()
                 };

@@ -83,61 +83,61 @@ namespace Report.Bll.UpdateDB
                     //账户
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Account;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //计划
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Plan;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //单元
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Group;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //关键词/质量度质量度
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Keyword;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //创意
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Idea;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //搜索词/匹配词
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.Queryword;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //计划/设备
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.PlanDevice;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //单元/设备
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.GroupDevice;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                    //否定关键词
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.NegativeWord;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                     //待办提醒
                     key = new DBKey();
                     key.DBType = Report.Model.CommEnum.EDBType.RemindTask;
-                    key.Key = item.PlatformAccountID.ToString();
+                    key.Key = item.OutId;
                     _DBKeyList.Add(key);
 
                 }

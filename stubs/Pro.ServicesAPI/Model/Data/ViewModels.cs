@@ -31,7 +31,7 @@ namespace Pro.ServicesAPI.Model.Data
     public class AccountViewModel
     {
         /// <summary>
-        /// 平台内的账户ID
+        /// 平台内的账户ID(与360账户ID OutId 是同一个数)
         /// </summary>
         public long PlatformAccountID { get; set; }
 

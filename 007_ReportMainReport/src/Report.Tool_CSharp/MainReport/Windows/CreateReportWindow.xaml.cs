@@ -136,7 +136,7 @@ namespace Report.MainReport.Windows
             if (cbAccount.SelectedItem != null)
             {
                 selectAcc = cbAccount.SelectedItem as AccountViewModel;
-                mKey = new DBKey() { DBType = EDBType.CompanyDB, Key = selectAcc.PlatformAccountID.ToString() };
+                mKey = new DBKey() { DBType = EDBType.CompanyDB, Key = selectAcc.OutId };
             }
             SetReportName(); //组合报告名
         }
