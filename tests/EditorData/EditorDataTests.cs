@@ -303,6 +303,12 @@ namespace QH360Enterprise.Tests.EditorData
                 Assert.Equal(EEditStatus.Add, _new.EditStatus);
                 Assert.Equal(_group, _new.GroupUUID);
                 Assert.NotEqual(_words[0], _readd);
+                //重复: 原词删除后新词不再重复, 原词恢复后又重复, 原词改为别的词后不再重复
+                Assert.Equal(0, _new.RepeatStatus);
+                Assert.True(BKeyword.Restore(null, _key, new List<long>() { _words[0] }));
+                Assert.Equal(1090, BKeyword.GetByIndex(_key, _readd).RepeatStatus);
+                Assert.True(BKeyword.EditWord(null, _key, new List<long>() { _words[0] }, "另一个词"));
+                Assert.Equal(0, BKeyword.GetByIndex(_key, _readd).RepeatStatus);
             }
             finally
             {

@@ -80,10 +80,11 @@ namespace Editor.BLL.EditorDB
         }
 
         /// <summary>
-        /// 保存修改: 标记为修改(新增的仍为新增), 更新重复的键与重复数
+        /// 保存修改: 标记为修改(新增的仍为新增), 更新重复的键与重复数; 同一上级下与改前或改后内容相同的数据重新判断重复
         /// </summary>
         private static void Save<T>(DbConnection aConn, BTable<T> aTable, List<T> aRows) where T : MBase, new()
         {
+            List<MItem> _before = aRows.OfType<MItem>().Select(r => (MItem)r.Clone()).ToList();
             foreach (T _row in aRows)
             {
                 BEditor.MarkEdited(_row);
@@ -91,6 +92,7 @@ namespace Editor.BLL.EditorDB
                 if (_row is MItem) BEditor.UpdateRepeatStatus(aConn, _row as MItem, aTable.DataType);
             }
             aTable.Dal.Update(aConn, aRows);
+            BEditor.UpdateRepeatStatus(aConn, aTable.DataType, _before.Concat(aRows.OfType<MItem>()));
         }
 
         /// <summary>

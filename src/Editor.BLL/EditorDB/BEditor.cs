@@ -188,6 +188,20 @@ namespace Editor.BLL.EditorDB
         }
 
         /// <summary>
+        /// 删除、恢复或修改之后: 同一上级下与这些数据(改前或改后)内容相同的未删除数据重新判断重复, 并保存
+        /// </summary>
+        internal static void UpdateRepeatStatus(DbConnection aConn, EDataType aType, IEnumerable<MItem> aRows)
+        {
+            foreach (IGrouping<long, MItem> _parent in aRows.GroupBy(r => ParentUuid(aType, r)))
+            {
+                HashSet<string> _keys = new HashSet<string>(_parent.Select(r => r.RepeatKey).Where(k => !string.IsNullOrEmpty(k)));
+                List<MItem> _same = Children(aConn, Get(aType), ParentColumn(aType), new long[] { _parent.Key }).Where(r => _keys.Contains(r.RepeatKey)).ToList();
+                _same.ForEach(r => UpdateRepeatStatus(aConn, r, aType));
+                Get(aType).UpdateBase(aConn, _same);
+            }
+        }
+
+        /// <summary>
         /// 界面: 列表与树的新节点
         /// </summary>
         private static void NotifyAdded(DBKey aKey, List<KeyValuePair<EDataType, MItem>> aAdded)
@@ -361,6 +375,7 @@ namespace Editor.BLL.EditorDB
                     }
                     _table.Key.UpdateBase(c, _table.Select(r => (MBase)r.Value));
                 }
+                foreach (IGrouping<IBTable, KeyValuePair<IBTable, MItem>> _table in _rows.GroupBy(r => r.Key)) UpdateRepeatStatus(c, _table.Key.DataType, _table.Select(r => r.Value));
                 Report(aTask, _rows.Count, _rows.Count);
                 return _remove;
             });
@@ -403,7 +418,9 @@ namespace Editor.BLL.EditorDB
                     .Where(r => r.Value.ID != 0 && (r.Value.EditStatus == EEditStatus.Delete || (aUuids.Contains(r.Value.UUID) && r.Value.EditStatus == EEditStatus.Edit))).ToList();
                 foreach (IGrouping<IBTable, KeyValuePair<IBTable, MItem>> _table in _rows.GroupBy(r => r.Key))
                 {
-                    _table.Key.UpdateBase(c, _table.Select(r => Restored(_table.Key, r.Value)));
+                    List<MItem> _restored = _table.Select(r => (MItem)Restored(_table.Key, r.Value)).ToList();
+                    _table.Key.UpdateBase(c, _restored);
+                    UpdateRepeatStatus(c, _table.Key.DataType, _restored.Concat(_table.Select(r => r.Value)));
                 }
                 Report(aTask, _rows.Count, _rows.Count);
                 return _rows.Count;
