@@ -153,6 +153,28 @@ namespace QH360Enterprise.Tests.EditorShell
         }
 
         [Fact]
+        public void ASearchTypedWhileTheTreeLoadsItsGroups_StillCompletesTheTree()
+        {
+            DBKey key = Key(mFlowers);
+            BAccount.InitAccountData(key, mFlowers.PlatformAccountID, mFlowers.AccountName);
+            CacheManager.PreloadCache(key);
+            List<long> plans = Enumerable.Range(0, 40).Select(i => AddPlan(key, "计划" + i)).ToList();
+            BGroup.Add(null, key, plans, new List<MGroup>() { new MGroup() { Name = "组", Price = 1 } });
+
+            // the first plan's groups arrive, then a search is typed (NavigateTreeHelper adds a new task): the plans not yet loaded are skipped
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            TreeViewTask task = new TreeViewTask();
+            TreeViewSearchTask search = new TreeViewSearchTask() { Key = key, SelectIndex = new List<long>() { -1 } };
+            search.Search[TreeViewSearchType.Name] = "组";
+            int typed = 0;
+            task.TaskAddChilds = (parent, datas) => { if (parent > 0 && Interlocked.Exchange(ref typed, 1) == 0) task.AddTask(search); };
+            task.TaskLoadingComplete = t => { if (t == search) done.Set(); };
+            task.AddTask(new TreeViewSearchTask() { Key = key, SelectIndex = new List<long>() { -1 } });
+
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+        }
+
+        [Fact]
         public void ATaskWhoseFeatureFlagIsOff_StillCompletes_SoItsProgressEndsAndTheAccountIsFree()
         {
             DBKey key = Key(mFlowers);

@@ -451,6 +451,10 @@ namespace Editor.Application.CustomControls.CustomTreeView
                         {
                             if(loadingModel.Tag != this.mVersion)
                             {
+                                lock(this.Count)
+                                {
+                                    this.Count.PlanCount--;
+                                }
                                 return;
                             }
 
