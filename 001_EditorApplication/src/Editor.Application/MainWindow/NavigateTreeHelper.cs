@@ -149,6 +149,7 @@ namespace Editor.Application.MainWindow
                 task.Key = aKey;
                 if (aSelectIndex != null && aSelectIndex.Count > 0) task.SelectIndex = aSelectIndex;
                 else task.SelectIndex = new List<long> { -1 };
+                task.Tag = searchTag;
                 myTreeHelper.Loading(task);
             }
             catch (Exception ex)
