@@ -204,6 +204,8 @@ namespace Editor.Application.Operate.Advanced
                         ComboBox_FengWuColumn.ItemsSource = CommonDataSource.ListsURLColoumSource;
                         break;
                 }
+                ComboBox_FengWuRange.SelectedIndex = 0;
+                ComboBox_FengWuColumn.SelectedIndex = 0;
             }
         }
 
