@@ -39,7 +39,7 @@ namespace Pro.ExControls.UserControls.Filter
             ocQualitySource = new ObservableCollection<FilterItem>();
             this.Loaded += (a, b) =>
             {
-                if (true)
+                if (ocQualitySource.Count == 0)
                 {
                     ocQualitySource.Add(new FilterItem() { Quality = 0, Value = 0, Text = "0星级" });
                     ocQualitySource.Add(new FilterItem() { Quality = 1, Value = 1, Text = "1星级" });
