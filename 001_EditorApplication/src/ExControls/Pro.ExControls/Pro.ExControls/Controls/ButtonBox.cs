@@ -38,7 +38,7 @@ namespace Pro.ExControls.Controls
             set
             {
                 SetValue(SelectedTextProperty, value);
-                if (_ToggleButton.IsChecked.Value)
+                if (_ToggleButton != null && _ToggleButton.IsChecked == true)
                     _isClick = true;    //鼠标是否选中
             }
         }
