@@ -152,15 +152,17 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
 ";
                         break;
                 }
-                System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader();
-                if (dr != null)
+                using (System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader())
                 {
-                    while (dr.Read())
+                    if (dr != null)
                     {
-                        KeywordReportModel model = GetModelData(dr);
-                        if (model != null)
+                        while (dr.Read())
                         {
-                            result.Add(model);
+                            KeywordReportModel model = GetModelData(dr);
+                            if (model != null)
+                            {
+                                result.Add(model);
+                            }
                         }
                     }
                 }
@@ -302,15 +304,17 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
 ";
                         break;
                 }
-                System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader();
-                if (dr != null)
+                using (System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader())
                 {
-                    while (dr.Read())
+                    if (dr != null)
                     {
-                        KeywordReportModel model = GetModelData(dr);
-                        if (model != null)
+                        while (dr.Read())
                         {
-                            result.Add(model);
+                            KeywordReportModel model = GetModelData(dr);
+                            if (model != null)
+                            {
+                                result.Add(model);
+                            }
                         }
                     }
                 }
@@ -408,15 +412,17 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Cost) > 0 ORDER BY SUM(Cost) DESC,
 ";
                         break;
                 }
-                System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader();
-                if (dr != null)
+                using (System.Data.Common.DbDataReader dr = DalFactory.EditorReport.KeywordRpt.GetCustomCommand(oDbConn, strSql, null).ExecuteReader())
                 {
-                    while (dr.Read())
+                    if (dr != null)
                     {
-                        KeywordReportModel model = GetModelData(dr);
-                        if (model != null)
+                        while (dr.Read())
                         {
-                            result.Add(model);
+                            KeywordReportModel model = GetModelData(dr);
+                            if (model != null)
+                            {
+                                result.Add(model);
+                            }
                         }
                     }
                 }
