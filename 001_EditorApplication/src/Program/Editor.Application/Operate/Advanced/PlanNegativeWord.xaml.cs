@@ -320,6 +320,7 @@ namespace Editor.Application.Operate.Advanced
             catch (System.Exception err)
             {
                 ResearchTools.Instance.Print.Error(err);
+                throw;
             }
         }
 
@@ -330,6 +331,10 @@ namespace Editor.Application.Operate.Advanced
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                return;
+            }
             ToValidationCompleted();
         }
 
