@@ -223,7 +223,7 @@ namespace Report.Bll.BCommons
             {
                 ActionResult result = new ActionResult();
 
-                while (aTaskMate.TaskState != ReportTaskState.Local)
+                while (aTaskMate.TaskState != ReportTaskState.Local && aTaskMate.TaskCancel == false)
                 {
                     System.Threading.Thread.Sleep(100);
                 }
