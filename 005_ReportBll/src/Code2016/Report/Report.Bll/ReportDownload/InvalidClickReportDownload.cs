@@ -75,11 +75,12 @@ namespace Report.Bll.ReportDownload
             //加写锁，防止正在下载时其他请求来操作数据库，例如：更新现覆盖账户操作就是请求数据库
             BLLManager.BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
 
-            //获取连接，开启事务，保证下载数据的完整性
-            mConn = BLLManager.BLLFactory.DBManager.DbCon.GetConn(mReportKey);
-            DbTransaction mTrans = mConn.BeginTransaction();
+            DbTransaction mTrans = null;
             try
             {
+                //获取连接，开启事务，保证下载数据的完整性
+                mConn = BLLManager.BLLFactory.DBManager.DbCon.GetConn(mReportKey);
+                mTrans = mConn.BeginTransaction();
                 mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
 
@@ -126,7 +127,10 @@ namespace Report.Bll.ReportDownload
             }
             catch (Exception ex)
             {
-                mTrans.Rollback();
+                if (mTrans != null)
+                {
+                    mTrans.Rollback();
+                }
                 BllLog.Bll.Print.Error(ex);
             }
             finally
