@@ -26,6 +26,7 @@ namespace Report.Bll.ReportDownload
         private DBKey mReportKey;
         private int mTaskTotalCount = 0;
         private int mTaskCurrentCount = 0;
+        private volatile bool mDownloadFailed = false;
 
         public RegionReportDownload(TaskCommand aCommand)
         {
@@ -72,11 +73,13 @@ namespace Report.Bll.ReportDownload
             //加写锁，防止正在下载时其他请求来操作数据库，例如：更新现覆盖账户操作就是请求数据库
             BLLManager.BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
 
-            //获取连接，开启事务，保证下载数据的完整性
-            mConn = BLLManager.BLLFactory.DBManager.DbCon.GetConn(mReportKey);
-            DbTransaction mTrans = mConn.BeginTransaction();
+            mDownloadFailed = false;
+            DbTransaction mTrans = null;
             try
             {
+                //获取连接，开启事务，保证下载数据的完整性
+                mConn = BLLManager.BLLFactory.DBManager.DbCon.GetConn(mReportKey);
+                mTrans = mConn.BeginTransaction();
                 mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
 
@@ -112,7 +115,7 @@ namespace Report.Bll.ReportDownload
                     }
                 }
 
-                if (mComm.IsCancel || mComm.IsComplate)
+                if (mComm.IsCancel || mComm.IsComplate || mDownloadFailed)
                 {
                     mTrans.Rollback();
                     return;
@@ -122,7 +125,10 @@ namespace Report.Bll.ReportDownload
             }
             catch (Exception ex)
             {
-                mTrans.Rollback();
+                if (mTrans != null)
+                {
+                    mTrans.Rollback();
+                }
                 BllLog.Bll.Print.Error(ex);
             }
             finally
@@ -184,6 +190,7 @@ namespace Report.Bll.ReportDownload
                         }
                         catch (Exception ex)
                         {
+                            mDownloadFailed = true;
                             BllLog.Bll.Print.Error(ex);
                         }
                     });
@@ -255,6 +262,7 @@ namespace Report.Bll.ReportDownload
                         }
                         catch (Exception ex)
                         {
+                            mDownloadFailed = true;
                             BllLog.Bll.Print.Error(ex);
                         }
                     });
@@ -303,6 +311,7 @@ namespace Report.Bll.ReportDownload
             }
             catch (Exception ex)
             {
+                mDownloadFailed = true;
                 BllLog.Bll.Print.Error(ex);
             }
         }
