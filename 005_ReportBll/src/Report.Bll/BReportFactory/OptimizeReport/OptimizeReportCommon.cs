@@ -148,6 +148,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
             catch (Exception ex)
             {
                 Report.Bll.Log.BllLog.Bll.Print.Error(ex);
+                return false;
             }
             return true;
         }
