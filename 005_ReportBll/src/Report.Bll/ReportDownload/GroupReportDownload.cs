@@ -96,11 +96,13 @@ namespace Report.Bll.ReportDownload
             //开启写锁
             BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
 
-            mConn = BLLFactory.DBManager.DbCon.GetConn(mReportKey);
-            DbTransaction _Tran = mConn.BeginTransaction();
+            DbTransaction _Tran = null;
 
             try
             {
+                mConn = BLLFactory.DBManager.DbCon.GetConn(mReportKey);
+                _Tran = mConn.BeginTransaction();
+
                 //任务总数量
                 mTaskTotalCount = 2 * aDicDate.Count;
                 mTaskCurrentCount = 0;
@@ -150,7 +152,7 @@ namespace Report.Bll.ReportDownload
             catch (Exception ex)
             {
                 //回滚
-                _Tran.Rollback();
+                _Tran?.Rollback();
                 BllLog.Bll.Print.Error(ex);
             }
             finally
