@@ -112,6 +112,7 @@ namespace Report.Bll.BCommons
                 try
                 {
                     FIFOTaskState state = taskQueue.Take();
+                    currentTaskState = state;
                     if (workFun != null)
                     {
                         workFun(state);
