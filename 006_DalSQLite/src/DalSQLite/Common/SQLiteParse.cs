@@ -39,14 +39,22 @@ namespace Editor.DalSQLite
                 return;
             }
 
+            int start = sql.Length;
             for (int i = 0; i < where.Count; i++)
             {
-                if (i > 0)
+                StringBuilder item = new StringBuilder();
+                getWhere(item, where[i], parameters, "_" + i.ToString());
+                if (item.Length == 0)
+                {
+                    continue;
+                }
+
+                if (sql.Length > start)
                 {
                     sql.Append(where[i].Connection.ToString() + " ");
                 }
 
-                getWhere(sql, where[i], parameters, "_" + i.ToString());
+                sql.Append(item);
             }
 
         }
@@ -62,7 +70,7 @@ namespace Editor.DalSQLite
             string columnName = AddBrackets(where.ColumnName);
             string parameterName = "";
             string baseParameterName = ToParameterName(where.ColumnName);
-            if (parameters.Find(c => c.ParameterName == baseParameterName) != null)
+            if (parameters.Find(c => c.ParameterName == baseParameterName || c.ParameterName == baseParameterName + "1") != null)
             {
                 parameterName = baseParameterName + tag;
             }
