@@ -28,13 +28,13 @@ namespace Report.DataSqlite
                         SQLiteCommand Comm;
                         if (Comms.TryDequeue(out Comm) && Comm != null)
                         {
+                            Comm.Connection = (SQLiteConnection)con;
                             return Comm;
                         }
                         else
                         {
                             Comm = ((SQLiteConnection)con).CreateCommand();
                             Comm.Connection = (SQLiteConnection)con;
-                            Comms.Enqueue(Comm);
                             return Comm;
                         }
                     }
@@ -55,7 +55,6 @@ namespace Report.DataSqlite
                     SQLiteCommand Comm = null;
                     Comm = ((SQLiteConnection)con).CreateCommand();
                     Comm.Connection = (SQLiteConnection)con;
-                    Comms.Enqueue(Comm);
                     return Comm;
                 }
             }
