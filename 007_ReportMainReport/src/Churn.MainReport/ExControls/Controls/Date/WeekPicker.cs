@@ -13,7 +13,7 @@ namespace Report.ExControls.Controls.Date
         /// The DependencyProperty for the SelectedStartDate property.
         /// </summary>
         public static readonly DependencyProperty SelectedStartDateProperty = DependencyProperty.Register(
-                "SelectedStartDate", typeof(DateTime), typeof(WeekPicker), new PropertyMetadata(GetMonday(DateTime.Now), SelectedStartDateChanged));
+                "SelectedStartDate", typeof(DateTime), typeof(WeekPicker), new PropertyMetadata(GetMonday(DateTime.Now.AddDays(-1)), SelectedStartDateChanged));
         
         /// <summary>
         /// The DependencyProperty for the SelectedEndDate property.
