@@ -146,7 +146,8 @@ namespace Editor.Application.BackTaskBar
                 {
                     if (mReportTimer == null)
                     {
-                        mReportTimer = new System.Threading.Timer(MReportTimer_Tick, null, 0, -1);
+                        mReportTimer = new System.Threading.Timer(MReportTimer_Tick, null, -1, -1);
+                        mReportTimer.Change(0, -1);
                     }
                 }
             }
