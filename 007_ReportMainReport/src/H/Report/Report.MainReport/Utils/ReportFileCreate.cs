@@ -298,6 +298,10 @@ namespace Report.MainReport.Utils
                 }
 
                 result = DownLoadReport(aTaskMate, reportConfig.DeviceType, reportConfig.CurrentStartDate, reportConfig.CurrentEndDate);
+                if (result.Status != ResultStatus.OK)
+                {
+                    return result;
+                }
 
                 mStep = DownloadReportValueStep.DownloadRelativeData;
 
