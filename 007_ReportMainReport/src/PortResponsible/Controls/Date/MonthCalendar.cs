@@ -570,20 +570,28 @@ namespace Report.ExControls.Controls.Date
                 }
                 else
                 {
-                    _january.IsEnabled = EndDate.Value.Month >= 1 ? _january.IsEnabled : true;
-                    _february.IsEnabled = EndDate.Value.Month >= 2 ? _february.IsEnabled : true;
-                    _march.IsEnabled = EndDate.Value.Month >= 3 ? _march.IsEnabled : true;
-                    _april.IsEnabled = EndDate.Value.Month >= 4 ? _april.IsEnabled : true;
-                    _may.IsEnabled = EndDate.Value.Month >= 5 ? _may.IsEnabled : true;
-                    _june.IsEnabled = EndDate.Value.Month >= 6 ? _june.IsEnabled : true;
-                    _jule.IsEnabled = EndDate.Value.Month >= 7 ? _jule.IsEnabled : true;
-                    _august.IsEnabled = EndDate.Value.Month >= 8 ? _august.IsEnabled : true;
-                    _september.IsEnabled = EndDate.Value.Month >= 9 ? _september.IsEnabled : true;
-                    _october.IsEnabled = EndDate.Value.Month >= 10 ? _october.IsEnabled : true;
-                    _november.IsEnabled = EndDate.Value.Month >= 11 ? _november.IsEnabled : true;
-                    _december.IsEnabled = EndDate.Value.Month >= 12 ? _december.IsEnabled : true;
+                    _january.IsEnabled = EndDate.Value.Month >= 1 ? _january.IsEnabled : IsNotBeforeStart(1);
+                    _february.IsEnabled = EndDate.Value.Month >= 2 ? _february.IsEnabled : IsNotBeforeStart(2);
+                    _march.IsEnabled = EndDate.Value.Month >= 3 ? _march.IsEnabled : IsNotBeforeStart(3);
+                    _april.IsEnabled = EndDate.Value.Month >= 4 ? _april.IsEnabled : IsNotBeforeStart(4);
+                    _may.IsEnabled = EndDate.Value.Month >= 5 ? _may.IsEnabled : IsNotBeforeStart(5);
+                    _june.IsEnabled = EndDate.Value.Month >= 6 ? _june.IsEnabled : IsNotBeforeStart(6);
+                    _jule.IsEnabled = EndDate.Value.Month >= 7 ? _jule.IsEnabled : IsNotBeforeStart(7);
+                    _august.IsEnabled = EndDate.Value.Month >= 8 ? _august.IsEnabled : IsNotBeforeStart(8);
+                    _september.IsEnabled = EndDate.Value.Month >= 9 ? _september.IsEnabled : IsNotBeforeStart(9);
+                    _october.IsEnabled = EndDate.Value.Month >= 10 ? _october.IsEnabled : IsNotBeforeStart(10);
+                    _november.IsEnabled = EndDate.Value.Month >= 11 ? _november.IsEnabled : IsNotBeforeStart(11);
+                    _december.IsEnabled = EndDate.Value.Month >= 12 ? _december.IsEnabled : IsNotBeforeStart(12);
                 }
             }
+        }
+
+        /// <summary>
+        /// 当前年份中该月是否不早于开始日期
+        /// </summary>
+        private bool IsNotBeforeStart(int month)
+        {
+            return StartDate == null || _pre.IsEnabled || StartDate.Value.Month <= month;
         }
     }
 }
