@@ -101,7 +101,7 @@ namespace Report.ExControls.AttachedProperty
                 brush.Visual = visual;
                 brush.ViewportUnits = BrushMappingMode.Absolute;
                 double width = MyMeasure.MeasureTextWidth(GetDefaultText(box), box.FontSize, box.FontFamily.ToString());
-                brush.Viewport = new Rect(8, 0, width, box.Height);
+                brush.Viewport = new Rect(8, 0, width, double.IsNaN(box.Height) ? box.ActualHeight : box.Height);
                 box.Background = brush;
             }
             else
