@@ -116,7 +116,7 @@ namespace Report.ExControls.AttachedProperty
 
                Thickness margin = GetDefaultTextMargin(box);
                 double width = MyMeasure.MeasureTextWidth(GetDefaultText(box), box.FontSize, box.FontFamily.ToString());
-                brush.Viewport = new Rect(margin.Left,margin.Top, width, box.Height);
+                brush.Viewport = new Rect(margin.Left,margin.Top, width, double.IsNaN(box.Height) ? box.ActualHeight : box.Height);
                 box.Background = brush;
             }
             else
