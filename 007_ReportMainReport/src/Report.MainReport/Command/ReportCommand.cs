@@ -82,6 +82,7 @@ namespace Report.MainReport.Command
 
         private static void TaskStart(TaskCommand taskCommand, params object[] param)
         {
+            bool success = false;
             try
             {
                 ReportFileFilter reportFileFilter = param[0] as ReportFileFilter;
@@ -103,6 +104,7 @@ namespace Report.MainReport.Command
                 {
                     GetBannerReport(taskCommand, reportFileFilter);
                 }
+                success = true;
             }
             catch (Exception ex)
             {
@@ -111,7 +113,7 @@ namespace Report.MainReport.Command
             finally
             {
                 //修改标记，通知完成
-                taskCommand.Complate(true, taskCommand.Data);
+                taskCommand.Complate(success, taskCommand.Data);
             }
         }
 
