@@ -160,9 +160,16 @@ namespace Report.MainReport.CustomProgressBar
 
         private void WorkThreadFun()
         {
-            if (WorkEvent != null)
+            try
             {
-                WorkEvent.Invoke();
+                if (WorkEvent != null)
+                {
+                    WorkEvent.Invoke();
+                }
+            }
+            catch (Exception e)
+            {
+                Log.ReportLog.Report.Print.Error(e);
             }
         }
 
