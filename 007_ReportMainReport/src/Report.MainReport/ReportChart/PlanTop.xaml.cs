@@ -163,7 +163,7 @@ namespace Report.MainReport.ReportChart
                     {
                     }
                 }
-                string sqlr = "select sum(rcost) from [plan] where rdate between '" + GetStartDateString(aStartDate) + "' and '" + GetEndDateString(aEndDate) + "'";
+                string sqlr = "select sum(rcost) from [plan] where " + (type == DeviceType.综合 ? "" : "rtype='" + (short)type + "' and ") + "rdate between '" + GetStartDateString(aStartDate) + "' and '" + GetEndDateString(aEndDate) + "'";
                 var cmdr = BLLFactory.Plan.GetCustomCommand(conn, sqlr, null);
                 //求取满足条件的数据总RCost
                 double rcosts = Convert.ToDouble(BLLFactory.Plan.ExecuteScalar(cmdr));
