@@ -136,6 +136,8 @@ namespace Editor.Application.Operate.Advanced
                 default:
                     return;
             }
+            this.ComboBox_FengWuRange.SelectedIndex = 0;
+            this.ComboBox_FengWuColumn.SelectedIndex = 0;
         }
 
         #endregion

@@ -159,6 +159,8 @@ namespace Editor.Application.Operate.Advanced
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.ListsWordColoumSource;
                     break;
             }
+            this.ComboBox_FengWuRange.SelectedIndex = 0;
+            this.ComboBox_FengWuColumn.SelectedIndex = 0;
         }
     }
 }
