@@ -154,15 +154,17 @@ namespace Report.MainReport.ReportChart
                                     group by keywordid order by totalClick desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
                 }
-                System.Data.Common.DbDataReader reader =BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader();
-                if (reader != null)
+                using (System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader())
                 {
-                    while (reader.Read())
+                    if (reader != null)
                     {
-                        var item = ReaderToModel(reader);
-                        if (item != null)
+                        while (reader.Read())
                         {
-                            list.Add(item);
+                            var item = ReaderToModel(reader);
+                            if (item != null)
+                            {
+                                list.Add(item);
+                            }
                         }
                     }
                 }
@@ -284,15 +286,17 @@ namespace Report.MainReport.ReportChart
                                     group by keywordid order by totalViews desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
                 }
-                System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader();
-                if (reader != null)
+                using (System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader())
                 {
-                    while (reader.Read())
+                    if (reader != null)
                     {
-                        var item = ReaderToModel(reader);
-                        if (item != null)
+                        while (reader.Read())
                         {
-                            list.Add(item);
+                            var item = ReaderToModel(reader);
+                            if (item != null)
+                            {
+                                list.Add(item);
+                            }
                         }
                     }
                 }
@@ -382,15 +386,17 @@ namespace Report.MainReport.ReportChart
                                      group by [keyword].keywordid order by totalCost desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
                 }
-                System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader();
-                if (reader != null)
+                using (System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader())
                 {
-                    while (reader.Read())
+                    if (reader != null)
                     {
-                        var item = ReaderToModel(reader);
-                        if (item != null)
+                        while (reader.Read())
                         {
-                            list.Add(item);
+                            var item = ReaderToModel(reader);
+                            if (item != null)
+                            {
+                                list.Add(item);
+                            }
                         }
                     }
                 }
@@ -479,15 +485,17 @@ namespace Report.MainReport.ReportChart
                         break;
                 }
 
-                System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader();
-                if (reader != null)
+                using (System.Data.Common.DbDataReader reader = BLLFactory.Keyword.GetCustomCommand(conn, cmdText).ExecuteReader())
                 {
-                    while (reader.Read())
+                    if (reader != null)
                     {
-                        var item = ReaderToModel(reader);
-                        if (item != null)
+                        while (reader.Read())
                         {
-                            list.Add(item);
+                            var item = ReaderToModel(reader);
+                            if (item != null)
+                            {
+                                list.Add(item);
+                            }
                         }
                     }
                 }

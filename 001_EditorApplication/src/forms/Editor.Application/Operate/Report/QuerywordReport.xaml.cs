@@ -162,18 +162,20 @@ namespace Editor.Application.Operate.Report
                 tParams.Add(tNewParam("@EndDate", GetDateTimeEndStr(aEndDate)));
                 tParams.Add(tNewParam("@Count", EditorConfig.AccountReport_QuerywordCount));
 
-                DbDataReader tDbDataReader = DalFactory.EditorReport.QuerywordRpt.GetCustomCommand(tReportConn, tSql, tParams).ExecuteReader();
-                if (tDbDataReader != null)
+                using (DbDataReader tDbDataReader = DalFactory.EditorReport.QuerywordRpt.GetCustomCommand(tReportConn, tSql, tParams).ExecuteReader())
                 {
-                    while (tDbDataReader.Read())
+                    if (tDbDataReader != null)
                     {
-                        QuerywordReportModel tInfo = new QuerywordReportModel();
-                        if (tDbDataReader["Cost"] != null)
+                        while (tDbDataReader.Read())
                         {
-                            tInfo.Cost = MyConvert.ToDouble(MyConvert.ToDouble(tDbDataReader["Cost"]).ToString("F2"));
+                            QuerywordReportModel tInfo = new QuerywordReportModel();
+                            if (tDbDataReader["Cost"] != null)
+                            {
+                                tInfo.Cost = MyConvert.ToDouble(MyConvert.ToDouble(tDbDataReader["Cost"]).ToString("F2"));
+                            }
+                            tInfo.Queryword = tDbDataReader["Queryword"].ToString();
+                            tList.Add(tInfo);
                         }
-                        tInfo.Queryword = tDbDataReader["Queryword"].ToString();
-                        tList.Add(tInfo);
                     }
                 }
                 #endregion 重新查询有效数据
