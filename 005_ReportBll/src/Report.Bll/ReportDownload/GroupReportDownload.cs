@@ -40,6 +40,11 @@ namespace Report.Bll.ReportDownload
         /// </summary>
         int mTaskCurrentCount = 0;
 
+        /// <summary>
+        /// 有一页下载或保存失败
+        /// </summary>
+        volatile bool mDownloadFailed = false;
+
         public GroupReportDownload(TaskCommand aCommand)
         {
             try
@@ -96,6 +101,7 @@ namespace Report.Bll.ReportDownload
             //开启写锁
             BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
 
+            mDownloadFailed = false;
             DbTransaction _Tran = null;
 
             try
@@ -141,7 +147,7 @@ namespace Report.Bll.ReportDownload
                     }
                 }
 
-                if (mComm.IsCancel || mComm.IsComplate)
+                if (mComm.IsCancel || mComm.IsComplate || mDownloadFailed)
                 {
                     //取消
                     _Tran.Rollback();
@@ -229,7 +235,7 @@ namespace Report.Bll.ReportDownload
                    }
                    catch (Exception ex)
                    {
-
+                       mDownloadFailed = true;
                        BllLog.Bll.Print.Error(ex);
                    }
                }
@@ -313,7 +319,7 @@ namespace Report.Bll.ReportDownload
                     }
                     catch (Exception ex)
                     {
-
+                        mDownloadFailed = true;
                         BllLog.Bll.Print.Error(ex);
                     }
                 }
@@ -365,7 +371,7 @@ namespace Report.Bll.ReportDownload
             }
             catch (Exception ex)
             {
-
+                mDownloadFailed = true;
                 BllLog.Bll.Print.Error(ex);
             }
         }

@@ -29,6 +29,7 @@ namespace Report.Bll.ReportDownload
         private DBKey mReportKey;
         private int mTaskTotalCount = 0;
         private int mTaskCurrentCount = 0;
+        private volatile bool mDownloadFailed = false;
 
         public InvalidClickReportDownload(TaskCommand aCommand)
         {
@@ -75,6 +76,7 @@ namespace Report.Bll.ReportDownload
             //加写锁，防止正在下载时其他请求来操作数据库，例如：更新现覆盖账户操作就是请求数据库
             BLLManager.BLLFactory.DBManager.DBLock.AcquireWriter(mReportKey);
 
+            mDownloadFailed = false;
             DbTransaction mTrans = null;
             try
             {
@@ -117,7 +119,7 @@ namespace Report.Bll.ReportDownload
                     }
                 }
 
-                if (mComm.IsCancel || mComm.IsComplate)
+                if (mComm.IsCancel || mComm.IsComplate || mDownloadFailed)
                 {
                     mTrans.Rollback();
                     return;
@@ -191,6 +193,7 @@ namespace Report.Bll.ReportDownload
                         }
                         catch (Exception ex)
                         {
+                            mDownloadFailed = true;
                             BllLog.Bll.Print.Error(ex);
                         }
                     });
@@ -260,6 +263,7 @@ namespace Report.Bll.ReportDownload
                         }
                         catch (Exception ex)
                         {
+                            mDownloadFailed = true;
                             BllLog.Bll.Print.Error(ex);
                         }
                     });
@@ -308,6 +312,7 @@ namespace Report.Bll.ReportDownload
             }
             catch (Exception ex)
             {
+                mDownloadFailed = true;
                 BllLog.Bll.Print.Error(ex);
             }
         }
