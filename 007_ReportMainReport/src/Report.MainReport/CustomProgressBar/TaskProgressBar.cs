@@ -135,7 +135,8 @@ namespace Report.MainReport.CustomProgressBar
             {
                 if (mReportTimer == null)
                 {
-                    mReportTimer = new Timer(MReportTimer_Tick, null, 0, -1);
+                    mReportTimer = new Timer(MReportTimer_Tick, null, -1, -1);
+                    mReportTimer.Change(0, -1);
                 }
             }
         }

@@ -706,7 +706,8 @@ namespace Editor.Application.Online.Upload
                 else if (mReportTimer == null)
                 {
                     //初始化定时器
-                    mReportTimer = new Timer(rebackProgressResult, null, 0, -1);
+                    mReportTimer = new Timer(rebackProgressResult, null, -1, -1);
+                    mReportTimer.Change(0, -1);
                 }
             }
             catch (Exception ex)

@@ -471,7 +471,8 @@ namespace Editor.Application.ImportExport.Import
                 }
                 else if (_progressCheckTimer == null)
                 {
-                    _progressCheckTimer = new Timer(_setReportPrcogress, null, 0, Timeout.Infinite);
+                    _progressCheckTimer = new Timer(_setReportPrcogress, null, Timeout.Infinite, Timeout.Infinite);
+                    _progressCheckTimer.Change(0, Timeout.Infinite);
                 }
             }
             catch (Exception exp)

@@ -553,7 +553,11 @@ namespace Editor.Application.Online.Upload
                 }
                 else
                 {
-                    if (ReportDataTimer == null) ReportDataTimer = new Timer(ReportDataAction, null, 0, -1);
+                    if (ReportDataTimer == null)
+                    {
+                        ReportDataTimer = new Timer(ReportDataAction, null, -1, -1);
+                        ReportDataTimer.Change(0, -1);
+                    }
                 }
             }
             catch (Exception ex)
