@@ -22,75 +22,15 @@ namespace Editor.Application
         public static void Error(Exception aException) { EditorLogs.Log.Print.Error(aException); }
     }
 
-    public static class AccountCommand { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class AlertService { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class AppService { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class AppStart { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class Core { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class Initialization { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class MyCache { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
-    public static class Out { public static ILog Print { get { return EditorLogs.Log.Print; } } }
-
     public static class LogService { public static ILog Print { get { return EditorLogs.Log.Print; } } }
 
     public static class AppLogger { public static MyLogParent GetInstance() { return EditorLogs.Log; } }
-
-    public static class PublicMethod { public static MyLogParent GetInstance() { return EditorLogs.Log; } }
-
-    public static class CommonManager { public static MyLogParent Instance() { return EditorLogs.Log; } }
 
     public static class LoggerHelper { public static MyLogParent GetLogger() { return EditorLogs.Log; } }
 
     public static class ULogger { public static MyLogParent GetLogger() { return EditorLogs.Log; } }
 
-    public static class FrmMain { public static MyLogParent Instance { get { return EditorLogs.Log; } } }
-
-    public static class Container { public static MyLogParent Instance { get { return EditorLogs.Log; } } }
-
-    public static class ResearchTools { public static MyLogParent Instance { get { return EditorLogs.Log; } } }
-
-    public static class CEnvironment { public static MyLogParent NLogger { get { return EditorLogs.Log; } } }
-
-    public static class EditorFactory { public static MyLogParent LogHandler { get { return EditorLogs.Log; } } }
-
-    public static class FrameManager { public static MyLogParent LoggingManager { get { return EditorLogs.Log; } } }
-
-    public static class EvdaVikMessageBox { public static MyLogParent PrintScRes { get { return EditorLogs.Log; } } }
-
     public static class ExceptionLog { public static ILog Log { get { return EditorLogs.Log.Print; } } }
-
-    public static class PubMethod { public static void PrintError(Exception aException) { EditorLogs.Log.Print.Error(aException); } }
-
-    public static class PubClass { public static MyLogParent BWinFramework { get { return EditorLogs.Log; } } }
-
-    public static class Global
-    {
-        public static readonly GlobalInstance Instance = new GlobalInstance();
-
-        public class GlobalInstance { public MyLogParent Log { get { return EditorLogs.Log; } } }
-    }
-
-    public static class DataAccess
-    {
-        public static class SharedManager { public static MyLogParent Log { get { return EditorLogs.Log; } } }
-    }
-
-    public static class Diagnostics
-    {
-        public static class Net { public static MyLogParent NetInstance { get { return EditorLogs.Log; } } }
-    }
-
-    public static class ServicesAPI
-    {
-        public static class MyApp { public static MyLogParent Ins() { return EditorLogs.Log; } }
-    }
 
     /// <summary>
     /// 360 版本的界面(电话编辑只在此版本中使用)与其编辑日志
@@ -116,9 +56,4 @@ namespace Editor.Application.Command
 namespace Editor.Application.Operate.Advanced
 {
     internal static class Log { public static MyLogParent GetLog() { return EditorLogs.Log; } }
-}
-
-namespace Pro.ServicesAPI
-{
-    internal static class ServicesFactory { public static MyLogParent Instance { get { return Editor.Domain.Common.LogHelper.Instance(); } } }
 }

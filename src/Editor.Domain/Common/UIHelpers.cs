@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Pro.Common.Log;
 
 namespace Editor.Domain.Common
 {
@@ -44,31 +43,6 @@ namespace Editor.Domain.Common
         public static void Clear()
         {
             mModel = null;
-        }
-    }
-
-    /// <summary>
-    /// 界面日志(UMap.UIManager().Print)
-    /// </summary>
-    public static class UMap
-    {
-        public static MyLogParent UIManager()
-        {
-            return LogHelper.Instance();
-        }
-    }
-}
-
-namespace Editor.Domain.Config
-{
-    /// <summary>
-    /// 本地设置的日志(EditorLocalConfig.CreatLogs.Print)
-    /// </summary>
-    public static class EditorLocalConfig
-    {
-        public static MyLogParent CreatLogs
-        {
-            get { return Common.LogHelper.Instance(); }
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 tc.Complate(null, null);
             }
         }
@@ -111,7 +111,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 tc.Complate(null, null);
             }
         }
@@ -164,7 +164,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 tc.Complate(null, null);
             }
         }
@@ -217,7 +217,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 tc.Complate(null, null);
             }
         }

@@ -44,7 +44,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -217,7 +217,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -251,7 +251,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -282,7 +282,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                AppService.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
     }

@@ -58,7 +58,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -109,7 +109,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -159,7 +159,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -215,7 +215,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -270,7 +270,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -320,7 +320,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -377,7 +377,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -430,7 +430,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -482,7 +482,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -537,7 +537,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -588,7 +588,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -639,7 +639,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -695,7 +695,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -745,7 +745,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -795,7 +795,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -851,7 +851,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -902,7 +902,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -953,7 +953,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -1010,7 +1010,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -1062,7 +1062,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }
@@ -1112,7 +1112,7 @@ namespace Editor.Application.Command
             }
             catch (Exception ex)
             {
-                FrameManager.LoggingManager.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 aTask.Complate(null, null, "线程发生异常");
             }
         }

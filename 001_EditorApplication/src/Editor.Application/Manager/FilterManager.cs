@@ -14,6 +14,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Editor.Domain.Common;
 
 namespace Editor.Application.Manager
 {
@@ -89,7 +90,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -125,7 +126,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return results;
         }
@@ -186,7 +187,7 @@ namespace Editor.Application.Manager
              }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return results;
         }
@@ -271,7 +272,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -412,7 +413,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -459,7 +460,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -547,7 +548,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return searchWhere;
         }
@@ -604,7 +605,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return results;
         }
@@ -682,7 +683,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return results;
         }
@@ -1005,7 +1006,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return result;
         }
@@ -1091,7 +1092,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             return result;
         }
@@ -1164,7 +1165,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1244,7 +1245,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
         #endregion
@@ -1511,7 +1512,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1541,7 +1542,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1560,7 +1561,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1582,7 +1583,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1626,7 +1627,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1679,7 +1680,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -1707,7 +1708,7 @@ namespace Editor.Application.Manager
             }
             catch (Exception e)
             {
-                DataAccess.SharedManager.Log.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
         #endregion

@@ -9,7 +9,6 @@ using Editor.Domain;
 using Pro.ExControls.Windows;
 using System.Windows;
 using Pro.Common;
-using Pro.EditorQH360Enterprise.Common;
 
 namespace Pro.EditorQH360Enterprise.Controls
 {
@@ -54,7 +53,7 @@ namespace Pro.EditorQH360Enterprise.Controls
             }
             catch (Exception ex)
             {
-                Log4Neters.Print.Error(ex);
+                Logging.LogContext.GetLogParent().Print.Error(ex);
             }
         }
 
@@ -92,13 +91,13 @@ namespace Pro.EditorQH360Enterprise.Controls
                     }
                     catch (Exception ex)
                     {
-                        Log4Neters.Print.Error(ex);
+                        Logging.LogContext.GetLogParent().Print.Error(ex);
                     }
                 }));
             }
             catch (Exception ex)
             {
-                Log4Neters.Print.Error(ex);
+                Logging.LogContext.GetLogParent().Print.Error(ex);
             }
         }
 
@@ -133,7 +132,7 @@ namespace Pro.EditorQH360Enterprise.Controls
             }
             catch (Exception ex)
             {
-                Log4Neters.Print.Error(ex);
+                Logging.LogContext.GetLogParent().Print.Error(ex);
             }
         }
 
@@ -157,7 +156,7 @@ namespace Pro.EditorQH360Enterprise.Controls
             }
             catch (Exception ex)
             {
-                Log4Neters.Print.Error(ex);
+                Logging.LogContext.GetLogParent().Print.Error(ex);
             }
         }
 

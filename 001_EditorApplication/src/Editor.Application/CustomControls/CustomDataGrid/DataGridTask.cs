@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Threading;
+using Editor.Domain.Common;
 
 namespace Editor.Application.CustomControls.CustomDataGrid
 {
@@ -80,7 +81,7 @@ namespace Editor.Application.CustomControls.CustomDataGrid
             }
             catch (Exception ex)
             {
-                Diagnostics.Net.NetInstance.Print.Error(ex.StackTrace, ex);
+                LogHelper.Instance().Print.Error(ex.StackTrace, ex);
             }
         }
         /// <summary>
@@ -95,7 +96,7 @@ namespace Editor.Application.CustomControls.CustomDataGrid
             }
             catch (Exception ex)
             {
-                Diagnostics.Net.NetInstance.Print.Error(ex.StackTrace, ex);
+                LogHelper.Instance().Print.Error(ex.StackTrace, ex);
             }
 
         }
@@ -169,7 +170,7 @@ namespace Editor.Application.CustomControls.CustomDataGrid
                         }
                         catch (Exception exx)
                         {
-                            Diagnostics.Net.NetInstance.Print.Error(exx.StackTrace, exx);
+                            LogHelper.Instance().Print.Error(exx.StackTrace, exx);
                         }
                         finally
                         {
@@ -184,7 +185,7 @@ namespace Editor.Application.CustomControls.CustomDataGrid
             }
             catch (Exception ex)
             {
-                Diagnostics.Net.NetInstance.Print.Error(ex.StackTrace, ex);
+                LogHelper.Instance().Print.Error(ex.StackTrace, ex);
             }
 
         }

@@ -77,7 +77,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch (Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -107,7 +107,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch (Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch (Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch(Exception ex)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -283,7 +283,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch(Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             finally
             {
@@ -469,7 +469,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
                         }
                         catch(Exception e)
                         {
-                            ServicesAPI.MyApp.Ins().Print.Error(e);
+                            LogHelper.Instance().Print.Error(e);
                         }
                     });
 
@@ -480,7 +480,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch(Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -522,7 +522,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch(Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
             finally
             {
@@ -563,7 +563,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
             }
             catch(Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
     }

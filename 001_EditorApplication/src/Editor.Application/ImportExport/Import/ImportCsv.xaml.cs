@@ -32,7 +32,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch(Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return path;
         }

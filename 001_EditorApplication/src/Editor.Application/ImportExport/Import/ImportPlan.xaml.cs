@@ -126,7 +126,7 @@ namespace Editor.Application.ImportExport.Import
                 }
                 catch (Exception ex)
                 {
-                    FrmMain.Instance.Print.Error(ex);
+                    LogHelper.Instance().Print.Error(ex);
                 }
             };
         }
@@ -144,7 +144,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -203,7 +203,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -287,7 +287,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -314,7 +314,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -332,7 +332,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -351,7 +351,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -388,7 +388,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return tReturnDatas;
         }
@@ -405,7 +405,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -426,7 +426,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -462,7 +462,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -529,7 +529,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -544,7 +544,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -567,7 +567,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -586,7 +586,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -604,7 +604,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             finally
             {
@@ -631,7 +631,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -660,7 +660,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -679,7 +679,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -708,7 +708,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
 
         }
@@ -725,7 +725,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -763,7 +763,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return null;
             }
         }
@@ -815,7 +815,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -851,7 +851,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                FrmMain.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return null;
             }
         }

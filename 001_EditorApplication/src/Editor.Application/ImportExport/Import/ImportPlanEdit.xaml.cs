@@ -41,7 +41,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -55,7 +55,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

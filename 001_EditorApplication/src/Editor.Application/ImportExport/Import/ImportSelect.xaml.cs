@@ -37,7 +37,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #region UI = 界面刷新
@@ -62,7 +62,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception er)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return null;
             }
         }
@@ -110,7 +110,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             
                 
@@ -183,7 +183,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -196,7 +196,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -210,7 +210,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

@@ -33,7 +33,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                Pro.ServicesAPI.ServicesFactory.Instance.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

@@ -5,6 +5,7 @@ using Editor.Domain.Config;
 using Jwsem.Tracking;
 using Microsoft.Win32;
 using Pro.ExControls.Windows;
+using Editor.Domain.Common;
 
 
 namespace Editor.Application.ImportExport.Import
@@ -31,7 +32,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception e)
             {
-                AppStart.Print.Error("ImportTemplate : InitControl !", e);
+                LogHelper.Instance().Print.Error("ImportTemplate : InitControl !", e);
             }
         }
 
@@ -43,7 +44,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                AppStart.Print.Error("ImportTemplate : Cancel_Click !", ex);
+                LogHelper.Instance().Print.Error("ImportTemplate : Cancel_Click !", ex);
             }
         }
 
@@ -86,7 +87,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception ex)
             {
-                AppStart.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
     }

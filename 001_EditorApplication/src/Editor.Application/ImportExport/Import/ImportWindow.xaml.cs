@@ -80,7 +80,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
 
@@ -125,7 +125,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
 
@@ -140,7 +140,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
 
@@ -155,7 +155,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -183,7 +183,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -211,7 +211,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         private void _toShowWindow(object state)
@@ -225,7 +225,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         private void _toHideWindow()
@@ -239,7 +239,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -258,7 +258,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
             finally
             {
@@ -281,7 +281,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -301,7 +301,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -394,7 +394,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
                 a.IsCancel = true;
                 a.Complate(false);
             }
@@ -415,7 +415,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
 
@@ -430,7 +430,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         private void _command_ReportValueEvent(TaskCommand task, double value1, double value2, object paramobj)
@@ -477,7 +477,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         private void _command_ReportMessageEvent(TaskCommand task, object paramobj)
@@ -495,7 +495,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
         /// <summary>
@@ -527,7 +527,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
 
@@ -543,7 +543,7 @@ namespace Editor.Application.ImportExport.Import
             }
             catch (Exception exp)
             {
-                Editor.Domain.Config.EditorLocalConfig.CreatLogs.Print.Error(exp);
+                LogHelper.Instance().Print.Error(exp);
             }
         }
     }

@@ -109,7 +109,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -223,7 +223,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -243,7 +243,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
 
             return downloadSelect;
@@ -292,7 +292,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return null;
             }
         }
@@ -319,7 +319,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return null;
             }
         }
@@ -354,7 +354,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -404,7 +404,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -436,7 +436,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -465,7 +465,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -482,7 +482,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -576,7 +576,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return;
             }
         }
@@ -625,7 +625,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -638,7 +638,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return;
             }
             finally
@@ -660,7 +660,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -694,7 +694,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -737,7 +737,7 @@ namespace Editor.Application.Online.Download
             }
             catch (Exception ex)
             {
-                AccountCommand.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return false;
             }
         }

@@ -115,7 +115,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -133,7 +133,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -151,7 +151,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             finally
             {
@@ -183,7 +183,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -258,7 +258,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -278,7 +278,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -303,7 +303,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -325,7 +325,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -347,7 +347,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -426,7 +426,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -448,7 +448,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -468,7 +468,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
                 taskCommand.IsCancel = true;
                 taskCommand.Complate(false);
             }
@@ -505,7 +505,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -562,7 +562,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                PubMethod.PrintError(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

@@ -106,7 +106,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -165,7 +165,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -180,7 +180,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -220,7 +220,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -244,7 +244,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -262,7 +262,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -278,7 +278,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -293,7 +293,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -308,7 +308,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -320,7 +320,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             finally
             {
@@ -359,7 +359,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -381,7 +381,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -403,7 +403,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -522,7 +522,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         void UploadSelect_Cancel()
@@ -533,7 +533,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -558,7 +558,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         void UploadCheck_Previous()
@@ -570,7 +570,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         void UploadCheck_Cancel()
@@ -581,7 +581,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -599,7 +599,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -630,7 +630,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -645,7 +645,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -712,7 +712,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         /// <summary>
@@ -734,7 +734,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -813,7 +813,7 @@ namespace Editor.Application.Online.Upload
             }
             catch (Exception ex)
             {
-                CommonManager.Instance().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 //异常取消任务执行
                 command.IsCancel = true;
                 command.Complate(false);

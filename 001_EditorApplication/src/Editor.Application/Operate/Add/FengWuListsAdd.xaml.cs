@@ -66,7 +66,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
             finally
             {
@@ -101,7 +101,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
 
@@ -134,7 +134,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
         #endregion
@@ -227,7 +227,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
         }
         #endregion
@@ -246,7 +246,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception error)
             {
-                Container.Instance.Print.Error(error);
+                LogHelper.Instance().Print.Error(error);
             }
             return r;
         }

@@ -71,7 +71,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             finally
             {
@@ -108,7 +108,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Editor.Application.Operate.Add
                 }
                 catch (Exception ex)
                 {
-                    Core.Print.Error(ex);
+                    LogHelper.Instance().Print.Error(ex);
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -228,7 +228,7 @@ namespace Editor.Application.Operate.Add
                 }
                 catch (Exception ex)
                 {
-                    Core.Print.Error(ex);
+                    LogHelper.Instance().Print.Error(ex);
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -260,7 +260,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                Core.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return aSpecial;
         }

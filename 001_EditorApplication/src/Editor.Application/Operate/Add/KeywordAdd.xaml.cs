@@ -117,7 +117,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -178,7 +178,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             finally
             {
@@ -211,7 +211,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -248,7 +248,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -303,7 +303,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return aResult;
         }
@@ -319,7 +319,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -353,7 +353,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return false;
             }
         }
@@ -389,7 +389,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -450,7 +450,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -511,7 +511,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -527,7 +527,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -541,7 +541,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -557,7 +557,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -593,7 +593,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -605,7 +605,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception ex)
             {
-                CEnvironment.NLogger.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

@@ -74,7 +74,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -87,7 +87,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
             finally
             {
@@ -109,7 +109,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -142,7 +142,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -187,7 +187,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return false;
             }
         }
@@ -222,7 +222,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
             return model;
         }
@@ -242,7 +242,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -265,7 +265,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -278,7 +278,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -301,7 +301,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -317,7 +317,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -332,7 +332,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
         #endregion
@@ -345,7 +345,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 

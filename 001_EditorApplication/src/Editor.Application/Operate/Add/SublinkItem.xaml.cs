@@ -45,7 +45,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Editor.Application.Operate.Add
             }
             catch (Exception er)
             {
-                Out.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 

@@ -125,7 +125,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {                    
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
             }
         }
 
@@ -223,7 +223,7 @@ namespace Editor.Application.Operate.Advanced
             catch (Exception ep)
             {
 
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
             }
 
         }
@@ -266,7 +266,7 @@ namespace Editor.Application.Operate.Advanced
 
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
                 return false;
             }
         }
@@ -366,7 +366,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
                 return false;
             }
         }
@@ -410,7 +410,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
                 return false;
             }
         }
@@ -453,7 +453,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ep)
             {
-                PublicMethod.GetInstance().Print.Error(ep);
+                LogHelper.Instance().Print.Error(ep);
                 return false;
             }
         }

@@ -74,7 +74,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

@@ -103,7 +103,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return FWData;
         }
@@ -149,7 +149,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -197,7 +197,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return "";
             }
         }
@@ -220,7 +220,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -288,7 +288,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -323,7 +323,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                Global.Instance.Log.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

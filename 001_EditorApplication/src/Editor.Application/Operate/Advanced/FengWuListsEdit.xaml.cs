@@ -76,7 +76,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -143,7 +143,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

@@ -117,7 +117,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return xResult;
         }
@@ -157,7 +157,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -227,7 +227,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -251,7 +251,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -287,7 +287,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

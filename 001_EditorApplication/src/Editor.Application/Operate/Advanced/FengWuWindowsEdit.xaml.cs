@@ -78,7 +78,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -144,7 +144,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                Editor.Domain.Common.UMap.UIManager().Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion

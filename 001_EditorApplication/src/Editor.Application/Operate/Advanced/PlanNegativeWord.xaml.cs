@@ -211,7 +211,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception er)
             {
-                ResearchTools.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
             }
         }
 
@@ -240,7 +240,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception err)
             {
-                ResearchTools.Instance.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -269,7 +269,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception err)
             {
-                ResearchTools.Instance.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -319,7 +319,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception err)
             {
-                ResearchTools.Instance.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
                 throw;
             }
         }
@@ -427,7 +427,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception er)
             {
-                ResearchTools.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return false;
             }
         }
@@ -462,7 +462,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception er)
             {
-                ResearchTools.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return false;
             }
         }
@@ -500,7 +500,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception er)
             {
-                ResearchTools.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return false;
             }
         }
@@ -539,7 +539,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception er)
             {
-                ResearchTools.Instance.Print.Error(er);
+                LogHelper.Instance().Print.Error(er);
                 return false;
             }
         }

@@ -26,7 +26,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Editor.Application.Operate.Advanced
                     }
                     catch (Exception ex)
                     {
-                        EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                        LogHelper.Instance().Print.Error(ex);
                     }
                 };
 
@@ -78,7 +78,7 @@ namespace Editor.Application.Operate.Advanced
                     }
                     catch (Exception ex)
                     {
-                        EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                        LogHelper.Instance().Print.Error(ex);
                     }
                 };
 
@@ -105,7 +105,7 @@ namespace Editor.Application.Operate.Advanced
                     }
                     catch (Exception ex)
                     {
-                        EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                        LogHelper.Instance().Print.Error(ex);
                     }
                 };
 
@@ -153,7 +153,7 @@ namespace Editor.Application.Operate.Advanced
                             catch (Exception exception2)
                             {
                                 ReturnResult = false;
-                                EvdaVikMessageBox.PrintScRes.Print.Error(exception2);
+                                LogHelper.Instance().Print.Error(exception2);
                             }
 
                             this.Close();
@@ -186,7 +186,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

@@ -80,7 +80,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
 
         }
@@ -133,7 +133,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
 
             return _returnValue;
@@ -169,7 +169,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion
@@ -218,7 +218,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Editor.Application.Operate.Advanced
             }
             catch (System.Exception ex)
             {
-                EvdaVikMessageBox.PrintScRes.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
     }

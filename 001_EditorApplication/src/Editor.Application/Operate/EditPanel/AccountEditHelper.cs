@@ -62,7 +62,7 @@ namespace Editor.Application.Operate.EditPanel {
                 fControl.Button_Domain.Click += button_Domain_Click;
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Editor.Application.Operate.EditPanel {
             }
             catch (Exception eError)
             {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Editor.Application.Operate.EditPanel {
                 }
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Editor.Application.Operate.EditPanel {
                 AccountInfoManager.ToGetInfo(fData.ID, true);
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Editor.Application.Operate.EditPanel {
                 EditCommand.Account_Edit(fKey, "ExcludeIps", tData);
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -198,7 +198,7 @@ namespace Editor.Application.Operate.EditPanel {
                 EditCommand.Account_Edit(fKey, "Budget", tData);
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -303,7 +303,7 @@ namespace Editor.Application.Operate.EditPanel {
                 }
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -340,7 +340,7 @@ namespace Editor.Application.Operate.EditPanel {
                 }
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -366,7 +366,7 @@ namespace Editor.Application.Operate.EditPanel {
                 });
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 
@@ -387,7 +387,7 @@ namespace Editor.Application.Operate.EditPanel {
                 });
             }
             catch (Exception eError) {
-                AlertService.Print.Error(eError);
+                LogHelper.Instance().Print.Error(eError);
             }
         }
 

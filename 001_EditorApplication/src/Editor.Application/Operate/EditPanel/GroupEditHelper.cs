@@ -80,7 +80,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -228,7 +228,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -244,7 +244,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -275,7 +275,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -304,7 +304,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -349,7 +349,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -415,7 +415,7 @@ namespace Editor.Application.Operate.EditPanel
                 }
                 catch (System.Exception ex)
                 {
-                    MyCache.Print.Error(ex);
+                    LogHelper.Instance().Print.Error(ex);
                 }
             }
         }
@@ -449,7 +449,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
             return tmpSelected;
         }
@@ -468,7 +468,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
                 return false;
             }
         }
@@ -506,7 +506,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -554,7 +554,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception e)
             {
-                MyCache.Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
             }
         }
 
@@ -580,7 +580,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -604,7 +604,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -650,7 +650,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception ex)
             {
-                MyCache.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

@@ -101,7 +101,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -134,7 +134,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -277,7 +277,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -308,7 +308,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -349,7 +349,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -405,7 +405,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -433,7 +433,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
             return ref_new;
         }
@@ -457,7 +457,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -478,7 +478,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
                 return false;
             }
         }
@@ -516,7 +516,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -609,7 +609,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -632,7 +632,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -662,7 +662,7 @@ namespace Editor.Application.Operate.EditPanel
             }
             catch (Exception err)
             {
-                PubClass.BWinFramework.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion

@@ -26,7 +26,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -63,7 +63,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -91,7 +91,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -112,7 +112,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -171,7 +171,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
 
@@ -214,7 +214,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
                 return null;
             }
         }
@@ -244,7 +244,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -265,7 +265,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DES
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -323,7 +323,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -351,7 +351,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -372,7 +372,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impre
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion
@@ -431,7 +431,7 @@ GROUP BY PlanName, GroupName, Word HAVING SUM(Cost) > 0 ORDER BY SUM(Cost) DESC,
             }
             catch (Exception err)
             {
-                EditorFactory.LogHandler.Print.Error(err);
+                LogHelper.Instance().Print.Error(err);
             }
         }
         #endregion

@@ -61,7 +61,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -106,7 +106,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -184,7 +184,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 

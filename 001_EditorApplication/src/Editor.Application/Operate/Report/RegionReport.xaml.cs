@@ -61,7 +61,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion 事件 方法
@@ -90,7 +90,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -189,7 +189,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
 
@@ -243,7 +243,7 @@ namespace Editor.Application.Operate.Report
             }
             catch (Exception ex)
             {
-                Initialization.Print.Error(ex);
+                LogHelper.Instance().Print.Error(ex);
             }
         }
         #endregion 方法

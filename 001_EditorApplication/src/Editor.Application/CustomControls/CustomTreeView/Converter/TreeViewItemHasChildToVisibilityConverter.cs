@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using Pro.Common;
+using Editor.Domain.Common;
 
 namespace Editor.Application.CustomControls.CustomTreeView.Converter
 {
@@ -35,7 +36,7 @@ namespace Editor.Application.CustomControls.CustomTreeView.Converter
             }
             catch(Exception e)
             {
-                ServicesAPI.MyApp.Ins().Print.Error(e);
+                LogHelper.Instance().Print.Error(e);
                 throw e;
             }
         }
