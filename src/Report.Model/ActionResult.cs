@@ -13,11 +13,7 @@ namespace Report.Model
         OK = 1,
 
         [AttachBinderData("失败")]
-        Exception = 2,
-
-        // 调用方使用的其他名称
-        Success = OK, Succ = OK, SUCCESS = OK, SUCCEED = OK,
-        Fail = Exception, Failed = Exception, Error = Exception
+        Exception = 2
     }
 
     /// <summary>

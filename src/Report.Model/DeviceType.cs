@@ -14,11 +14,6 @@ namespace Report.Model
         Mobile = 1,
 
         [AttachBinderData("计算机")]
-        PC = 2,
-
-        // 调用方使用的其他名称
-        ALL = All, 综合 = All,
-        MOBILE = Mobile, mobile = Mobile,
-        computer = PC
+        PC = 2
     }
 }

@@ -23,14 +23,7 @@ namespace Report.Model
         HTML,
 
         [AttachBinderData("png")]
-        Image,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("pdf")]
-        pdf = PDF,
-
-        [AttachBinderData("pptx")]
-        Pptx = PPTX
+        Image
     }
 
     /// <summary>

@@ -134,7 +134,7 @@ namespace Pro.QH360API
         /// </summary>
         internal static APIResult Call(APIAuthHeader aAuth, Action<QH360Store> aWork)
         {
-            APIResult aResult = new APIResult { Auth = aAuth, Status = ResultStatus.SUCCESS };
+            APIResult aResult = new APIResult { Auth = aAuth, Status = ResultStatus.OK };
             lock (mLock)
             {
                 QH360Store aStore = Load(aAuth.accountID);
@@ -175,7 +175,7 @@ namespace Pro.QH360API
 
         private static void Fail(APIResult aResult, int aCode, string aDesc, string aMessage)
         {
-            aResult.Status = ResultStatus.Fail;
+            aResult.Status = ResultStatus.Exception;
             aResult.ResultCode = aCode;
             aResult.Failures.Add(new Failure { code = aCode, desc = aDesc, message = aMessage });
         }

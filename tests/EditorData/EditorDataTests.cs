@@ -157,20 +157,20 @@ namespace QH360Enterprise.Tests.EditorData
             Assert.Equal(new List<long>() { _idea }, GridUuids(BIdea.GridSelectIndexCommand, _key, BGroup.GetIndexSearchWhere(new List<long>() { _group })));
 
             //搜索框: 模糊("/*文字*/" 的 Like, 括号组内 OR) 与精确(EqualList), 和树的条件 AND
-            SqlWhere _fuzzy = new SqlWhere() { Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Default, Wheres = new List<SqlWhere>() };
+            SqlWhere _fuzzy = new SqlWhere() { Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.None, Wheres = new List<SqlWhere>() };
             foreach (string _text in new[] { "手机", "平" })
             {
                 _fuzzy.Wheres.Add(new SqlWhere() { Connection = ESqlConnectionSign.Or, TableName = JW_Keyword.TableName, ColumnName = "KW", Search = ESqlSearchSign.Like, Value = "/*" + _text + "*/" });
             }
             Assert.Equal(_words, GridUuids(BKeyword.GridSelectIndexCommand, _key, BGroup.GetIndexSearchWhere(new List<long>() { _group }), _fuzzy));
             Assert.Equal(4, GridUuids(BKeyword.GridSelectIndexCommand, _key, _fuzzy).Count);
-            SqlWhere _accurate = new SqlWhere() { Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Default, Wheres = new List<SqlWhere>()
+            SqlWhere _accurate = new SqlWhere() { Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.None, Wheres = new List<SqlWhere>()
             {
-                new SqlWhere() { Connection = ESqlConnectionSign.And, TableName = JW_Keyword.TableName, ColumnName = "KW", Search = ESqlSearchSign.EqualList, Value = new[] { "平板", "苹果手机" } }
+                new SqlWhere() { Connection = ESqlConnectionSign.And, TableName = JW_Keyword.TableName, ColumnName = "KW", Search = ESqlSearchSign.Contain, Value = new[] { "平板", "苹果手机" } }
             } };
             Assert.Equal(new List<long>() { _words[0], _words[2] }, GridUuids(BKeyword.GridSelectIndexCommand, _key, _accurate));
             //表头的时间范围(文本 'yyyy/MM/dd HH:mm:ss')
-            SqlWhere _time = new SqlWhere() { Connection = ESqlConnectionSign.And, ColumnName = "EditTime", TableName = JW_Plan.TableName, Search = ESqlSearchSign.Between,
+            SqlWhere _time = new SqlWhere() { Connection = ESqlConnectionSign.And, ColumnName = "EditTime", TableName = JW_Plan.TableName, Search = ESqlSearchSign.BetweenAnd,
                 Value = new[] { DateTime.Now.AddHours(-1).ToString("yyyy/MM/dd HH:mm:ss"), DateTime.Now.AddHours(1).ToString("yyyy/MM/dd HH:mm:ss") } };
             Assert.Equal(2, GridUuids(BPlan.GridSelectIndexCommand, _key, _time).Count);
         }
@@ -193,7 +193,7 @@ namespace QH360Enterprise.Tests.EditorData
             Assert.Equal(2, BGroup.GetList(_key, BGroup.GetGroupSearchWheres(_task)).Count);
 
             //没有导航凤舞的推广组; 线上ID
-            _task.Search[TreeViewSearchType.DataExist] = new TreeViewSearchExist() { ExistStatus = 0, Type = EDataType.FengWu, Tag = EFWType.Guides };
+            _task.Search[TreeViewSearchType.Exist] = new TreeViewSearchExist() { ExistStatus = 0, Type = EDataType.FengWu, Tag = EFWType.Guides };
             Assert.Equal(new List<long>() { _group2 }, BGroup.GetList(_key, BGroup.GetGroupSearchWheres(_task)).Select(g => g.UUID).ToList());
             TreeViewSearchTask _byId = new TreeViewSearchTask() { Key = _key };
             _byId.Search[TreeViewSearchType.ID] = 7001L;

@@ -373,7 +373,7 @@ namespace QH360Enterprise.Tests.EditorEdits
             });
 
             //第1、2个商品的图片; 全部商品的标题; 只改橱窗
-            Assert.Equal(1, BFengWu.ImageEdit(null, _key, _fengwu, new FWImageEditModel() { FWType = EFWType.Image, FWRange = new List<int>() { 0, 1 }, FWColoum = 3, ImagePath = "new.png" }).SuccessCount);
+            Assert.Equal(1, BFengWu.ImageEdit(null, _key, _fengwu, new FWImageEditModel() { FWType = EFWType.Windows, FWRange = new List<int>() { 0, 1 }, FWColoum = 3, ImagePath = "new.png" }).SuccessCount);
             Assert.Equal(1, BFengWu.WordReplace(null, _key, _fengwu, new FWReplaceEditModel() { FWType = EFWType.Windows, FWColoum = 0, FindString = "商品", ReplaceString = "好货", ROpt = EWordReplaceOpt.NoMatch }).SuccessCount);
             BFengWu.URLEdit(null, _key, _fengwu, new FWURLEditModel() { FWType = EFWType.Windows, FWRange = new List<int>() { 3 }, FWColoum = 2, URLOpt = EURLEditOpt.Append, URLString = "from=fw" });
             //删除(清空)标题: 标题不能为空, 不改

@@ -247,7 +247,7 @@ namespace QH360Enterprise.Tests.EditorImportExport
             // ImportPlan: 另一账户的计划列表(按名称搜索), 所选计划与导入名称; 列与表即 ImportPlanViewModel.NAME / TableName(该类带 WPF 类型, 测试中不用)
             ImportPlanSelectModel _select = new ImportPlanSelectModel() { Key = new DBKey() { DBType = EDBType.Default, Key = _from.Key } };
             SqlColumn[] _columns = { new SqlColumn() { ColumnName = "UUID" }, new SqlColumn() { ColumnName = JW_Plan.PlanName } };
-            SqlWhere _search = new SqlWhere() { TableName = JW_Plan.TableName, ColumnName = JW_Plan.PlanName, Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Include, Value = "%划一%" };
+            SqlWhere _search = new SqlWhere() { TableName = JW_Plan.TableName, ColumnName = JW_Plan.PlanName, Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Like, Value = "%划一%" };
             using (DbDataReader _reader = BPlan.GridSelectIndexCommand(_select.Key, new GridReportFilter(), new List<SqlWhere>() { _search }, null, _columns).ExecuteReader())
             {
                 while (_reader.Read()) _select.DicSelectPlans[Convert.ToInt64(_reader["UUID"])] = "新" + _reader[JW_Plan.PlanName];

@@ -124,7 +124,7 @@ namespace QH360Enterprise.Tests.EditorOnline
                 string _key = _item.DataType + ":" + _item.isError;
                 aCounts[_key] = aCounts.TryGetValue(_key, out int _count) ? _count + 1 : 1;
             };
-            return new UploadCheckData(_task, new StringReference(), new UploadSelectResult() { DataType = EDataType.Scheme }).Check();
+            return new UploadCheckData(_task, new StringReference(), new UploadSelectResult() { DataType = EDataType.Account }).Check();
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace QH360Enterprise.Tests.EditorShell
         /// </summary>
         private static DBKey Key(AccountViewModel aAccount)
         {
-            return new DBKey() { DBType = EDBType.TracSvr, Key = aAccount.PlatformAccountID.ToString() };
+            return new DBKey() { DBType = EDBType.Account, Key = aAccount.PlatformAccountID.ToString() };
         }
 
         private static long AddPlan(DBKey aKey, string aName)

@@ -23,13 +23,13 @@ namespace QH360Enterprise.Tests.ReportBll
     {
         private static SqlWhere Where(string aColumn, object aValue)
         {
-            return new SqlWhere { ColumnName = aColumn, Connection = ESqlConnectionSign.And, Search = ESqlSearchSign.Equal, Value = aValue };
+            return new SqlWhere { ColumnName = aColumn, Connection = ESqlConnectionSign.AND, Search = ESqlSearchSign.Equal, Value = aValue };
         }
 
         [Fact]
         public void ReportTasksAreInsertedUpdatedAndDeleted()
         {
-            DBKey aKey = Key(EDBType.Report);
+            DBKey aKey = Key(EDBType.ReportClient);
             Assert.Equal(2, BReportTask.Insert(aKey, new List<MReportTask>
             {
                 new MReportTask { TaskUuid = "t1", AccountID = 1, FileName = "a", TaskStatus = (int)ReportTaskState.Create },

@@ -77,7 +77,7 @@ namespace QH360Enterprise.Tests.ReportBll
             aManager.StartMission(Day1, Day1);
 
             (APIResult aResult, DeviceType aDevice, ReportOrCount aCall) = Assert.Single(aFailures);
-            Assert.Equal((ResultStatus.Fail, QH360Store.QuotaCode, 0, DeviceType.PC, ReportOrCount.Count), (aResult.Status, aResult.ResultCode, aResult.QuotaRemain, aDevice, aCall));
+            Assert.Equal((ResultStatus.Exception, QH360Store.QuotaCode, 0, DeviceType.PC, ReportOrCount.Count), (aResult.Status, aResult.ResultCode, aResult.QuotaRemain, aDevice, aCall));
             Assert.Empty(Query(EDBType.Plan, "select * from ReportDay"));
 
             aStore.QuotaRemain = 10;

@@ -87,12 +87,12 @@ namespace QH360Enterprise.Tests.ReportData
         [Fact]
         public void FirstOpenCreatesTheShippedSchemaInOneFilePerKey()
         {
-            DBKey aKey = new DBKey { DBType = EDBType.Report_File, Key = "1001" };
+            DBKey aKey = new DBKey { DBType = EDBType.ReportClient, Key = "1001" };
             mKeys.Add(aKey);
             DbConnection aConn = mDbCon.GetConn(aKey);
 
             Assert.True(File.Exists(DBFileManager.GetDatabasePath(aKey)));
-            Assert.Same(aConn, mDbCon.GetConn(new DBKey { DBType = EDBType.CompanyDB, Key = "1001" }));
+            Assert.Same(aConn, mDbCon.GetConn(new DBKey { DBType = EDBType.ReportClient, Key = "1001" }));
             Assert.NotSame(aConn, Conn(EDBType.ReportClient, "1002"));
             List<string> aTables = Read(new DDBVersion(), ((IBasic)new DDBVersion()).GetCustomCommand(aConn, "SELECT name FROM sqlite_master WHERE type='table' ORDER BY name"), r => r.GetString(0));
             Assert.Equal(new[] { "AccountHitline", "AccountRegion", "AccountRpt", "CityReport", "DBVersion", "GroupRpt", "IdeaRpt", "InvalidClick", "Quality",
@@ -169,7 +169,7 @@ namespace QH360Enterprise.Tests.ReportData
         {
             // PlanTop.LoadChartData: GetCustomCommand(conn, sql) on [plan], RDate between the day strings the chart builds
             IPlan aDal = new DPlan();
-            DbConnection aConn = Conn(EDBType.Report_AdGroup);
+            DbConnection aConn = Conn(EDBType.Plan);
             DbCommand aCmd = aDal.GetReplaceCommand(aConn);
             foreach (MPlan aRow in new[] { new MPlan { PlanID = 1, PlanName = "甲", RDate = Day, RType = 2, RCost = 5 }, new MPlan { PlanID = 1, PlanName = "甲", RDate = Day.AddDays(1), RType = 2, RCost = 6 },
                 new MPlan { PlanID = 2, PlanName = "乙", RDate = Day, RType = 2, RCost = 8 }, new MPlan { PlanID = 3, PlanName = "丙", RDate = Day.AddDays(5), RType = 2, RCost = 100 } })
@@ -270,7 +270,7 @@ namespace QH360Enterprise.Tests.ReportData
         public void RestoreAndTheFullSearchWithExtraConditionsAreValidSql()
         {
             IGroup aGroup = new DGroup();
-            DbConnection aConn = Conn(EDBType.Report);
+            DbConnection aConn = Conn(EDBType.ReportClient);
             Save(aGroup, aConn, Group(1, Day, DeviceType.PC, 1, 1));
             Assert.Equal(1, aGroup.ExecuteNonQuery(aGroup.GetRestoreCommand(aConn, new List<SqlWhere> { aGroup.GetWhereEqual(ESqlConnectionSign.None, "GroupID", 1L) })));
             Assert.Equal(1.0, aGroup.ExecuteScalar(aConn, "SELECT RCost FROM GroupRpt;"));
@@ -283,7 +283,7 @@ namespace QH360Enterprise.Tests.ReportData
                 aDal.ExecuteNonQuery(aCmd);
             }
             DbCommand aFull = aDal.GetSelectFullCommand(aConn, DeviceType.PC, ReportCatagory.Basic, Day, Day,
-                new List<SqlWhere> { aDal.GetWhereEqual(ESqlConnectionSign.Sc_DefaultValue, "FileName", "b"), aDal.GetWhereNotEqual(ESqlConnectionSign.OR, "FileName", "b") },
+                new List<SqlWhere> { aDal.GetWhereEqual(ESqlConnectionSign.None, "FileName", "b"), aDal.GetWhereNotEqual(ESqlConnectionSign.OR, "FileName", "b") },
                 new List<SqlSort> { aDal.GetSort("FileName", ESqlOrder.DESC) }, null);
             Assert.Equal(new[] { "b", "a" }, Read(aDal, aFull, r => (string)r["FileName"]));
         }

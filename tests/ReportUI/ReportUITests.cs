@@ -128,7 +128,7 @@ namespace QH360Enterprise.Tests.ReportUI
             Assert.Equal((120.0, 450L, 0.05), (aOverview.R_Report.RCost, aOverview.R_Report.RClick, aOverview.R_Report.RCtr));
             // the last 7 days hold the 3 days: 120 / 7 a day; the 360 account's budget and balance
             Assert.Equal((17.14, 100.0, 700.0, "40天"), (aOverview.L_Report.SevenCostAvg, aOverview.L_Report.Budget, aOverview.L_Report.Blance, aOverview.L_Report.LeftDaysString));
-            Assert.Equal((6L, 1L, 1L, 1L), (Count(EDBType.ADStat, "AccountRpt"), Count(EDBType.Report_AdGroup, "[plan]"), Count(EDBType.Keywords, "[keyword]"), Count(EDBType.QueryHistory, "queryword")));
+            Assert.Equal((6L, 1L, 1L, 1L), (Count(EDBType.Account, "AccountRpt"), Count(EDBType.Plan, "[plan]"), Count(EDBType.Keyword, "[keyword]"), Count(EDBType.Queryword, "queryword")));
         }
 
         [Fact]
@@ -138,9 +138,9 @@ namespace QH360Enterprise.Tests.ReportUI
             Update(Day1.AddDays(-3), Day1.AddDays(2));
 
             // as AccountCost / AccountView / AccountClick load a chart: the account report between two dates
-            List<MAccountRpt> aRows = BAccountRpt.GetList(Key(EDBType.ADStat), new List<SqlWhere>
+            List<MAccountRpt> aRows = BAccountRpt.GetList(Key(EDBType.Account), new List<SqlWhere>
             {
-                BLLFactory.AccountRpt.GetWhereBetweenAnd(ESqlConnectionSign.And, "RDate", Day1.AddDays(-1), Day1.AddDays(1))
+                BLLFactory.AccountRpt.GetWhereBetweenAnd(ESqlConnectionSign.AND, "RDate", Day1.AddDays(-1), Day1.AddDays(1))
             });
 
             Assert.Equal(new[] { Day1.AddDays(-1), Day1, Day1.AddDays(1) }, aRows.Select(r => r.RDate).Distinct().OrderBy(d => d));
@@ -165,24 +165,24 @@ namespace QH360Enterprise.Tests.ReportUI
         public void ReportFilesOfTheCreateWindowAreFoundByTypeDeviceAndDate_AndDeletedByTheirUuid()
         {
             // CreateReportWindow writes the rows under CompanyDB, the list reads them under Report_File
-            BReportFile.Insert(Key(EDBType.CompanyDB), new List<MReportFile>
+            BReportFile.Insert(Key(EDBType.ReportClient), new List<MReportFile>
             {
                 ReportFile("now", DateTime.Now.AddHours(-1), DeviceType.All), ReportFile("old", DateTime.Now.AddDays(-40), DeviceType.All), ReportFile("pc", DateTime.Now.AddHours(-1), DeviceType.PC)
             });
             List<MReportFile> aFound = null;
 
-            ReportCommand.SearchReport(Key(EDBType.Report_File), (f, filter) => aFound = f, new ReportFileFilter
+            ReportCommand.SearchReport(Key(EDBType.ReportClient), (f, filter) => aFound = f, new ReportFileFilter
             {
                 AccountId = mAccount.PlatformAccountID, DeviceType = DeviceType.All, ReportType = ReportCatagory.Basic, StartDate = DateTime.Now.AddDays(-7), EndDate = DateTime.Now
             });
             Assert.Equal("now", Assert.Single(aFound).FileUuid);
 
-            ReportCommand.SearchReport(Key(EDBType.Report_File), (f, filter) => aFound = f);
+            ReportCommand.SearchReport(Key(EDBType.ReportClient), (f, filter) => aFound = f);
             Assert.Equal(3, aFound.Count);
 
             // 删除, as ReportListManage.DeleteReport keys it: the file's account id
-            Assert.True(BReportFile.DeleteByUid(new DBKey { DBType = EDBType.Report_File, Key = aFound[0].AccountID.ToString() }, "old"));
-            ReportCommand.SearchReport(Key(EDBType.Report_File), (f, filter) => aFound = f);
+            Assert.True(BReportFile.DeleteByUid(new DBKey { DBType = EDBType.ReportClient, Key = aFound[0].AccountID.ToString() }, "old"));
+            ReportCommand.SearchReport(Key(EDBType.ReportClient), (f, filter) => aFound = f);
             Assert.Equal(new[] { "now", "pc" }, aFound.Select(f => f.FileUuid).OrderBy(u => u));
         }
 
@@ -197,7 +197,7 @@ namespace QH360Enterprise.Tests.ReportUI
         private bool? CreateReport(TaskMate aMate, List<double[]> aProgress)
         {
             OptimizeReportConfig aConfig = (OptimizeReportConfig)aMate.TaskReportConfig;
-            DBKey aKey = Key(EDBType.CompanyDB);
+            DBKey aKey = Key(EDBType.ReportClient);
             BReportTask.Insert(aKey, new List<MReportTask>
             {
                 new MReportTask { TaskUuid = aMate.TaskUuid, AccountID = aMate.TaskAccountID, FileName = aConfig.FileName, FileExtension = "pptx", ReportDetails = MyJson.SerializeObject(aConfig), TaskStatus = (int)ReportTaskState.Create }
@@ -249,11 +249,11 @@ namespace QH360Enterprise.Tests.ReportUI
             Presentation aReport = new Application().Presentations.Open(aPath);
             Assert.Equal(("120", "+100%"), (aReport.Slides[3].Shapes[5].Table.Cell(4, 2).Shape.TextFrame.TextRange.Text, aReport.Slides[3].Shapes[5].Table.Cell(5, 2).Shape.TextFrame.TextRange.Text));
             // only this task is marked complete; the list finds the file row the finished task updates
-            Assert.Equal(("Complete ", "Exception 取消操作"), (TaskRow(Key(EDBType.Report), "t1"), TaskRow(Key(EDBType.Report), "t0")));
-            Assert.NotNull(BReportFile.GetByIndex(Key(EDBType.Report_File), "t1"));
+            Assert.Equal(("Complete ", "Exception 取消操作"), (TaskRow(Key(EDBType.ReportClient), "t1"), TaskRow(Key(EDBType.ReportClient), "t0")));
+            Assert.NotNull(BReportFile.GetByIndex(Key(EDBType.ReportClient), "t1"));
             // the progress ends full (the list's bar runs to 70); the command has left the registry
             Assert.Equal(new[] { 70.0, 70.0 }, aProgress.Last());
-            Assert.Null(CommandManager.GetCommand(Key(EDBType.CompanyDB)));
+            Assert.Null(CommandManager.GetCommand(Key(EDBType.ReportClient)));
         }
 
         #endregion

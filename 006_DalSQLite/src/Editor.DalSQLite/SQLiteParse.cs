@@ -86,19 +86,19 @@ namespace Editor.DalSQLite
                     case ESqlSearchSign.Equal: //等于
                         sql.Append(tableName + columnName + " = " + where.Value + " ");
                         break;
-                    case ESqlSearchSign.NotEqual: //不等于
+                    case ESqlSearchSign.UnEqual: //不等于
                         sql.Append(tableName + columnName + " != " + where.Value + " ");
                         break;
-                    case ESqlSearchSign.Larger: //大于
+                    case ESqlSearchSign.Greater: //大于
                         sql.Append(tableName + columnName + "  > " + where.Value + " ");
                         break;
-                    case ESqlSearchSign.Smaller: //小于
+                    case ESqlSearchSign.Lesser: //小于
                         sql.Append(tableName + columnName + "  < " + where.Value + " ");
                         break;
-                    case ESqlSearchSign.LargerOrEqual: //大于等于
+                    case ESqlSearchSign.GreaterEqual: //大于等于
                         sql.Append(tableName + columnName + "  >= " + where.Value + " ");
                         break;
-                    case ESqlSearchSign.SmallerOrEqual: //小于等于
+                    case ESqlSearchSign.LesserEqual: //小于等于
                         sql.Append(tableName + columnName + "  <= " + where.Value + " ");
                         break;
                 }
@@ -111,7 +111,7 @@ namespace Editor.DalSQLite
                         sql.Append(tableName + columnName + " = @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.NotEqual: //不等于
+                    case ESqlSearchSign.UnEqual: //不等于
                         sql.Append(tableName + columnName + " != @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
@@ -123,23 +123,23 @@ namespace Editor.DalSQLite
                         sql.Append(tableName + columnName + " NOT LIKE @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.Larger: //大于
+                    case ESqlSearchSign.Greater: //大于
                         sql.Append(tableName + columnName + " > @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.Smaller: //小于
+                    case ESqlSearchSign.Lesser: //小于
                         sql.Append(tableName + columnName + " < @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.LargerOrEqual: //大于等于
+                    case ESqlSearchSign.GreaterEqual: //大于等于
                         sql.Append(tableName + columnName + " >= @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.SmallerOrEqual: //小于等于
+                    case ESqlSearchSign.LesserEqual: //小于等于
                         sql.Append(tableName + columnName + " <= @" + parameterName + " ");
                         parameters.Add(new SQLiteParameter { ParameterName = parameterName, Value = where.Value });
                         break;
-                    case ESqlSearchSign.Between://Between And
+                    case ESqlSearchSign.BetweenAnd://Between And
                         object[] betweenValue = (where.Value as Array)?.Cast<object>().ToArray();
                         if (betweenValue == null || betweenValue.Length != 2)
                         {
@@ -153,7 +153,7 @@ namespace Editor.DalSQLite
                     case ESqlSearchSign.IsNull: //为空
                         sql.Append(tableName + columnName + " is Null ");
                         break;
-                    case ESqlSearchSign.IsNotNull: //为NOT空
+                    case ESqlSearchSign.NotNull: //为NOT空
                         sql.Append(tableName + columnName + " Not Null ");
                         break;
                     case ESqlSearchSign.Contain: //包含
@@ -175,10 +175,10 @@ namespace Editor.DalSQLite
 
                         sql.Append(tableName + columnName + " NOT IN (" + notContainValues.ToString() + ") ");
                         break;
-                    case ESqlSearchSign.NotIsExist: //NOT EXISTS
+                    case ESqlSearchSign.NotExists: //NOT EXISTS
                         sql.Append(" NOT EXISTS ( " + where.Tag + ") ");
                         break;
-                    case ESqlSearchSign.NONE:
+                    case ESqlSearchSign.None:
                         if (where.Wheres == null || where.Wheres.Count == 0)
                         {
                             break;
@@ -187,7 +187,7 @@ namespace Editor.DalSQLite
                         getWhereList(sql, where.Wheres, parameters);
                         sql.Append(") ");
                         break;
-                    case ESqlSearchSign.String:
+                    case ESqlSearchSign.Custom:
                         sql.Append(" " + where.Tag + " ");
                         break;
                 }

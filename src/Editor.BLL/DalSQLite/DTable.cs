@@ -64,7 +64,7 @@ namespace Editor.DalSQLite
 
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aSign, string aColumn, object aValue)
         {
-            return new SqlWhere() { Connection = aSign, ColumnName = aColumn, Search = ESqlSearchSign.NotEqual, Value = aValue };
+            return new SqlWhere() { Connection = aSign, ColumnName = aColumn, Search = ESqlSearchSign.UnEqual, Value = aValue };
         }
 
         public SqlWhere GetWhereContain(ESqlConnectionSign aSign, string aColumn, IEnumerable aValues)
@@ -89,7 +89,7 @@ namespace Editor.DalSQLite
 
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aSign, string aColumn, object aBegin, object aEnd)
         {
-            return new SqlWhere() { Connection = aSign, ColumnName = aColumn, Search = ESqlSearchSign.Between, Value = new object[] { aBegin, aEnd } };
+            return new SqlWhere() { Connection = aSign, ColumnName = aColumn, Search = ESqlSearchSign.BetweenAnd, Value = new object[] { aBegin, aEnd } };
         }
 
         public SqlWhere GetWhereCustom(ESqlConnectionSign aSign, string aSql)
@@ -251,7 +251,7 @@ namespace Editor.DalSQLite
             {
                 if (_where == null) continue;
                 List<RModel.SqlWhere> _wheres = ToReport(_where.Wheres);
-                if (_where.Search == ESqlSearchSign.Default && (_wheres == null || _wheres.Count == 0)) continue;
+                if (_where.Search == ESqlSearchSign.None && (_wheres == null || _wheres.Count == 0)) continue;
                 object _value = _where.Value;
                 if (_value is IEnumerable && !(_value is string))
                 {

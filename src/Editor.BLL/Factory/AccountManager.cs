@@ -91,7 +91,7 @@ namespace Editor.BLL.Factory
         /// </summary>
         internal static bool SaveInfo(DBKey aKey, APIResult aResult, InfoType aInfo)
         {
-            bool _ok = aResult.Status == ResultStatus.SUCCESS && aInfo != null;
+            bool _ok = aResult.Status == ResultStatus.OK && aInfo != null;
             bool _expired = aResult.ResultCode == 80101 || aResult.ResultCode == 80102;
             if (!_ok && !_expired) return false;
             long _id = MyConvert.ToLong(aKey.Key);

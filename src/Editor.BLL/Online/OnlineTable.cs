@@ -73,7 +73,7 @@ namespace Editor.BLL.Online
         {
             List<TInfo> _list;
             APIResult _result = mService(aAuth).getList(aIds, out _list);
-            if (_result.Status != ResultStatus.SUCCESS)
+            if (_result.Status != ResultStatus.OK)
             {
                 aMessage = OnlineTables.Message(_result);
                 return null;

@@ -98,7 +98,7 @@ namespace Editor.BLL.Report
 
         protected static bool Ok(APIResult aResult)
         {
-            return aResult.Status == global::Report.Model.ResultStatus.SUCCESS;
+            return aResult.Status == global::Report.Model.ResultStatus.OK;
         }
     }
 

@@ -45,42 +45,6 @@ namespace Editor.Domain.CommEnum
         /// 中间区域的扩展页(创意与子链)
         /// </summary>
         [AttachBinderData("扩展")]
-        cProgram = 10,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("账户")] cAccount = Account,
-        [AttachBinderData("账户")] Scheme = Account,
-        [AttachBinderData("账户")] FolderTree = Account,
-        [AttachBinderData("计划")] cPlan = Plan,
-        [AttachBinderData("计划")] PlanName = Plan,
-        [AttachBinderData("计划")] PlanScheme = Plan,
-        [AttachBinderData("计划")] Campaign = Plan,
-        [AttachBinderData("计划")] Project = Plan,
-        [AttachBinderData("计划")] Subject = Plan,
-        [AttachBinderData("计划")] Folder = Plan,
-        [AttachBinderData("计划")] DataPlan = Plan,
-        [AttachBinderData("计划")] FengWuGuides = Plan,
-        [AttachBinderData("推广组")] cGroup = Group,
-        [AttachBinderData("推广组")] Unit = Group,
-        [AttachBinderData("推广组")] Adgroup = Group,
-        [AttachBinderData("推广组")] DataGroup = Group,
-        [AttachBinderData("推广组")] FengWuGroup = Group,
-        [AttachBinderData("关键词")] cKeyword = Keyword,
-        [AttachBinderData("关键词")] KeyWord = Keyword,
-        [AttachBinderData("关键词")] 关键词 = Keyword,
-        [AttachBinderData("创意")] cIdea = Idea,
-        [AttachBinderData("创意")] KeyIdea = Idea,
-        [AttachBinderData("子链")] cSubLink = Sublink,
-        [AttachBinderData("子链")] SubLink = Sublink,
-        [AttachBinderData("子链")] SubrLink = Sublink,
-        [AttachBinderData("电话")] cPhoneKeyword = Phone,
-        [AttachBinderData("电话")] Terminal = Phone,
-        [AttachBinderData("电话")] FWSublink = Phone,
-        [AttachBinderData("凤舞")] cFengWu = FengWu,
-        [AttachBinderData("凤舞")] WuXu = FengWu,
-        [AttachBinderData("凤舞")] FWIdea = FengWu,
-        [AttachBinderData("凤舞")] DataFW = FengWu,
-        [AttachBinderData("凤舞")] DataFWLists = FengWu,
-        [AttachBinderData("凤舞")] FengWuAd = FengWu
+        cProgram = 10
     }
 }

@@ -20,18 +20,7 @@ namespace Editor.Domain.CommEnum
         Links = 3,
 
         [AttachBinderData("列表")]
-        Lists = 4,
-
-        // 调用方使用的其他名称(图片只在橱窗中)
-        [AttachBinderData("未知")] Unknown = None,
-        [AttachBinderData("橱窗")] WINDOWS = Windows,
-        [AttachBinderData("橱窗")] Window = Windows,
-        [AttachBinderData("橱窗")] Image = Windows,
-        [AttachBinderData("导航")] GUIDES = Guides,
-        [AttachBinderData("链接")] LINKS = Links,
-        [AttachBinderData("列表")] LISTS = Lists,
-        [AttachBinderData("列表")] List = Lists,
-        [AttachBinderData("列表")] Common = Lists
+        Lists = 4
     }
 
     /// <summary>
@@ -41,12 +30,7 @@ namespace Editor.Domain.CommEnum
     {
         Insert,
         Replace,
-        Delete,
-
-        // 调用方使用的其他名称
-        Add = Insert, InsertWord = Insert, FENGWU_INSERT = Insert,
-        ReplaceWord = Replace, FENGWU_REPLACE = Replace,
-        DeleteWord = Delete, FENGWU_DELETE = Delete
+        Delete
     }
 
     /// <summary>
@@ -85,10 +69,7 @@ namespace Editor.Domain.CommEnum
         ERepuceMMEValue,
 
         [AttachBinderData("删除参数")]
-        ERemove,
-
-        // 调用方使用的其他名称
-        Reset = URLReplce, ParameterContactor = ERepuceMMEValue, Delete = ERemove
+        ERemove
     }
 
     /// <summary>
@@ -127,14 +108,7 @@ namespace Editor.Domain.CommEnum
         TimeCustom,
 
         [AttachBinderData("自定义")]
-        Custom,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("全部")] Close = None,
-        [AttachBinderData("全部")] RealTime = None,
-        [AttachBinderData("全部")] SearchOff = None,
-        [AttachBinderData("全部")] Empty = None,
-        [AttachBinderData("全部")] Idea = None
+        Custom
     }
 
     /// <summary>
@@ -144,10 +118,7 @@ namespace Editor.Domain.CommEnum
     {
         PC_LeftTop,
         PC_RightBottom,
-        Mobile,
-
-        // 调用方使用的其他名称
-        Left = PC_LeftTop, Right = PC_RightBottom
+        Mobile
     }
 
     /// <summary>

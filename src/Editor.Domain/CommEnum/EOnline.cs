@@ -8,10 +8,7 @@ namespace Editor.Domain.CommEnum
     public enum EImportType
     {
         Csv = 0,
-        Plan = 1,
-
-        // 调用方使用的其他名称
-        Report = Csv, Account = Plan
+        Plan = 1
     }
 
     /// <summary>
@@ -82,10 +79,7 @@ namespace Editor.Domain.CommEnum
     public enum DownloadType
     {
         AllPlan = 0,
-        Plan = 1,
-
-        // 调用方使用的其他名称
-        下载基础数据 = AllPlan, 下载推广方案及素材 = Plan
+        Plan = 1
     }
 
     /// <summary>

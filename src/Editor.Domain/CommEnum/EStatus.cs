@@ -11,14 +11,7 @@ namespace Editor.Domain.CommEnum
         Normal = 0,
 
         [AttachBinderData("暂停")]
-        Pause = 1,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("启用")] Running = Normal,
-        [AttachBinderData("启用")] Allow = Normal,
-        [AttachBinderData("启用")] UnPause = Normal,
-        [AttachBinderData("启用")] No = Normal,
-        [AttachBinderData("启用")] Null = Normal
+        Pause = 1
     }
 
     /// <summary>
@@ -51,12 +44,7 @@ namespace Editor.Domain.CommEnum
         OFFLINE = 7,
 
         [AttachBinderData("账户失效")]
-        Disconnect = 8,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("有效")] Normal = Effective,
-        [AttachBinderData("有效")] Yes = Effective,
-        [AttachBinderData("有效")] EffectiveStatus = Effective
+        Disconnect = 8
     }
 
     /// <summary>
@@ -89,13 +77,7 @@ namespace Editor.Domain.CommEnum
         PC = 1,
 
         [AttachBinderData("移动设备")]
-        Mobile = 2,
-
-        // 调用方使用的其他名称
-        [AttachBinderData("全部设备")] PCMobile = All,
-        [AttachBinderData("计算机")] Pc = PC,
-        [AttachBinderData("计算机")] Computer = PC,
-        [AttachBinderData("计算机")] cPC = PC
+        Mobile = 2
     }
 
     /// <summary>
@@ -146,9 +128,7 @@ namespace Editor.Domain.CommEnum
         不通投 = 0,
 
         [AttachBinderData("投放合作广告")]
-        合作广告 = 1,
-
-        Search = 合作广告
+        合作广告 = 1
     }
 
     /// <summary>

@@ -32,13 +32,7 @@ namespace Editor.Domain.CommEnum
         Running,
         Complete,
         Failed,
-        Cancel,
-
-        // 调用方使用的其他名称
-        None = Waiting, Start = Waiting,
-        Excute = Running, 进行中 = Running,
-        Complate = Complete, 成功 = Complete,
-        失败 = Failed
+        Cancel
     }
 
     /// <summary>
@@ -48,9 +42,6 @@ namespace Editor.Domain.CommEnum
     {
         Account,
         Default,
-        UImport,
-
-        // 调用方使用的其他名称
-        avatar = Account, TracSvr = Account
+        UImport
     }
 }

@@ -218,13 +218,7 @@ namespace Editor.Domain.Common
         Exist,
         Online,
         Pause,
-        ID,
-
-        // 调用方使用的其他名称
-        Text = Name, SearchText = Name, SearchName = Name, Key = Name, Keys = Name,
-        DataExist = Exist, SearchExist = Exist,
-        OnLine = Online, OnlineStatus = Online, Status = Online, SearchOnlineStatus = Online,
-        SearchPause = Pause
+        ID
     }
 
     /// <summary>

@@ -6,10 +6,6 @@ namespace Editor.Domain.Common
     public enum NegativeWordEditType
     {
         Replace,
-        Change,
-
-        // 调用方使用的其他名称
-        ReplaceNegativeWord = Replace, 覆盖原关键词 = Replace,
-        AddNegativeWord = Change
+        Change
     }
 }

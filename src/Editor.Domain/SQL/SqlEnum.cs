@@ -53,15 +53,7 @@ namespace Editor.Domain.SQL.Enum
         NotExists,
 
         [AttachBinderData("自定义")]
-        Custom,
-
-        // 调用方使用的其他名称: Default 是括号内的一组条件
-        Default = None,
-        Between = BetweenAnd,
-        Different = UnEqual, NotEqual = UnEqual,
-        EqualList = Contain, In = Contain,
-        DifferentList = NotContain, NotIn = NotContain,
-        Include = Like
+        Custom
     }
 
     /// <summary>
@@ -71,10 +63,7 @@ namespace Editor.Domain.SQL.Enum
     {
         And,
         Or,
-        None,
-
-        AND = And,
-        OR = Or
+        None
     }
 
     /// <summary>

@@ -121,7 +121,7 @@ namespace Report.Bll.ReportDB
 
                 APIAuthHeader aAuth = AuthHeaderFactory.GetAuthHeaderByID(aKey.Key);
                 InfoType aInfo = null;
-                if (aAuth != null && new AccountService(aAuth).getInfo(out aInfo).Status == ResultStatus.SUCCESS && aInfo != null)
+                if (aAuth != null && new AccountService(aAuth).getInfo(out aInfo).Status == ResultStatus.OK && aInfo != null)
                 {
                     aReport.AccName = aInfo.userName;
                     aReport.CompanyName = aInfo.companyName;

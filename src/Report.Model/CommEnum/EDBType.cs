@@ -20,13 +20,6 @@ namespace Report.Model.CommEnum
         /// <summary>
         /// 报告客户端(任务/文件/邮件账户)
         /// </summary>
-        ReportClient,
-
-        // 调用方使用的其他名称
-        SearchEngineAccount = Account, ADStat = Account, SqliteFile = Account,
-        Report_AdGroup = Plan,
-        Keywords = Keyword,
-        SearchWord = Queryword, QueryHistory = Queryword,
-        Report = ReportClient, Report_File = ReportClient, CompanyDB = ReportClient
+        ReportClient
     }
 }

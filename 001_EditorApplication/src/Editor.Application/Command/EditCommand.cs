@@ -420,7 +420,7 @@ namespace Editor.Application.Command
         //编辑创意链接
         public static void Sublink_Edit(DBKey aKey, List<long> aSelectedUuid, string aColumn, object aValue)
         {
-            TrackingEdit(Domain.CommEnum.EDataType.SubrLink);
+            TrackingEdit(Domain.CommEnum.EDataType.Sublink);
 
             TaskCommand oTask = CommandManager.CreateCommand(aKey, "编辑创意链接",
                  new TaskCommand.WorkEventHandler(act_Sublink_Edit), Domain.CommEnum.ETaskType.NetEdit);

@@ -36,7 +36,7 @@ namespace Editor.Application.Command
                     () =>
                     {
                         UploadWindow win = new UploadWindow(aKey,
-                            new UploadSelectInfo() { DataType = EDataType.Scheme});
+                            new UploadSelectInfo() { DataType = EDataType.Account});
                         win.Owner = System.Windows.Application.Current.MainWindow;
                         win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         win.ShowDialog();
@@ -104,7 +104,7 @@ namespace Editor.Application.Command
                     () =>
                     {
                         UploadWindow win = new UploadWindow(aKey,
-                                 new UploadSelectInfo() { DataType = EDataType.Unit, UUID = aUUIDs  });
+                                 new UploadSelectInfo() { DataType = EDataType.Group, UUID = aUUIDs  });
                         win.Owner = System.Windows.Application.Current.MainWindow;
                         win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         win.ShowDialog();
@@ -209,7 +209,7 @@ namespace Editor.Application.Command
                     () =>
                     {
                         UploadWindow win = new UploadWindow(aKey,
-                                 new UploadSelectInfo() { DataType = EDataType.FWIdea, UUID = aUUIDs  });
+                                 new UploadSelectInfo() { DataType = EDataType.FengWu, UUID = aUUIDs  });
                         win.Owner = System.Windows.Application.Current.MainWindow;
                         win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         win.ShowDialog();
@@ -243,7 +243,7 @@ namespace Editor.Application.Command
                     () =>
                     {
                         UploadWindow win = new UploadWindow(aKey,
-                                 new UploadSelectInfo() { DataType = EDataType.FWSublink, UUID = aUUIDs});
+                                 new UploadSelectInfo() { DataType = EDataType.Phone, UUID = aUUIDs});
                         win.Owner = System.Windows.Application.Current.MainWindow;
                         win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         win.ShowDialog();
@@ -274,7 +274,7 @@ namespace Editor.Application.Command
                     () =>
                     {
 
-                      UploadWindow win = new UploadWindow(aKey, new UploadSelectInfo() { DataType = EDataType.Subject, UUID = aUUIDs});
+                      UploadWindow win = new UploadWindow(aKey, new UploadSelectInfo() { DataType = EDataType.Plan, UUID = aUUIDs});
                             win.Owner = System.Windows.Application.Current.MainWindow;
                             win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                             win.ShowDialog();

@@ -19,8 +19,8 @@ namespace Editor.Application.MainWindow
 {
     public class CenterGridHelper
     {
-        private EDataType mType = EDataType.cAccount;
-        private EDataType mTmpCenterType = EDataType.cIdea;
+        private EDataType mType = EDataType.Account;
+        private EDataType mTmpCenterType = EDataType.Idea;
         private CenterGrid mControl;
         private CenterAccountHelper mAccount;
         private CenterGroupHelper mGroup;
@@ -155,10 +155,10 @@ namespace Editor.Application.MainWindow
                         switch (tTabItem.Name)
                         {
                             case "IdeaTabItem":
-                                mTmpCenterType = EDataType.cIdea;
+                                mTmpCenterType = EDataType.Idea;
                                 break;
                             case "SublinkTabItem":
-                                mTmpCenterType = EDataType.cSubLink;
+                                mTmpCenterType = EDataType.Sublink;
                                 break;
 
                             default:
@@ -186,27 +186,27 @@ namespace Editor.Application.MainWindow
                         switch (tTabItem.Name)
                         {
                             case "AccountTabItem":
-                                this.mType = EDataType.cAccount;
+                                this.mType = EDataType.Account;
                                 break;
                             case "PlanTabItem":
-                                this.mType = EDataType.cPlan;
+                                this.mType = EDataType.Plan;
                                 break;
                             case "GroupTabItem":
-                                this.mType = EDataType.cGroup;
+                                this.mType = EDataType.Group;
                                 break;
                             case "KeywordTabItem":
-                                this.mType = EDataType.cKeyword;
+                                this.mType = EDataType.Keyword;
                                 break;
 
                             case "ExpandTabItem":
                                 this.mType = this.mTmpCenterType;
                                 break;
                             case "PhoneTabItem":
-                                this.mType = EDataType.cPhoneKeyword;
+                                this.mType = EDataType.Phone;
                                 break;
 
                             case "FengWuTabItem":
-                                this.mType = EDataType.cFengWu;
+                                this.mType = EDataType.FengWu;
                                 break;
 
                             default:
@@ -232,28 +232,28 @@ namespace Editor.Application.MainWindow
                 tIndexDatas.Add(tIndexData);
                 switch (aType)
                 {
-                    case EDataType.cAccount:
+                    case EDataType.Account:
                         this.mAccount.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         this.mPlan.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         this.mGroup.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         this.mIdea.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         this.mKeyword.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         this.mSubLink.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         this.mPhone.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         this.mFengWu.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
                     case EDataType.cProgram:
@@ -285,28 +285,28 @@ namespace Editor.Application.MainWindow
                 }
                 switch (aType)
                 {
-                    case EDataType.cAccount:
+                    case EDataType.Account:
                         this.mAccount.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         this.mPlan.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         this.mGroup.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         this.mIdea.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         this.mKeyword.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         this.mSubLink.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         this.mPhone.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         this.mFengWu.ToBindingDataAddDelete(aKey, tIndexDatas);
                         break;
                     case EDataType.cProgram:
@@ -327,28 +327,28 @@ namespace Editor.Application.MainWindow
             {
                 switch (aType)
                 {
-                    case EDataType.cAccount:
+                    case EDataType.Account:
                         this.mAccount.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         this.mPlan.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         this.mGroup.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         this.mIdea.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         this.mKeyword.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         this.mSubLink.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         this.mPhone.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         this.mFengWu.ToBindingDataAddDelete(aKey, null, aUuids);
                         break;
                     case EDataType.cProgram:
@@ -369,43 +369,43 @@ namespace Editor.Application.MainWindow
             {
                 switch (this.mType)
                 {
-                    case EDataType.cAccount:
+                    case EDataType.Account:
                         this.mAccount.ToDisplayCenter(aKey);
                         break;
 
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         if (aNeedReload)
                             this.mPlan.SetNeedReload();
                         this.mPlan.ToDisplayCenter(aKey);
                         break;
 
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         if (aNeedReload)
                             this.mGroup.SetNeedReload();
                         this.mGroup.ToDisplayCenter(aKey);
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         if (aNeedReload)
                             this.mIdea.SetNeedReload();
                         this.mIdea.ToDisplayCenter(aKey);
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         if (aNeedReload)
                             this.mKeyword.SetNeedReload();
                         this.mKeyword.ToDisplayCenter(aKey);
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         if (aNeedReload)
                             this.mSubLink.SetNeedReload();
                         this.mSubLink.ToDisplayCenter(aKey);
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         if (aNeedReload)
                             this.mPhone.SetNeedReload();
                         this.mPhone.ToDisplayCenter(aKey);
                         break;
 
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         if (aNeedReload)
                             this.mFengWu.SetNeedReload();
                         this.mFengWu.ToDisplayCenter(aKey);
@@ -447,25 +447,25 @@ namespace Editor.Application.MainWindow
             {
                 switch (aType)
                 {
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         this.mPlan.SetNeedReload();
                         break;
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         this.mGroup.SetNeedReload();
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         this.mIdea.SetNeedReload();
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         this.mKeyword.SetNeedReload();
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         this.mSubLink.SetNeedReload();
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         this.mPhone.SetNeedReload();
                         break;
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         this.mFengWu.SetNeedReload();
                         break;
                 }
@@ -480,7 +480,7 @@ namespace Editor.Application.MainWindow
         {
             try
             {
-                if (this.mType == EDataType.cAccount)
+                if (this.mType == EDataType.Account)
                 {
                     System.Threading.ThreadPool.QueueUserWorkItem(o =>
                     {
@@ -498,7 +498,7 @@ namespace Editor.Application.MainWindow
         {
             try
             {
-                if (this.mType == EDataType.cAccount)
+                if (this.mType == EDataType.Account)
                 {
                     System.Threading.ThreadPool.QueueUserWorkItem(o =>
                     {
@@ -516,7 +516,7 @@ namespace Editor.Application.MainWindow
         {
             try
             {
-                if (this.mType == EDataType.cAccount)
+                if (this.mType == EDataType.Account)
                 {
                     System.Threading.ThreadPool.QueueUserWorkItem(o =>
                     {
@@ -571,30 +571,30 @@ namespace Editor.Application.MainWindow
             {
                 switch (this.mType)
                 {
-                    case EDataType.cAccount:
+                    case EDataType.Account:
                         this.mAccount.ToClearCenter();
                         break;
 
-                    case EDataType.cPlan:
+                    case EDataType.Plan:
                         this.mPlan.ToClearCenter();
                         break;
 
-                    case EDataType.cGroup:
+                    case EDataType.Group:
                         this.mGroup.ToClearCenter();
                         break;
-                    case EDataType.cIdea:
+                    case EDataType.Idea:
                         this.mIdea.ToClearCenter();
                         break;
-                    case EDataType.cKeyword:
+                    case EDataType.Keyword:
                         this.mKeyword.ToClearCenter();
                         break;
-                    case EDataType.cSubLink:
+                    case EDataType.Sublink:
                         this.mSubLink.ToClearCenter();
                         break;
-                    case EDataType.cPhoneKeyword:
+                    case EDataType.Phone:
                         this.mPhone.ToClearCenter();
                         break;
-                    case EDataType.cFengWu:
+                    case EDataType.FengWu:
                         this.mFengWu.ToClearCenter();
                         break;
                     case EDataType.cProgram:
@@ -619,49 +619,49 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.PlanPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.PlanPanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.GroupPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.GroupPanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.KeywordPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.KeywordPanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.IdeaPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.IdeaPanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.SublinkPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.SublinkPanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.PhonePanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
                                 this.mControl.PhonePanel.Filter_LabelControl.FilterHeaderVisibility(aVisibility, aIndexFlag);
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             if (string.IsNullOrEmpty(aIndexFlag))
                                 this.mControl.FengWuPanel.Filter_LabelControl.FilterHeaderVisibilityAll(aVisibility);
                             else
@@ -686,31 +686,31 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             this.mControl.PlanPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             this.mControl.GroupPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             this.mControl.KeywordPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             this.mControl.IdeaPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             this.mControl.SublinkPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             this.mControl.PhonePanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             this.mControl.FengWuPanel.Filter_LabelControl.FilterHeaderContext(aIndexFlag, aDesc);
                             this.mFengWu.SetNeedReload();
                             break;
@@ -734,31 +734,31 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             this.mControl.PlanPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             this.mControl.GroupPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             this.mControl.KeywordPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             this.mControl.IdeaPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             this.mControl.PhonePanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             this.mControl.SublinkPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             this.mControl.FengWuPanel.Filter_LabelControl.FilterTemplateContext = TemplateName;
                             this.mFengWu.SetNeedReload();
                             break;
@@ -780,37 +780,37 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             this.mControl.PlanPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.PlanPanel.ActionPanel_Plan.comboBox_Search.SelectedIndex = 0;
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             this.mControl.GroupPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.GroupPanel.ActionPanel_Group.comboBox_Search.SelectedIndex = 0;
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             this.mControl.KeywordPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.KeywordPanel.ActionPanel_Keyword.comboBox_Search.SelectedIndex = 0;
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             this.mControl.IdeaPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.IdeaPanel.ActionPanel_Idea.comboBox_Search.SelectedIndex = 0;
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             this.mControl.SublinkPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.SublinkPanel.ActionPanel_Sublink.comboBox_Search.SelectedIndex = 0;
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             this.mControl.PhonePanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.PhonePanel.ActionPanel_Phone.comboBox_Search.SelectedIndex = 0;
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             this.mControl.FengWuPanel.Filter_LabelControl.FilterTemplateVisibility = aVisibility;
                             this.mControl.FengWuPanel.ActionPanel_FengWu.comboBox_Search.SelectedIndex = 0;
                             this.mFengWu.SetNeedReload();
@@ -833,7 +833,7 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.PlanPanel.Filter_LabelControl.FilterTextContext = "";
@@ -847,7 +847,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.GroupPanel.Filter_LabelControl.FilterTextContext = "";
@@ -861,7 +861,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.KeywordPanel.Filter_LabelControl.FilterTextContext = "";
@@ -875,7 +875,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.IdeaPanel.Filter_LabelControl.FilterTextContext = "";
@@ -889,7 +889,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.PhonePanel.Filter_LabelControl.FilterTextContext = "";
@@ -903,7 +903,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.SublinkPanel.Filter_LabelControl.FilterTextContext = "";
@@ -917,7 +917,7 @@ namespace Editor.Application.MainWindow
                             }
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             if (aTextSearch.SearchText == null || aTextSearch.SearchText.Count == 0)
                             {
                                 this.mControl.FengWuPanel.Filter_LabelControl.FilterTextContext = "";
@@ -949,31 +949,31 @@ namespace Editor.Application.MainWindow
                 {
                     switch (aDataType)
                     {
-                        case EDataType.cPlan:
+                        case EDataType.Plan:
                             this.mControl.PlanPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mPlan.SetNeedReload();
                             break;
-                        case EDataType.cGroup:
+                        case EDataType.Group:
                             this.mControl.GroupPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mGroup.SetNeedReload();
                             break;
-                        case EDataType.cKeyword:
+                        case EDataType.Keyword:
                             this.mControl.KeywordPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mKeyword.SetNeedReload();
                             break;
-                        case EDataType.cIdea:
+                        case EDataType.Idea:
                             this.mControl.IdeaPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mIdea.SetNeedReload();
                             break;
-                        case EDataType.cSubLink:
+                        case EDataType.Sublink:
                             this.mControl.SublinkPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mSubLink.SetNeedReload();
                             break;
-                        case EDataType.cPhoneKeyword:
+                        case EDataType.Phone:
                             this.mControl.PhonePanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mPhone.SetNeedReload();
                             break;
-                        case EDataType.cFengWu:
+                        case EDataType.FengWu:
                             this.mControl.FengWuPanel.Filter_LabelControl.FilterTextVisibility = aVisibility;
                             this.mFengWu.SetNeedReload();
                             break;

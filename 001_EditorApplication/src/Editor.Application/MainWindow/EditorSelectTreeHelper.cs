@@ -94,7 +94,7 @@ namespace Editor.Application.MainWindow
             List<long> planIndex = new List<long>();
             try
             {
-                object obj = this.TreeManager.GetSelectIndex(EDataType.PlanName);
+                object obj = this.TreeManager.GetSelectIndex(EDataType.Plan);
                 if (obj == null)
                 {
                     return planIndex;
@@ -178,7 +178,7 @@ namespace Editor.Application.MainWindow
                 searchTask.Key = TreeManager.TreeKey;
                 if (!string.IsNullOrEmpty(aText))
                 {
-                    searchTask.Search[TreeViewSearchType.Text] = aText.Trim();
+                    searchTask.Search[TreeViewSearchType.Name] = aText.Trim();
                 }
                 this.SearchTree(searchTask);
             }

@@ -88,7 +88,7 @@ namespace Editor.Application.MainWindow
                 }
 
                 DBKey mKey = new DBKey();
-                mKey.DBType = EDBType.TracSvr;
+                mKey.DBType = EDBType.Account;
                 mKey.Key = a.PlatformAccountID.ToString();
 
                 //首先加载账户数据库

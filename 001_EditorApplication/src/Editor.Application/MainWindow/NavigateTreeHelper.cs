@@ -99,7 +99,7 @@ namespace Editor.Application.MainWindow
                 searchTag++;
                 TreeViewSearchTask searchTask = new TreeViewSearchTask();
                 searchTask.Key = myTreeHelper.TreeKey;
-                if (!string.IsNullOrEmpty(aText)) searchTask.Search[TreeViewSearchType.SearchText] = aText.Trim();
+                if (!string.IsNullOrEmpty(aText)) searchTask.Search[TreeViewSearchType.Name] = aText.Trim();
                 searchTask.SelectIndex = new List<long> { -1 };
                 searchTask.Tag = searchTag;
                 SearchTree(searchTask);

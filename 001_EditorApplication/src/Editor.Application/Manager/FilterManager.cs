@@ -206,7 +206,7 @@ namespace Editor.Application.Manager
                 OneSelect.Connection = ESqlConnectionSign.And;
                 OneSelect.ColumnName = "UUID";
                 OneSelect.TableName = "";
-                OneSelect.Search = ESqlSearchSign.Between;
+                OneSelect.Search = ESqlSearchSign.BetweenAnd;
                 List<object> RangeList = new List<object>();
                 //范围组合查询条件
                 double One = MyConvert.ToDouble(((List<object>)a.ValueList)[0]);
@@ -242,14 +242,14 @@ namespace Editor.Application.Manager
                 ThreeSelect.Connection = ESqlConnectionSign.And;
                 ThreeSelect.ColumnName = "UUID".ToString();
                 ThreeSelect.TableName = JW_Keyword.TableName;
-                ThreeSelect.Search = ESqlSearchSign.Different;
+                ThreeSelect.Search = ESqlSearchSign.UnEqual;
                 ThreeSelect.Value = 0;
 
                 SqlWhere FourSelect = new SqlWhere();
                 FourSelect.Connection = ESqlConnectionSign.And;
                 FourSelect.ColumnName = "UUID".ToString();
                 FourSelect.TableName = JW_Keyword.TableName;
-                FourSelect.Search = ESqlSearchSign.Between;
+                FourSelect.Search = ESqlSearchSign.BetweenAnd;
                 FourSelect.Value = RangeList.ToArray();
 
                 SqlWhere And = new SqlWhere()
@@ -263,7 +263,7 @@ namespace Editor.Application.Manager
                 };
 
                 aWhere.Connection = ESqlConnectionSign.And;
-                aWhere.Search = ESqlSearchSign.Default;
+                aWhere.Search = ESqlSearchSign.None;
                 aWhere.Wheres = new List<SqlWhere> 
                 { 
                     Or,                    //正匹配SQL
@@ -289,7 +289,7 @@ namespace Editor.Application.Manager
             {
                 aWhere.Wheres = new List<SqlWhere>();
                 aWhere.ColumnName = "";
-                aWhere.Search = ESqlSearchSign.Default;
+                aWhere.Search = ESqlSearchSign.None;
                 aWhere.Connection = ESqlConnectionSign.And;
                 aWhere.Value = "";
 
@@ -299,12 +299,12 @@ namespace Editor.Application.Manager
                     {
                         SqlWhere Or_001 = new SqlWhere();
                         Or_001.Wheres = new List<SqlWhere>();
-                        Or_001.Search = ESqlSearchSign.Default;
+                        Or_001.Search = ESqlSearchSign.None;
                         Or_001.Connection = ESqlConnectionSign.Or;
 
                         SqlWhere Or_002 = new SqlWhere();
                         Or_002.Wheres = new List<SqlWhere>();
-                        Or_002.Search = ESqlSearchSign.Default;
+                        Or_002.Search = ESqlSearchSign.None;
                         Or_002.Connection = ESqlConnectionSign.Or;
 
                         int num = 0;
@@ -321,13 +321,13 @@ namespace Editor.Application.Manager
                             };
                             if (num < 500)
                             {
-                                Or_001.Search = ESqlSearchSign.Default;
+                                Or_001.Search = ESqlSearchSign.None;
                                 Or_001.Connection = ESqlConnectionSign.Or;
                                 Or_001.Wheres.Add(where);
                             }
                             else
                             {
-                                Or_002.Search = ESqlSearchSign.Default;
+                                Or_002.Search = ESqlSearchSign.None;
                                 Or_002.Connection = ESqlConnectionSign.Or;
                                 Or_002.Wheres.Add(where);
                             }
@@ -358,12 +358,12 @@ namespace Editor.Application.Manager
                     {
                         SqlWhere And_001 = new SqlWhere();
                         And_001.Wheres = new List<SqlWhere>();
-                        And_001.Search = ESqlSearchSign.Default;
+                        And_001.Search = ESqlSearchSign.None;
                         And_001.Connection = ESqlConnectionSign.And;
 
                         SqlWhere And_002 = new SqlWhere();
                         And_002.Wheres = new List<SqlWhere>();
-                        And_002.Search = ESqlSearchSign.Default;
+                        And_002.Search = ESqlSearchSign.None;
                         And_002.Connection = ESqlConnectionSign.And;
 
                         int num = 0;
@@ -380,13 +380,13 @@ namespace Editor.Application.Manager
                             };
                             if (num < 500)
                             {
-                                And_001.Search = ESqlSearchSign.Default;
+                                And_001.Search = ESqlSearchSign.None;
                                 And_001.Connection = ESqlConnectionSign.And;
                                 And_001.Wheres.Add(where);
                             }
                             else
                             {
-                                And_002.Search = ESqlSearchSign.Default;
+                                And_002.Search = ESqlSearchSign.None;
                                 And_002.Connection = ESqlConnectionSign.And;
                                 And_002.Wheres.Add(where);
                             }
@@ -451,12 +451,12 @@ namespace Editor.Application.Manager
                     Connection = ESqlConnectionSign.And,
                     ColumnName = itemSearch.SearchName,
                     TableName = itemSearch.TableName,
-                    Search = ESqlSearchSign.Between,
+                    Search = ESqlSearchSign.BetweenAnd,
                     Value = RangeList.ToArray()
                 };
                 aWhere.Wheres = new List<SqlWhere> { w };
                 aWhere.Connection = ESqlConnectionSign.And;
-                aWhere.Search = ESqlSearchSign.Default;
+                aWhere.Search = ESqlSearchSign.None;
             }
             catch (Exception e)
             {
@@ -476,7 +476,7 @@ namespace Editor.Application.Manager
         {
             SqlWhere searchWhere = new SqlWhere()
             {
-                Search = ESqlSearchSign.Default,
+                Search = ESqlSearchSign.None,
                 Connection = ESqlConnectionSign.And
             };
 
@@ -500,8 +500,8 @@ namespace Editor.Application.Manager
                     //转换查询方式
                     switch (searchItem.SearchSign)
                     {
-                        case ESqlSearchSign.Equal: where.Search = ESqlSearchSign.EqualList; break;
-                        case ESqlSearchSign.Different: where.Search = ESqlSearchSign.DifferentList; break;
+                        case ESqlSearchSign.Equal: where.Search = ESqlSearchSign.Contain; break;
+                        case ESqlSearchSign.UnEqual: where.Search = ESqlSearchSign.NotContain; break;
                     }
                     where.Value = ((List<object>)searchItem.ValueList).ToArray();
 
@@ -532,8 +532,8 @@ namespace Editor.Application.Manager
                     //转换查询方式
                     switch (searchItem.SearchSign)
                     {
-                        case ESqlSearchSign.EqualList: where.Search = ESqlSearchSign.Equal; break;
-                        case ESqlSearchSign.DifferentList: where.Search = ESqlSearchSign.Different; break;
+                        case ESqlSearchSign.Contain: where.Search = ESqlSearchSign.Equal; break;
+                        case ESqlSearchSign.NotContain: where.Search = ESqlSearchSign.UnEqual; break;
                     }
                     where.Value = ((List<object>)searchItem.ValueList)[0];
 
@@ -705,7 +705,7 @@ namespace Editor.Application.Manager
                 {
                     SqlWhere searchWhere = new SqlWhere();
                     searchWhere.Connection = ESqlConnectionSign.And;
-                    searchWhere.Search = ESqlSearchSign.Default;
+                    searchWhere.Search = ESqlSearchSign.None;
                     searchWhere.Wheres = new List<SqlWhere>();
                     #region 精确搜索关键字
                     if (textSearchs.SearchIsAccurate)
@@ -735,7 +735,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "PlanName".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
@@ -763,7 +763,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "GroupName".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
@@ -791,7 +791,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "KW".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
@@ -836,7 +836,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "IdeaFeature".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.Or;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     //信息2
                                     where = new SqlWhere();
@@ -844,7 +844,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "IdeaDetail".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.Or;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
 
                                     //信息3
@@ -853,12 +853,12 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "IdeaSummed".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.Or;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
                                 break;
-                            case EDataType.Terminal:
+                            case EDataType.Phone:
                                 if (textSearchs.SearchText.Count == 0)
                                     break;
                                 if (textSearchs.SearchText.Count == 1)
@@ -881,12 +881,12 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "Terminal".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
                                 break;
-                            case EDataType.WuXu:
+                            case EDataType.FengWu:
                                 if (textSearchs.SearchText.Count == 0)
                                     break;
                                 if (textSearchs.SearchText.Count == 1)
@@ -909,7 +909,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "Name".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
@@ -937,7 +937,7 @@ namespace Editor.Application.Manager
                                     where.ColumnName = "SubName".ToString();
                                     where.Value = textSearchs.SearchText.ToArray();
                                     where.Connection = ESqlConnectionSign.And;
-                                    where.Search = ESqlSearchSign.EqualList;
+                                    where.Search = ESqlSearchSign.Contain;
                                     searchWhere.Wheres.Add(where);
                                     result.Add(searchWhere);
                                 }
@@ -974,13 +974,13 @@ namespace Editor.Application.Manager
                                 RangeParseWhere(ref searchWhere, JW_Idea.TableName, new string[] { "IdeaFeature".ToString(), "IdeaDetail".ToString(), "IdeaSummed".ToString() }, textSearchs.SearchText);
                                 result.Add(searchWhere);
                                 break;
-                            case EDataType.Terminal:
+                            case EDataType.Phone:
                                 if (textSearchs.SearchText.Count == 0)
                                     break;
                                 RangeParseWhere(ref searchWhere, JW_Phone.TableName, "Terminal".ToString(), textSearchs.SearchText);
                                 result.Add(searchWhere);
                                 break;
-                            case EDataType.WuXu:
+                            case EDataType.FengWu:
                                 if (textSearchs.SearchText.Count == 0)
                                     break;
                                 RangeParseWhere(ref searchWhere, JW_FengWu.TableName, "Name".ToString(), textSearchs.SearchText);
@@ -1104,19 +1104,19 @@ namespace Editor.Application.Manager
             try
             {
                 aWhere.Wheres = new List<SqlWhere>();
-                aWhere.Search = ESqlSearchSign.Default;
+                aWhere.Search = ESqlSearchSign.None;
                 aWhere.Connection = ESqlConnectionSign.And; ;
 
                 if (ValueList.Count > 500)
                 {
                     SqlWhere Or_001 = new SqlWhere();
                     Or_001.Wheres = new List<SqlWhere>();
-                    Or_001.Search = ESqlSearchSign.Default;
+                    Or_001.Search = ESqlSearchSign.None;
                     Or_001.Connection = ESqlConnectionSign.Or;
 
                     SqlWhere Or_002 = new SqlWhere();
                     Or_002.Wheres = new List<SqlWhere>();
-                    Or_002.Search = ESqlSearchSign.Default;
+                    Or_002.Search = ESqlSearchSign.None;
                     Or_002.Connection = ESqlConnectionSign.Or;
 
                     int num = 0;
@@ -1133,13 +1133,13 @@ namespace Editor.Application.Manager
                         };
                         if (num < 500)
                         {
-                            Or_001.Search = ESqlSearchSign.Default;
+                            Or_001.Search = ESqlSearchSign.None;
                             Or_001.Connection = ESqlConnectionSign.Or;
                             Or_001.Wheres.Add(where);
                         }
                         else
                         {
-                            Or_002.Search = ESqlSearchSign.Default;
+                            Or_002.Search = ESqlSearchSign.None;
                             Or_002.Connection = ESqlConnectionSign.Or;
                             Or_002.Wheres.Add(where);
                         }
@@ -1175,26 +1175,26 @@ namespace Editor.Application.Manager
             try
             {
                 aWhere.Wheres = new List<SqlWhere>();
-                aWhere.Search = ESqlSearchSign.Default;
+                aWhere.Search = ESqlSearchSign.None;
                 aWhere.Connection = ESqlConnectionSign.And;
 
                 foreach (string ColumnName in ColumnNames)
                 {
                     SqlWhere OrWhere = new SqlWhere();
                     OrWhere.Wheres = new List<SqlWhere>();
-                    OrWhere.Search = ESqlSearchSign.Default;
+                    OrWhere.Search = ESqlSearchSign.None;
                     OrWhere.Connection = ESqlConnectionSign.Or;
 
                     if (ValueList.Count > 500)
                     {
                         SqlWhere Or_001 = new SqlWhere();
                         Or_001.Wheres = new List<SqlWhere>();
-                        Or_001.Search = ESqlSearchSign.Default;
+                        Or_001.Search = ESqlSearchSign.None;
                         Or_001.Connection = ESqlConnectionSign.Or;
 
                         SqlWhere Or_002 = new SqlWhere();
                         Or_002.Wheres = new List<SqlWhere>();
-                        Or_002.Search = ESqlSearchSign.Default;
+                        Or_002.Search = ESqlSearchSign.None;
                         Or_002.Connection = ESqlConnectionSign.Or;
 
                         int num = 0;
@@ -1211,13 +1211,13 @@ namespace Editor.Application.Manager
                             };
                             if (num < 500)
                             {
-                                Or_001.Search = ESqlSearchSign.Default;
+                                Or_001.Search = ESqlSearchSign.None;
                                 Or_001.Connection = ESqlConnectionSign.Or;
                                 Or_001.Wheres.Add(where);
                             }
                             else
                             {
-                                Or_002.Search = ESqlSearchSign.Default;
+                                Or_002.Search = ESqlSearchSign.None;
                                 Or_002.Connection = ESqlConnectionSign.Or;
                                 Or_002.Wheres.Add(where);
                             }
@@ -1269,13 +1269,13 @@ namespace Editor.Application.Manager
                         results.Add(where);
                     }
                     break;
-                case EDataType.Terminal:
+                case EDataType.Phone:
                     {
                         SqlWhere where = DalFactory.EditorDB.Phone.GetWhereBetweenAnd(ESqlConnectionSign.And, "", 1, 3);
                         results.Add(where);
                     }
                     break;
-                case EDataType.WuXu:
+                case EDataType.FengWu:
                     {
                         SqlWhere where = DalFactory.EditorDB.FengWu.GetWhereBetweenAnd(ESqlConnectionSign.And, "", 1, 3);
                         results.Add(where);
@@ -1380,7 +1380,7 @@ namespace Editor.Application.Manager
             List<SqlWhere> results = new List<SqlWhere>();
             SqlWhere where3 = new SqlWhere();
             where3.Wheres = new List<SqlWhere>();
-            where3.Search = ESqlSearchSign.Default;
+            where3.Search = ESqlSearchSign.None;
             where3.Connection = ESqlConnectionSign.And;
             SqlWhere where = new SqlWhere();
             SqlWhere where2 = new SqlWhere();
@@ -1398,13 +1398,13 @@ namespace Editor.Application.Manager
                     where2 = DalFactory.EditorDB.Sublink.GetWhereNotEqual(ESqlConnectionSign.Or, "LockUser", 0);
                     where3.Wheres.Add(where2);
                     break;
-                case EDataType.Terminal:
+                case EDataType.Phone:
                     where = DalFactory.EditorDB.Phone.GetWhereNotEqual(ESqlConnectionSign.Or, "LockSate", "");
                     where3.Wheres.Add(where);
                     where2 = DalFactory.EditorDB.Phone.GetWhereNotEqual(ESqlConnectionSign.Or, "LockUser", 0);
                     where3.Wheres.Add(where2);
                     break;
-                case EDataType.WuXu:
+                case EDataType.FengWu:
                     where = DalFactory.EditorDB.FengWu.GetWhereNotEqual(ESqlConnectionSign.Or, "LockSate", "");
                     where3.Wheres.Add(where);
                     where2 = DalFactory.EditorDB.FengWu.GetWhereNotEqual(ESqlConnectionSign.Or, "LockUser", 0);
@@ -1577,8 +1577,8 @@ namespace Editor.Application.Manager
                 CloseAll(EDataType.Group);
                 CloseAll(EDataType.Idea);
                 CloseAll(EDataType.Sublink);
-                CloseAll(EDataType.Terminal);
-                CloseAll(EDataType.WuXu);
+                CloseAll(EDataType.Phone);
+                CloseAll(EDataType.FengWu);
                 CloseAll(EDataType.Keyword); 
             }
             catch (Exception e)

@@ -481,16 +481,16 @@ namespace Report.Bll.BCommons
         {
             if (String.IsNullOrEmpty(inputStr))
             {
-                return DeviceType.computer;
+                return DeviceType.PC;
             }
             switch (inputStr.ToLower())
             {
                 case "computer":
-                    return DeviceType.computer;
+                    return DeviceType.PC;
                 case "mobile":
-                    return DeviceType.mobile;
+                    return DeviceType.Mobile;
                 default:
-                    return DeviceType.computer;
+                    return DeviceType.PC;
             }
         }
 

@@ -55,7 +55,7 @@ namespace Report.Bll.BCommons
                 BllLog.Bll.Print.Error(ex);
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Fail,
+                    Status = ResultStatus.Exception,
                     ErrorMessage = ex.Message
                 };
             }
@@ -215,7 +215,7 @@ namespace Report.Bll.BCommons
             {
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Fail,
+                    Status = ResultStatus.Exception,
                     ErrorMessage = "取消操作"
                 };
             }
@@ -229,11 +229,11 @@ namespace Report.Bll.BCommons
                 }
                 if (aTaskMate.TaskState == ReportTaskState.Local)
                 {
-                    result.Status = ResultStatus.Success;
+                    result.Status = ResultStatus.OK;
                 }
                 else
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                 }
                 return result;
             }
@@ -242,7 +242,7 @@ namespace Report.Bll.BCommons
                 BllLog.Bll.Print.Error(ex);
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Fail,
+                    Status = ResultStatus.Exception,
                     ErrorMessage = ex.Message
                 };
             }

@@ -53,14 +53,14 @@ namespace Report.Bll.BCommons
         public static ActionResult CheckInboxModel(EmailInboxModel inboxModel)
         {
             ActionResult result = new ActionResult();
-            result.Status = ResultStatus.Success;
+            result.Status = ResultStatus.OK;
             result.ErrorMessage = "";
 
             try
             {
                 if (inboxModel.ToMails.Count <= 0)
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                     result.ErrorMessage = "收件人不能为空";
                     return result;
                 }
@@ -68,7 +68,7 @@ namespace Report.Bll.BCommons
             catch (Exception ex)
             {
                 BllLog.Bll.Print.Error(ex);
-                result.Status = ResultStatus.Fail;
+                result.Status = ResultStatus.Exception;
                 result.ErrorMessage = ex.Message;
             }
             return result;
@@ -81,31 +81,31 @@ namespace Report.Bll.BCommons
         public static ActionResult CheckSendModel(EamilSendModel sendModel)
         {
             ActionResult result = new ActionResult();
-            result.Status = ResultStatus.Success;
+            result.Status = ResultStatus.OK;
             result.ErrorMessage = "";
             try
             {
                 if (string.IsNullOrEmpty(sendModel.SendEmailAddr))
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                     result.ErrorMessage = "发件人地址不能为空";
                     return result;
                 }
                 if (string.IsNullOrEmpty(sendModel.SendEmailPassword))
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                     result.ErrorMessage = "发件人密码不能为空";
                     return result;
                 }
                 if (string.IsNullOrEmpty(sendModel.SendHost))
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                     result.ErrorMessage = "Host不能为空";
                     return result;
                 }
                 if (sendModel.SendPort == 0)
                 {
-                    result.Status = ResultStatus.Fail;
+                    result.Status = ResultStatus.Exception;
                     result.ErrorMessage = "Port不能为空";
                     return result;
                 }
@@ -113,7 +113,7 @@ namespace Report.Bll.BCommons
             catch (Exception ex)
             {
                 BllLog.Bll.Print.Error(ex);
-                result.Status = ResultStatus.Fail;
+                result.Status = ResultStatus.Exception;
                 result.ErrorMessage = ex.Message;
             }
             return result;
@@ -158,7 +158,7 @@ namespace Report.Bll.BCommons
             }
             catch (System.Exception ex)
             {
-                result.Status = ResultStatus.Fail;
+                result.Status = ResultStatus.Exception;
                 result.ErrorMessage = ex.Message;
 
             }
@@ -226,13 +226,13 @@ namespace Report.Bll.BCommons
                         smtpclient.EnableSsl = SendMan.IsEnableSsl;
 
                         smtpclient.Send(mailItem);
-                        result.Status = ResultStatus.Success;
+                        result.Status = ResultStatus.OK;
                         result.ErrorMessage = "";
                     }
                     catch (System.Exception ex)
                     {
                         BllLog.Bll.Print.Error(ex);
-                        result.Status = ResultStatus.Fail;
+                        result.Status = ResultStatus.Exception;
                         result.ErrorMessage = ex.Message;
                         if (ex.InnerException != null)
                         {
@@ -257,7 +257,7 @@ namespace Report.Bll.BCommons
             {
 
                 BllLog.Bll.Print.Error(ex);
-                result.Status = ResultStatus.Fail;
+                result.Status = ResultStatus.Exception;
                 result.ErrorMessage = ex.Message;
             }
             return result;

@@ -129,12 +129,12 @@ namespace Report.Bll.BReportClient
                 {
                     if (aIndexs.Count == 1)
                     {
-                        SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.Sc_DefaultValue, "FileUuid", aIndexs[0]);
+                        SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.None, "FileUuid", aIndexs[0]);
                         _Wheres.Add(_Where);
                     }
                     else
                     {
-                        SqlWhere _Where = mDal.GetWhereContain(ESqlConnectionSign.Sc_DefaultValue, "FileUuid", aIndexs);
+                        SqlWhere _Where = mDal.GetWhereContain(ESqlConnectionSign.None, "FileUuid", aIndexs);
                         _Wheres.Add(_Where);
                     }
                 }
@@ -155,7 +155,7 @@ namespace Report.Bll.BReportClient
             try
             {
                 List<SqlWhere> _Wheres = new List<SqlWhere>();
-                SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.Sc_DefaultValue, "FileUuid", aIndex);
+                SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.None, "FileUuid", aIndex);
                 _Wheres.Add(_Where);
                 DbConnection _Conn = GetCon(aKey);
                 DbCommand _Comm = mDal.GetUpdateCommand(_Conn, _Wheres, aValueColumn);
@@ -174,7 +174,7 @@ namespace Report.Bll.BReportClient
             try
             {
                 List<SqlWhere> _Wheres = new List<SqlWhere>();
-                SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.Sc_DefaultValue, "FileUuid", aFileUuid);
+                SqlWhere _Where = mDal.GetWhereEqual(ESqlConnectionSign.None, "FileUuid", aFileUuid);
                 _Wheres.Add(_Where);
                 List<MReportFile> _List = new List<MReportFile>();
                 DbConnection _Conn = GetCon(aKey);
@@ -492,8 +492,8 @@ namespace Report.Bll.BReportClient
                 List<SqlWhere> _Wheres = new List<SqlWhere>();
                 SqlWhere _Where = new SqlWhere();
                 _Where.ColumnName = "FileUuid";
-                _Where.Connection = ESqlConnectionSign.Sc_DefaultValue;
-                _Where.Search = ESqlSearchSign.Ss_DefaultValue;
+                _Where.Connection = ESqlConnectionSign.None;
+                _Where.Search = ESqlSearchSign.Equal;
                 _Where.Value = fileUid;
                 _Wheres.Add(_Where);
                 int liT = Delete(aKey, _Wheres);

@@ -196,7 +196,7 @@ namespace Report.Bll.ReportDownload
                 _JsonData_GroupCount.type = ReportDeviceType.PC.ToString();
 
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
-                if (_GroupCountResult.Status != ResultStatus.SUCCEED || _GroupCountType.totalPage <= 0)
+                if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
                 {
                     return;
                 }
@@ -225,7 +225,7 @@ namespace Report.Bll.ReportDownload
 
                        //获取数据
                        var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
-                       if (_GroupResult.Status != ResultStatus.SUCCEED || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                       if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
                        {
                            return;
                        }
@@ -281,7 +281,7 @@ namespace Report.Bll.ReportDownload
                 _JsonData_GroupCount.type = ReportDeviceType.MOBILE.ToString();
 
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
-                if (_GroupCountResult.Status != ResultStatus.SUCCEED || _GroupCountType.totalPage <= 0)
+                if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
                 {
                     return;
                 }
@@ -309,13 +309,13 @@ namespace Report.Bll.ReportDownload
 
                         //获取数据
                         var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
-                        if (_GroupResult.Status != ResultStatus.SUCCEED || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                        if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
                         {
                             return;
                         }
 
                         //保存单元报告
-                        SaveGroup(DeviceType.MOBILE, _GroupType.groupList);
+                        SaveGroup(DeviceType.Mobile, _GroupType.groupList);
                     }
                     catch (Exception ex)
                     {

@@ -163,7 +163,7 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
                 mRequestCount.type = ReportDeviceType.pc.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
                     && mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
@@ -183,7 +183,7 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.InvalidClickType mResponse;
-                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.OK
                                 && mResponse != null && mResponse.invalidClickList != null && 
                                 mResponse.invalidClickList.Count > 0)
                             {
@@ -234,7 +234,7 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
                 mRequestCount.type = ReportDeviceType.mobile.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
                     && mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
@@ -254,7 +254,7 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.InvalidClickType mResponse;
-                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.OK
                                 && mResponse != null && mResponse.invalidClickList != null && mResponse.invalidClickList.Count > 0)
                             {
                                 //保存数据到数据库中

@@ -160,7 +160,7 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.type = ReportDeviceType.pc.ToString();
                 mRequestCount.level = ReportLevel.group.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
                     && mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
@@ -181,7 +181,7 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.RegionType mResponse;
-                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.OK
                                 && mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
                             {
                                 //保存数据到数据库中
@@ -232,7 +232,7 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.type = ReportDeviceType.mobile.ToString();
                 mRequestCount.level = ReportLevel.group.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.SUCCESS
+                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
                     && mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
@@ -253,7 +253,7 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.RegionType mResponse;
-                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.SUCCESS
+                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.OK
                                 && mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
                             {
                                 //保存数据到数据库中

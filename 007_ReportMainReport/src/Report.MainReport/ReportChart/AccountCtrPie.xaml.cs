@@ -160,7 +160,7 @@ namespace Report.MainReport.ReportChart
                 List<SqlWhere> listSqlWhere = new List<SqlWhere>();
 
                 //时间
-                SqlWhere sqlW_time = BLLManager.BLLFactory.AccountRpt.GetWhereBetweenAnd(ESqlConnectionSign.And, "RDate", startDate, endDate);
+                SqlWhere sqlW_time = BLLManager.BLLFactory.AccountRpt.GetWhereBetweenAnd(ESqlConnectionSign.AND, "RDate", startDate, endDate);
                 listSqlWhere.Add(sqlW_time);
 
                 //取 账户 消耗报表

@@ -171,7 +171,7 @@ namespace Report.MainReport.ReportChart
         {
             switch (type)
             {
-                case DeviceType.ALL:
+                case DeviceType.All:
                     pieSeriesPC.Visibility = pieSeriesMo.Visibility = System.Windows.Visibility.Visible;
                     break;
 

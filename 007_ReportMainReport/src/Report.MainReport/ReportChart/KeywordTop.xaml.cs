@@ -147,7 +147,7 @@ namespace Report.MainReport.ReportChart
                                     where rtype=" + (int)aReportDeviceType + @" and rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
                                     group by keywordid order by totalClick desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
-                    case DeviceType.ALL:
+                    case DeviceType.All:
                         cmdText = @"select planname,groupname,keywordname,sum(rimpression) totalViews,sum(rclick) totalClick,sum(rcost) totalCost, sumClickTb.allClick,0 as totalCpc,0 as allViews,0 as allCost from [keyword],
                                     (select sum(rclick) allClick from [keyword] where  rdate between '" + strStartDate + @"' and '" + strEndDate + @"') sumClickTb
                                     where rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
@@ -279,7 +279,7 @@ namespace Report.MainReport.ReportChart
                                     where rtype=" + (int)aReportDeviceType + @" and rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
                                     group by keywordid order by totalViews desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
-                    case DeviceType.ALL:
+                    case DeviceType.All:
                         cmdText = @"select planname,groupname,keywordname,sum(rimpression) totalViews,sum(rclick) totalClick,sum(rcost) totalCost, sumViewsTb.allViews,0 as totalCpc,0 as allClick,0 as allCost from [keyword],
                                     (select sum(rimpression) allViews from [keyword] where rdate between '" + strStartDate + @"' and '" + strEndDate + @"') sumViewsTb
                                     where rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
@@ -379,7 +379,7 @@ namespace Report.MainReport.ReportChart
                                      where rtype=" + (int)aReportDeviceType + @" and [keyword].rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
                                      group by [keyword].keywordid order by totalCost desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
-                    case DeviceType.ALL:
+                    case DeviceType.All:
                         cmdText = @"select planname,groupname,keywordname,sum(rimpression) totalViews,sum(rclick) totalClick,sum(rcost) totalCost, sumCostTb.allCost,0 as allViews,0 as allClick,0 as totalCpc from [keyword], 
                                      (select sum(rcost) allCost from [keyword] where rdate between '" + strStartDate + @"' and '" + strEndDate + @"') sumCostTb
                                      where [keyword].rdate between '" + strStartDate + @"' and '" + strEndDate + @"'
@@ -479,7 +479,7 @@ namespace Report.MainReport.ReportChart
                         cmdText = @"select planname,groupname,keywordid,keywordname,sum(rimpression) totalViews,sum(rclick) totalClick,sum(rcost) totalCost, sum(rcost) / sum(rclick) totalCpc,0 as allViews,0 as allClick,0 as allCost from [keyword] where rtype=" + (int)aReportDeviceType + @" and rdate between '" + GetDateTimeBeginStr(aStartDate) + @"' and '" + GetDateTimeEndStr(aEndDate) + @"'
                                      group by keywordid order by totalCpc desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;
-                    case DeviceType.ALL:
+                    case DeviceType.All:
                         cmdText = @"select planname,groupname,keywordid,keywordname,sum(rimpression) totalViews,sum(rclick) totalClick,sum(rcost) totalCost, sum(rcost) / sum(rclick) totalCpc,0 as allViews,0 as allClick,0 as allCost from [keyword] where rdate between '" + GetDateTimeBeginStr(aStartDate) + @"' and '" + GetDateTimeEndStr(aEndDate) + @"'
                                     group by keywordid order by totalCpc desc limit " + ReportConfig.Report_KeywordTopNum + ";";
                         break;

@@ -128,7 +128,7 @@ namespace Report.MainReport.ReportChart
                 List<ChartPlanModel> planMode = new List<ChartPlanModel>();
                 //以字段RCost降序取TOP10
                 string sqldata = "";
-                if (type == DeviceType.综合)
+                if (type == DeviceType.All)
                 {
                     sqldata = "select planname,sum(rcost) RCost ,rtype from [plan] where rdate between '" + GetStartDateString(aStartDate) + "' and '" + GetEndDateString(aEndDate) + "' group by planid order by RCost desc limit " + topNum;
                 }
@@ -163,7 +163,7 @@ namespace Report.MainReport.ReportChart
                     {
                     }
                 }
-                string sqlr = "select sum(rcost) from [plan] where " + (type == DeviceType.综合 ? "" : "rtype='" + (short)type + "' and ") + "rdate between '" + GetStartDateString(aStartDate) + "' and '" + GetEndDateString(aEndDate) + "'";
+                string sqlr = "select sum(rcost) from [plan] where " + (type == DeviceType.All ? "" : "rtype='" + (short)type + "' and ") + "rdate between '" + GetStartDateString(aStartDate) + "' and '" + GetEndDateString(aEndDate) + "'";
                 var cmdr = BLLFactory.Plan.GetCustomCommand(conn, sqlr, null);
                 //求取满足条件的数据总RCost
                 double rcosts = Convert.ToDouble(BLLFactory.Plan.ExecuteScalar(cmdr));
@@ -320,7 +320,7 @@ namespace Report.MainReport.ReportChart
             {
 
                 string sqldata = "";
-                if (aType == Report.Model.DeviceType.综合)
+                if (aType == Report.Model.DeviceType.All)
                 {
                     sqldata = "select  planname,sum(rcost) RCost ,rtype from [plan] where planname like @word and rdate>= '" + GetStartDateString(aStartDate) + "' and rdate <='" + GetEndDateString(aEndDate) + "' group by planid order by RCost desc limit " + aTopNum;
                 }

@@ -138,7 +138,7 @@ namespace Report.MainReport.ReportChart
 
                 List<ChartQuerywordModel> models = new List<ChartQuerywordModel>();
                 string sqldata = "";
-                if (type == DeviceType.综合)
+                if (type == DeviceType.All)
                 {
 
                     sqldata = "select queryword, sum(rclick) rclick from queryword where rstartdate>= '" + GetStartDateString(startDate) + "' and renddate <='" + GetEndDateString(endDate) + "' group by queryword order by rclick desc limit " + topNum;
@@ -255,7 +255,7 @@ namespace Report.MainReport.ReportChart
             {
 
                 string sqldata = "";
-                if (aType == DeviceType.综合)
+                if (aType == DeviceType.All)
                 {
                     sqldata = "select queryword, sum(rclick) rclick from queryword where queryword like @word and rstartdate>= '" + GetStartDateString(aStartDate) + "' and renddate <='" + GetEndDateString(aEndDate) + "' group by queryword order by rclick desc limit " + aTopNum;
                 }

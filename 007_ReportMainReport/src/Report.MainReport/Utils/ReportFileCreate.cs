@@ -286,7 +286,7 @@ namespace Report.MainReport.Utils
                 #region 公共数据
                 var key = new DBKey();
                 key.Key = aTaskMate.TaskAccountID.ToString();
-                key.DBType = Report.Model.CommEnum.EDBType.Report;
+                key.DBType = Report.Model.CommEnum.EDBType.ReportClient;
                 OptimizeReport.OptimizeReportConfig reportConfig = aTaskMate.TaskReportConfig as OptimizeReport.OptimizeReportConfig;
                 #endregion 公共数据
 
@@ -348,7 +348,7 @@ namespace Report.MainReport.Utils
                     task.Remark = "";
 
                     BReportClient.BReportTask.Update(key,
-                        new List<SqlWhere> { new SqlWhere { ColumnName = "TaskUuid", Search = ESqlSearchSign.Equal, Connection = ESqlConnectionSign.And, Value = aTaskMate.TaskUuid } }, new List<MReportTask> { task }, new string[] { "TaskStatus", "Remark" });
+                        new List<SqlWhere> { new SqlWhere { ColumnName = "TaskUuid", Search = ESqlSearchSign.Equal, Connection = ESqlConnectionSign.AND, Value = aTaskMate.TaskUuid } }, new List<MReportTask> { task }, new string[] { "TaskStatus", "Remark" });
                 }
                 else
                 {
@@ -365,7 +365,7 @@ namespace Report.MainReport.Utils
                     SqlWhere where = new SqlWhere();
                     where.ColumnName = "TaskUuid";
                     where.Search = ESqlSearchSign.Equal;
-                    where.Connection = ESqlConnectionSign.And;
+                    where.Connection = ESqlConnectionSign.AND;
                     where.Value = aTaskMate.TaskUuid;
 
                     BReportClient.BReportTask.Update(key,

@@ -145,7 +145,7 @@ namespace Report.MainReport.View
             if (_GL_Current_User == null)
                 return;
             ReportCommand.SearchReport(
-                    new DBKey() { DBType = CommEnum.EDBType.Report_File, Key = _GL_Current_User.VAccountID.ToString() },
+                    new DBKey() { DBType = CommEnum.EDBType.ReportClient, Key = _GL_Current_User.VAccountID.ToString() },
                     AccountListSelectionChangeCallBack, GetGuanLiFilter());
         }
 
@@ -159,7 +159,7 @@ namespace Report.MainReport.View
                 if (_GL_Current_User == null)
                     return;
                 ReportCommand.SearchReport(
-                    new DBKey() { DBType = CommEnum.EDBType.Report_File, Key = _GL_Current_User.VAccountID.ToString() },
+                    new DBKey() { DBType = CommEnum.EDBType.ReportClient, Key = _GL_Current_User.VAccountID.ToString() },
                     AccountListSelectionChangeCallBack, GetGuanLiFilter());
 
                 ClearFilter();
@@ -781,7 +781,7 @@ namespace Report.MainReport.View
             if (_GL_Current_User == null)
                 return;
             DBKey dbKey = new DBKey();
-            dbKey.DBType = CommEnum.EDBType.Report_File;
+            dbKey.DBType = CommEnum.EDBType.ReportClient;
             dbKey.Key = _GL_Current_User.VAccountID.ToString();
             ThreadPool.QueueUserWorkItem(LoadFileList, dbKey);
         }
@@ -870,7 +870,7 @@ namespace Report.MainReport.View
                 VReportFileNew file = deleteFile as VReportFileNew;
                 if (file != null)
                 {
-                    bool result = BReportFile.DeleteByUid(new DBKey() { DBType = CommEnum.EDBType.Report_File, Key = file.AccountID.ToString() }, file.FileUuid);
+                    bool result = BReportFile.DeleteByUid(new DBKey() { DBType = CommEnum.EDBType.ReportClient, Key = file.AccountID.ToString() }, file.FileUuid);
                     if (result)
                     {
                         ListFileInfoSource.Remove(file);
@@ -1191,7 +1191,7 @@ namespace Report.MainReport.View
             if (filter == null)
                 return;
             DBKey key = new DBKey();
-            key.DBType = CommEnum.EDBType.ADStat;
+            key.DBType = CommEnum.EDBType.Account;
             key.Key = filter.AccountId.ToString();
 
             ThreadPool.QueueUserWorkItem(o =>
@@ -1240,7 +1240,7 @@ namespace Report.MainReport.View
                 if (filter == null)
                     return;
                 DBKey key = new DBKey();
-                key.DBType = CommEnum.EDBType.Report_AdGroup;
+                key.DBType = CommEnum.EDBType.Plan;
                 key.Key = filter.AccountId.ToString();
 
                 ThreadPool.QueueUserWorkItem(o =>
@@ -1262,7 +1262,7 @@ namespace Report.MainReport.View
                 if (filter == null)
                     return;
                 DBKey key = new DBKey();
-                key.DBType = CommEnum.EDBType.Keywords;
+                key.DBType = CommEnum.EDBType.Keyword;
                 key.Key = filter.AccountId.ToString();
 
                 ThreadPool.QueueUserWorkItem(o =>
@@ -1283,7 +1283,7 @@ namespace Report.MainReport.View
                 if (filter == null)
                     return;
                 DBKey key = new DBKey();
-                key.DBType = CommEnum.EDBType.QueryHistory;
+                key.DBType = CommEnum.EDBType.Queryword;
                 key.Key = filter.AccountId.ToString();
                 ThreadPool.QueueUserWorkItem(o =>
                 {

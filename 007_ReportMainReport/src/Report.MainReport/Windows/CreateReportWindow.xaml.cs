@@ -136,7 +136,7 @@ namespace Report.MainReport.Windows
             if (cbAccount.SelectedItem != null)
             {
                 selectAcc = cbAccount.SelectedItem as AccountViewModel;
-                mKey = new DBKey() { DBType = EDBType.CompanyDB, Key = selectAcc.OutId };
+                mKey = new DBKey() { DBType = EDBType.ReportClient, Key = selectAcc.OutId };
             }
             SetReportName(); //组合报告名
         }
@@ -360,7 +360,7 @@ namespace Report.MainReport.Windows
                 SqlWhere where = new SqlWhere()
                 {
                     ColumnName = "TaskUuid",
-                    Connection = ESqlConnectionSign.And,
+                    Connection = ESqlConnectionSign.AND,
                     Search = ESqlSearchSign.Equal,
                     Value = key
                 };

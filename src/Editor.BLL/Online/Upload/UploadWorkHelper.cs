@@ -103,7 +103,7 @@ namespace Editor.BLL.Online.Upload
         /// </summary>
         private bool Apply(IBTable aTable, EUploadDataType aType, MBase aRow, string aName, APIResult aResult, OnlineItem aBack)
         {
-            bool _ok = aResult.Status == ResultStatus.SUCCESS;
+            bool _ok = aResult.Status == ResultStatus.OK;
             bool _deleted = _ok && aRow.EditStatus == EEditStatus.Delete;
             if (_ok)
             {

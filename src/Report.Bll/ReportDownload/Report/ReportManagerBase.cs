@@ -101,7 +101,7 @@ namespace Report.Bll.ReportDownload.Report
                 string aType = aDevice == DeviceType.PC ? "pc" : "mobile";
                 ReportCountType aCount;
                 APIResult aResult = Count(aService, aStart, aEnd, aType, out aCount);
-                if (aResult.Status != ResultStatus.SUCCESS)
+                if (aResult.Status != ResultStatus.OK)
                 {
                     APIFailureCallBack?.Invoke(aResult, aDevice, ReportOrCount.Count);
                     return false;
@@ -113,7 +113,7 @@ namespace Report.Bll.ReportDownload.Report
                         return false;
                     }
                     aResult = Page(aService, aStart, aEnd, aType, aPage, aConn, aDevice);
-                    if (aResult.Status != ResultStatus.SUCCESS)
+                    if (aResult.Status != ResultStatus.OK)
                     {
                         APIFailureCallBack?.Invoke(aResult, aDevice, ReportOrCount.Report);
                         return false;

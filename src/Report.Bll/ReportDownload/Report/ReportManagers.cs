@@ -32,7 +32,7 @@ namespace Report.Bll.ReportDownload.Report
         {
             Response.AccountType aResponse;
             APIResult aResult = aService.account(Request<Request.AccountType>(aStartDate, aEndDate, aType, aPage), out aResponse);
-            if (aResult.Status == ResultStatus.SUCCESS && aResponse.accountList != null)
+            if (aResult.Status == ResultStatus.OK && aResponse.accountList != null)
             {
                 DbCommand aCmd = BLLFactory.AccountRpt.GetReplaceCommand(aConn);
                 foreach (AccountItem aItem in aResponse.accountList)
@@ -65,7 +65,7 @@ namespace Report.Bll.ReportDownload.Report
         {
             Response.CampaignType aResponse;
             APIResult aResult = aService.campaign(Request<Request.CampaignType>(aStartDate, aEndDate, aType, aPage), out aResponse);
-            if (aResult.Status == ResultStatus.SUCCESS && aResponse.campaignList != null)
+            if (aResult.Status == ResultStatus.OK && aResponse.campaignList != null)
             {
                 DbCommand aCmd = BLLFactory.Plan.GetReplaceCommand(aConn);
                 foreach (CampaignItem aItem in aResponse.campaignList)
@@ -98,7 +98,7 @@ namespace Report.Bll.ReportDownload.Report
         {
             Response.KeywordType aResponse;
             APIResult aResult = aService.keyword(Request<Request.KeywordType>(aStartDate, aEndDate, aType, aPage), out aResponse);
-            if (aResult.Status == ResultStatus.SUCCESS && aResponse.keywordList != null)
+            if (aResult.Status == ResultStatus.OK && aResponse.keywordList != null)
             {
                 DbCommand aCmd = BLLFactory.Keyword.GetReplaceCommand(aConn);
                 foreach (KeywordItem aItem in aResponse.keywordList)
@@ -132,7 +132,7 @@ namespace Report.Bll.ReportDownload.Report
         {
             Response.QuerywordType aResponse;
             APIResult aResult = aService.queryword(Request<Request.QuerywordType>(aStartDate, aEndDate, aType, aPage), out aResponse);
-            if (aResult.Status == ResultStatus.SUCCESS && aResponse.querywordList != null)
+            if (aResult.Status == ResultStatus.OK && aResponse.querywordList != null)
             {
                 DbCommand aCmd = BLLFactory.Queryword.GetCustomCommand(aConn,
                     "REPLACE INTO [queryword] (Queryword, RStartDate, REndDate, RType, RClick) VALUES (@Queryword, @RDate, @RDate, @RType, @RClick);");

@@ -7,11 +7,6 @@ namespace Report.Model.SQL.Enum
     {
         AND,
         OR,
-        None,
-
-        And = AND,
-        Or = OR,
-        INIT_BEGIN = None,
-        Sc_DefaultValue = None
+        None
     }
 }

@@ -203,7 +203,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
                 wheres.Add(DalFactory
                     .EditorDB
                     .Group
-                    .GetWhereEqual(ESqlConnectionSign.AND
+                    .GetWhereEqual(ESqlConnectionSign.And
                     , FieldUtils.Group.PlanID
                     , loadingModel.IndexData.UUID));
 
@@ -347,7 +347,7 @@ namespace Editor.Application.CustomControls.CustomTreeView
 
                         if(planuuids.Count > 0)
                         {
-                            SqlWhere plancontein = DalFactory.EditorDB.Plan.GetWhereContain(ESqlConnectionSign.OR
+                            SqlWhere plancontein = DalFactory.EditorDB.Plan.GetWhereContain(ESqlConnectionSign.Or
                                 , FieldUtils.Plan.UUID
                                 , planuuids);
 

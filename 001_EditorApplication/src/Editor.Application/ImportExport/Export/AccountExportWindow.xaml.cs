@@ -119,7 +119,7 @@ namespace Editor.Application.ImportExport.Export
                 TreeViewSearchTask tmpTreeviewSearchTask = new TreeViewSearchTask();
                 tmpTreeviewSearchTask.Key = mDBKey;
                 var key = textBox_Search.Text.Trim();
-                tmpTreeviewSearchTask.Search[TreeViewSearchType.Key] = key;
+                tmpTreeviewSearchTask.Search[TreeViewSearchType.Name] = key;
 
                 if (comboBox_Search.SelectedItem != null)
                 {

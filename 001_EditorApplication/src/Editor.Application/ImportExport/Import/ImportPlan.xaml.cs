@@ -478,7 +478,7 @@ namespace Editor.Application.ImportExport.Import
         {
             GridReportFilter t3Filter = new GridReportFilter();
             t3Filter.IsShowReport = false;
-            t3Filter.DeviceType = EDeviceType.Computer;
+            t3Filter.DeviceType = EDeviceType.PC;
             return BPlan.GridSelectIndexCommand(aDBKey, t3Filter, aWheres, aSorts, gridShowColumns);
         }
 
@@ -794,7 +794,7 @@ namespace Editor.Application.ImportExport.Import
                         SqlWhere tSqlWhere = new SqlWhere();
                         tSqlWhere.ColumnName = ImportPlanViewModel.NAME;
                         tSqlWhere.Connection = Domain.SQL.Enum.ESqlConnectionSign.And;
-                        tSqlWhere.Search = Domain.SQL.Enum.ESqlSearchSign.Include;
+                        tSqlWhere.Search = Domain.SQL.Enum.ESqlSearchSign.Like;
                         tSqlWhere.TableName = ImportPlanViewModel.TableName;
                         tSqlWhere.Value = "%" + this.SearchText + "%";
                         tSqlWheres.Add(tSqlWhere);

@@ -13,7 +13,7 @@ namespace Editor.Application.ImportExport.Import
     {
         private DBKey _ownerkey;
         private TaskCommand _command = null;
-        public Editor.Domain.CommEnum.ETaskStatus mTaskStatus = Editor.Domain.CommEnum.ETaskStatus.Start;
+        public Editor.Domain.CommEnum.ETaskStatus mTaskStatus = Editor.Domain.CommEnum.ETaskStatus.Waiting;
 
         public ImportResult mTaskResult = new ImportResult { Result = true };
         /// <summary>
@@ -90,7 +90,7 @@ namespace Editor.Application.ImportExport.Import
             {
                 switch (mTaskStatus)
                 {
-                    case Editor.Domain.CommEnum.ETaskStatus.Start:
+                    case Editor.Domain.CommEnum.ETaskStatus.Waiting:
                         _command.Complate(false);
                         break;
                     case Editor.Domain.CommEnum.ETaskStatus.Running:
@@ -98,7 +98,7 @@ namespace Editor.Application.ImportExport.Import
                         {
                             if (Pro.ExControls.Windows.MessageDialog.Show("是否取消当前操作？", "系统提示", System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                             {
-                                if(mTaskStatus == Editor.Domain.CommEnum.ETaskStatus.Complate)
+                                if(mTaskStatus == Editor.Domain.CommEnum.ETaskStatus.Complete)
                                 {
                                     _command.Complate(mTaskResult.Result);
                                 }
@@ -118,7 +118,7 @@ namespace Editor.Application.ImportExport.Import
 
                         }
                         break;
-                    case Editor.Domain.CommEnum.ETaskStatus.Complate:
+                    case Editor.Domain.CommEnum.ETaskStatus.Complete:
                         _command.Complate(mTaskResult.Result);
                         break;
                 }
@@ -316,7 +316,7 @@ namespace Editor.Application.ImportExport.Import
                 Editor.Domain.Common.Import.ImportInfoModel model = obj[0] as Editor.Domain.Common.Import.ImportInfoModel;
                 switch (model.ImportType)
                 {
-                    case EImportType.Report:
+                    case EImportType.Csv:
                         switch (model.PlatformType)
                         {
                             case Editor.Domain.CommEnum.EPlatformType.QH360:
@@ -337,7 +337,7 @@ namespace Editor.Application.ImportExport.Import
                                 break;
                         }
                         break;
-                    case EImportType.Account:
+                    case EImportType.Plan:
                         switch (model.PlatformType)
                         {
                             case Editor.Domain.CommEnum.EPlatformType.QH360:
@@ -382,7 +382,7 @@ namespace Editor.Application.ImportExport.Import
                         });
                     }
                 }
-                this.mTaskStatus = Editor.Domain.CommEnum.ETaskStatus.Complate;
+                this.mTaskStatus = Editor.Domain.CommEnum.ETaskStatus.Complete;
                 this.MyImportWork.SetComplate();
                 Editor.Domain.Common.InvokeHelper.InvokeOnCheck(this, () =>
                 {

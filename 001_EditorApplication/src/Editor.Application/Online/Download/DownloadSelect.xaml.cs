@@ -541,7 +541,7 @@ namespace Editor.Application.Online.Download
                 SqlWhere where = new SqlWhere();
                 where.ColumnName = JW_Plan.FN_ID;
                 where.Connection = ESqlConnectionSign.And;
-                where.Search = ESqlSearchSign.In;
+                where.Search = ESqlSearchSign.Contain;
                 where.TableName = JW_Plan.TableName;
                 where.Value = lisPlans.ToArray();
                 whereList.Add(where);
@@ -718,7 +718,7 @@ namespace Editor.Application.Online.Download
 
                         return true;
                     case 1:
-                        if (downloadViewModel.Pause == EPause.Running)
+                        if (downloadViewModel.Pause == EPause.Normal)
                         {
                             if (!string.IsNullOrEmpty(downloadSearch.Text))
                             {

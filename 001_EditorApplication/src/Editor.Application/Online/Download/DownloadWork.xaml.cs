@@ -112,7 +112,7 @@ namespace Editor.Application.Online.Download
         {
             try
             {
-                mTaskStatus = ETaskStatus.进行中;
+                mTaskStatus = ETaskStatus.Running;
                 mCommand.AsynExcute(
                     new object[] { mKey, mSelect }//下载的数据
                     );
@@ -126,15 +126,15 @@ namespace Editor.Application.Online.Download
             {
                 switch (mTaskStatus)
                 {
-                    case ETaskStatus.失败:
+                    case ETaskStatus.Failed:
                         mCommand.Complate(false, null, "");
                         break;
-                    case ETaskStatus.进行中:
+                    case ETaskStatus.Running:
                         if (!mCommand.IsCancel)
                         {
                             if (MessageDialog.Show("正在下载账户数据，是否取消？", "提示", System.Windows.MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                             {
-                                if (mTaskStatus == ETaskStatus.成功)
+                                if (mTaskStatus == ETaskStatus.Complete)
                                 {
                                     mCommand.Complate(mTaskResult, null, "");
                                 }
@@ -152,7 +152,7 @@ namespace Editor.Application.Online.Download
                             }
                         }
                         break;
-                    case ETaskStatus.成功:
+                    case ETaskStatus.Complete:
                         mCommand.Complate(mTaskResult, null, "");
                         break;
                 }
@@ -172,7 +172,7 @@ namespace Editor.Application.Online.Download
                     Privonex.Tracking.TrackingManager.Click(Privonex.Tracking.model.EModuleCode.下载, 150, "更改客户按钮", Privonex.Tracking.EDepth.简易, "");
                     Display();
                     MainManager.AddBackTask(mCommand);
-                    var t_Command = CommandManager.GetCommand(new DBKey { DBType = EDBType.avatar, Key = vID.ToString() });
+                    var t_Command = CommandManager.GetCommand(new DBKey { DBType = EDBType.Account, Key = vID.ToString() });
                     if (t_Command != null)
                     {
                         MainManager.ReturenBackTask(t_Command);
@@ -296,13 +296,13 @@ namespace Editor.Application.Online.Download
                 var t_Select = data[1] as DownloadSelectInfo;
                 switch (t_Select.Type)
                 {
-                    case DownloadType.下载基础数据:
+                    case DownloadType.AllPlan:
                         {
                             DownloadData t_Download = new DownloadData(task, t_Select);
                             mTaskResult = t_Download.Download();
                         }
                         break;
-                    case DownloadType.下载推广方案及素材:
+                    case DownloadType.Plan:
                         {
                             DownloadQuality t_Download = new DownloadQuality(task, t_Select);
                             mTaskResult = t_Download.Download();
@@ -313,7 +313,7 @@ namespace Editor.Application.Online.Download
                 _StepDownloadAndUpdate();
                 _DownloadAndUpdate();
                 _MessageMonitor();
-                this.mTaskStatus = ETaskStatus.成功;
+                this.mTaskStatus = ETaskStatus.Complete;
                 if (mTaskResult == true)
                 {
                     Privonex.Tracking.TrackingManager.Click(Privonex.Tracking.model.EModuleCode.下载, 112, "下载成功同时关闭下载", Privonex.Tracking.EDepth.简易, mStopwatch.ElapsedMilliseconds.ToString());
@@ -325,10 +325,10 @@ namespace Editor.Application.Online.Download
                     {
                         switch (t_Select.Type)
                         {
-                            case DownloadType.下载基础数据:
+                            case DownloadType.AllPlan:
                                 Manager.MainManager.ToSelectAccount(MyConvert.ToLong(mKey.Key), null);
                                 break;
-                            case DownloadType.下载推广方案及素材:
+                            case DownloadType.Plan:
                                 Manager.MainManager.ToDisplayCenter(mKey);
                                 break;
                         }
@@ -379,7 +379,7 @@ namespace Editor.Application.Online.Download
                 LogHelper.GetInstance().Print.Error(exp);
                 task.IsCancel = true;
             }
-            finally { mTaskStatus = ETaskStatus.成功; }
+            finally { mTaskStatus = ETaskStatus.Complete; }
         }
 
         //加载进度及显示

@@ -289,7 +289,7 @@ namespace Editor.Application.Online.Upload
         {
             try
             {
-                mTaskStatus = ETaskStatus.None;
+                mTaskStatus = ETaskStatus.Waiting;
                 ProgressBarValue = 0;
                 ProgressBarMaximum = 0;
                 ProgressBarResults.Clear();
@@ -316,7 +316,7 @@ namespace Editor.Application.Online.Upload
                 this.mSelect = mSelect;
                 ClearData();
                 SetCheckStart();
-                mTaskStatus = ETaskStatus.Excute;
+                mTaskStatus = ETaskStatus.Running;
                 mTaskCommand = new TaskCommand(mDBKey, "上传数据检查任务", new TaskCommand.WorkEventHandler(Work_CheckData), ETaskType.UploadCheck, true);
                 mTaskCommand.CancelEvent += new TaskCommand.CancelEventHandler(Cancel_Work);
                 mTaskCommand.CompleteEvent += new TaskCommand.CompleteEventHandler(Complate_Work);
@@ -336,7 +336,7 @@ namespace Editor.Application.Online.Upload
         {
             try
             {
-                if (mTaskStatus == ETaskStatus.Excute)
+                if (mTaskStatus == ETaskStatus.Running)
                 {
                     if (MessageDialog.Show(UploadLanguageResource.Message31, UploadLanguageResource.Message32, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
@@ -360,7 +360,7 @@ namespace Editor.Application.Online.Upload
         {
             try
             {
-                if (mTaskStatus != ETaskStatus.Excute)
+                if (mTaskStatus != ETaskStatus.Running)
                 {
                     if (UploadCheck_Cancel != null) UploadCheck_Cancel();
                 }

@@ -164,7 +164,7 @@ namespace Editor.Application.Operate.ActionPanel
                         {
                             var cur_pss = ((this.Control.comboBox_Search.SelectedItem as CommonControlItem).Value as ETemplateSearch?).Value;
 
-                            if (cur_pss == ETemplateSearch.RealTime)
+                            if (cur_pss == ETemplateSearch.None)
                             {
                                 FilterManager.CloseTemplateSearch(EDataType.Group);
                             }
@@ -498,7 +498,7 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     switch (data.EditType)
                     {
-                        case EWordEditType.Add:
+                        case EWordEditType.Insert:
                             WordEditCommand.WorkInsertGroup(key, selected, (WordInsertEditModel)data.EditModel);
                             break;
                         case EWordEditType.Replace:

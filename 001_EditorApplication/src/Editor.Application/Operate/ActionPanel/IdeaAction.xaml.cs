@@ -429,7 +429,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (actionControl.comboBox_Search.SelectedItem != null)
                 {
                     ETemplateSearch search = (ETemplateSearch)(actionControl.comboBox_Search.SelectedItem as CommonControlItem).Value;
-                    if (search == ETemplateSearch.Idea)
+                    if (search == ETemplateSearch.None)
                     {
                         FilterManager.CloseTemplateSearch(EDataType.Idea);
                     }

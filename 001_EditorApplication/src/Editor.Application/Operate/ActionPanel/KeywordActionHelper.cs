@@ -270,7 +270,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var model = CopyCutPasteHelper.GetModel();
-                if (model != null && model.DataType == EDataType.关键词 && model.Indexs.Count > 0)
+                if (model != null && model.DataType == EDataType.Keyword && model.Indexs.Count > 0)
                 {
                     List<long> planIds = MainManager.GetTreeSelectPlanIndex();
                     List<long> groupIds = MainManager.GetTreeSelectGroupIndex();
@@ -467,7 +467,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 URLEdit select = URLEdit.GetInstance();
-                select.ToShowDialog(EDataType.关键词);
+                select.ToShowDialog(EDataType.Keyword);
 
                 if (!select.ReturnResult)
                 {
@@ -589,7 +589,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 WordEdit select = Editor.Application.Operate.Advanced.WordEdit.GetInstance();
-                select.ToShowDialog(EDataType.关键词);
+                select.ToShowDialog(EDataType.Keyword);
 
                 if (!select.ReturnResult)
                 {
@@ -636,14 +636,14 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     ETemplateSearch search = (ETemplateSearch)(UIBase.comboBox_Search.SelectedItem as CommonControlItem).Value;
 
-                    if (search == ETemplateSearch.Close)
+                    if (search == ETemplateSearch.None)
                     {
-                        FilterManager.CloseTemplateSearch(EDataType.关键词);
+                        FilterManager.CloseTemplateSearch(EDataType.Keyword);
                     }
                     else
                     {
                         string word = search.GetAttachBinderData();
-                        FilterManager.SetTemplateSearch(EDataType.关键词, search, word);
+                        FilterManager.SetTemplateSearch(EDataType.Keyword, search, word);
                     }
 
                     if (key != null)

@@ -455,15 +455,15 @@ namespace Editor.Application.Operate.ActionPanel
                 WordEditModel model = wordEdit.ReturnData;
                 if (model != null)
                 {
-                    if (model.EditType == CommEnum.EWordEditType.InsertWord)
+                    if (model.EditType == CommEnum.EWordEditType.Insert)
                     {
                         WordEditCommand.WorkInsertPhone(key, indexs, (WordInsertEditModel)model.EditModel);
                     }
-                    else if (model.EditType == CommEnum.EWordEditType.ReplaceWord)
+                    else if (model.EditType == CommEnum.EWordEditType.Replace)
                     {
                         WordEditCommand.WordReplacePhone(key, indexs, (WordReplaceEditModel)model.EditModel);
                     }
-                    else if (model.EditType == CommEnum.EWordEditType.DeleteWord)
+                    else if (model.EditType == CommEnum.EWordEditType.Delete)
                     {
                         WordEditCommand.WorkDeletePhone(key, indexs, (WordDeleteEditModel)model.EditModel);
                     }
@@ -494,7 +494,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (this._aControl.comboBox_Search.SelectedItem != null)
                 {
                     CommEnum.ETemplateSearch search = (CommEnum.ETemplateSearch)(this._aControl.comboBox_Search.SelectedItem as CommonControlItem).Value;
-                    if (search == CommEnum.ETemplateSearch.Empty)
+                    if (search == CommEnum.ETemplateSearch.None)
                     {
                         FilterManager.CloseTemplateSearch(CommEnum.EDataType.Phone);
                     }

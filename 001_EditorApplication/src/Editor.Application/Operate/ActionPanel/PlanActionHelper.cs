@@ -216,7 +216,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var modelc = CopyCutPasteHelper.GetModel();
-                if (modelc != null && modelc.DataType == EDataType.PlanScheme && modelc.Indexs.Count > 0)
+                if (modelc != null && modelc.DataType == EDataType.Plan && modelc.Indexs.Count > 0)
                 {
                     CopyCutPasteCommand.Paste(key, modelc);
                 }
@@ -470,7 +470,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 Editor.Application.Operate.Advanced.WordEdit w = Editor.Application.Operate.Advanced.WordEdit.GetInstance();
-                w.ToShowDialog(EDataType.PlanScheme);
+                w.ToShowDialog(EDataType.Plan);
                 if (!w.ReturnResult)
                 {
                     return;
@@ -513,14 +513,14 @@ namespace Editor.Application.Operate.ActionPanel
                 if (Control.comboBox_Search.SelectedItem != null)
                 {
                     var search = (ETemplateSearch)(Control.comboBox_Search.SelectedItem as CommonControlItem).Value;
-                    if (search == ETemplateSearch.SearchOff)
+                    if (search == ETemplateSearch.None)
                     {
-                        FilterManager.CloseTemplateSearch(EDataType.PlanScheme);
+                        FilterManager.CloseTemplateSearch(EDataType.Plan);
                     }
                     else
                     {
                         var b = search.GetAttachBinderData();
-                        FilterManager.SetTemplateSearch(EDataType.PlanScheme, search, b);
+                        FilterManager.SetTemplateSearch(EDataType.Plan, search, b);
                     }
 
                     if (key != null)

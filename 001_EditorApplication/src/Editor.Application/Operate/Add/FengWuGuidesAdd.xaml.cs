@@ -40,7 +40,7 @@ namespace Editor.Application.Operate.Add
 		{
         try
         {
-            System.Collections.Generic.List<Domain.CommEnum.EDataType> types = new List<EDataType>() { EDataType.FengWuGuides, EDataType.FengWuGroup, EDataType.FengWuAd };
+            System.Collections.Generic.List<Domain.CommEnum.EDataType> types = new List<EDataType>() { EDataType.Plan, EDataType.Group, EDataType.FengWu };
             MySelectHelper = new EditorSelectTreeHelper(MySelectTree, types.ToArray());
 
             radioButton_All.IsChecked = true;
@@ -134,7 +134,7 @@ namespace Editor.Application.Operate.Add
             }
             else if (radioButton_Effective.IsChecked == true)
             {
-                task.Search[TreeViewSearchType.Online] = EOnlineStatus.Yes;
+                task.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
             }
             else if (radioButton_Pause.IsChecked == true)
             {

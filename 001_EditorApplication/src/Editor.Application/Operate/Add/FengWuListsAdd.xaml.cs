@@ -45,7 +45,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                this.mTreeViewHelper = new EditorSelectTreeHelper(MySelectTree, EDataType.DataGroup, EDataType.DataPlan, EDataType.DataFW);
+                this.mTreeViewHelper = new EditorSelectTreeHelper(MySelectTree, EDataType.Group, EDataType.Plan, EDataType.FengWu);
                 this.radioButton_All.IsChecked = true;
                 this.radioButton_All.Checked += this.radioButton_OnChecked;
                 this.radioButton_Empty.Checked += this.radioButton_Empty_OnChecked;
@@ -112,19 +112,19 @@ namespace Editor.Application.Operate.Add
                 TreeViewSearchTask task = new TreeViewSearchTask();
                 task.Key = this.mKey;
                 string search_text = this.textBox_Search.Text.Trim();
-                task.Search[TreeViewSearchType.Keys] = search_text;
+                task.Search[TreeViewSearchType.Name] = search_text;
                 if (radioButton_All.IsChecked == true)
                 {
                 }
                 else if (radioButton_Empty.IsChecked == true)
                 {
-                    TreeViewSearchExist exist = new TreeViewSearchExist {ExistStatus = 0, Type = EDataType.DataFWLists, Tag = EFWType.Common};
-                    task.Search[TreeViewSearchType.DataExist] = exist;
+                    TreeViewSearchExist exist = new TreeViewSearchExist {ExistStatus = 0, Type = EDataType.FengWu, Tag = EFWType.Lists};
+                    task.Search[TreeViewSearchType.Exist] = exist;
 
                 }
                 else if (radioButton_Effective.IsChecked == true)
                 {
-                    task.Search[TreeViewSearchType.Status] = EOnlineStatus.EffectiveStatus;
+                    task.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
                 }
                 else if (radioButton_Pause.IsChecked == true)
                 {
@@ -240,7 +240,7 @@ namespace Editor.Application.Operate.Add
             {
                 BFengWu.SetAddDefault(a, r);
                 r.Content = JsonHelper.SerializeObject(aFengWu);
-                r.FWType      = EFWType.Common;
+                r.FWType      = EFWType.Lists;
                 BFengWu.UpdateRepeat(r);
                 BFengWu.UpdateBak(r);
             }

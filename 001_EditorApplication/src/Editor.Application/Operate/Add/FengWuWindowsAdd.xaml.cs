@@ -51,7 +51,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                mHelperTree = new EditorSelectTreeHelper(MySelectTree, EDataType.Unit, EDataType.Adgroup, EDataType.Keyword);
+                mHelperTree = new EditorSelectTreeHelper(MySelectTree, EDataType.Group, EDataType.Group, EDataType.Keyword);
                 //
                 radioButton_All.IsChecked = true;
                 radioButton_All.Checked += RadioButton_Search_Checked;
@@ -136,7 +136,7 @@ namespace Editor.Application.Operate.Add
                     }
                     else if (radioButton_Effective.IsChecked == true)
                     {
-                        aSearch.Search[TreeViewSearchType.OnLine] = EOnlineStatus.Effective;
+                        aSearch.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
                     }
                     else if (radioButton_Pause.IsChecked == true)
                     {

@@ -61,7 +61,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                MySelectTreeHelper = new EditorSelectTreeHelper(MySelectTree, EDataType.FolderTree, EDataType.Folder, EDataType.Group);
+                MySelectTreeHelper = new EditorSelectTreeHelper(MySelectTree, EDataType.Account, EDataType.Plan, EDataType.Group);
 
                 radioButton_All.IsChecked = true;
                 radioButton_All.Checked += radioButton_Check;
@@ -313,7 +313,7 @@ namespace Editor.Application.Operate.Add
                 }
                 else if (radioButton_Effective.IsChecked == true)
                 {
-                    ViewSearch.Search[TreeViewSearchType.Status] = EOnlineStatus.Normal;
+                    ViewSearch.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
                 }
                 else if (radioButton_Pause.IsChecked == true)
                 {
@@ -373,7 +373,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                PreviewModel.Post = IdeaPreviewPost.Right;
+                PreviewModel.Post = IdeaPreviewPost.PC_RightBottom;
                 PreviewChanged();
             }
             catch (Exception ex)
@@ -386,7 +386,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                PreviewModel.Post = IdeaPreviewPost.Left;
+                PreviewModel.Post = IdeaPreviewPost.PC_LeftTop;
                 PreviewChanged();
             }
             catch (Exception ex)
@@ -502,7 +502,7 @@ namespace Editor.Application.Operate.Add
                 item.MobileVisitUrl = MobileVisitURL;
                 item.MobileShowUrl = this.TextBox_MobileShowURL.Text.Trim();
                 CommonControlItem pauseitem = null;
-                EPause pause = EPause.No;
+                EPause pause = EPause.Normal;
                 pauseitem = this.ComboBox_Pause.SelectedItem as CommonControlItem;
                 if (pauseitem != null)
                 {

@@ -72,7 +72,7 @@ namespace Editor.Application.Operate.Add
                     Button_SaveContinue.Visibility = Visibility.Collapsed;
                 }
 
-                _Helper = new EditorSelectTreeHelper(MySelectTree, new EDataType[] { EDataType.Account, EDataType.Campaign, EDataType.Group });
+                _Helper = new EditorSelectTreeHelper(MySelectTree, new EDataType[] { EDataType.Account, EDataType.Plan, EDataType.Group });
                 radioButton_All.IsChecked = true;
 
                 radioButton_All.Checked += radioButton_All_Checked;
@@ -222,14 +222,14 @@ namespace Editor.Application.Operate.Add
                 TreeViewSearchTask aTask = new TreeViewSearchTask();
                 aTask.Key = _Key;
                 string aSearch = textBox_Search.Text.Trim();
-                aTask.Search[TreeViewSearchType.SearchName] = aSearch;
+                aTask.Search[TreeViewSearchType.Name] = aSearch;
 
                 if (radioButton_All.IsChecked == true)
                 {
                 }
                 else if (radioButton_Empty.IsChecked == true)
                 {
-                    aTask.Search[TreeViewSearchType.SearchExist] = new TreeViewSearchExist()
+                    aTask.Search[TreeViewSearchType.Exist] = new TreeViewSearchExist()
                     {
                         Type = EDataType.Keyword,
                         ExistStatus = 0
@@ -237,11 +237,11 @@ namespace Editor.Application.Operate.Add
                 }
                 else if (radioButton_Effective.IsChecked == true)
                 {
-                    aTask.Search[TreeViewSearchType.SearchOnlineStatus] = EOnlineStatus.Effective;
+                    aTask.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
                 }
                 else if (radioButton_Pause.IsChecked == true)
                 {
-                    aTask.Search[TreeViewSearchType.SearchPause] = EPause.Pause;
+                    aTask.Search[TreeViewSearchType.Pause] = EPause.Pause;
                 }
 
                 _Helper.ToSearch(aTask);
@@ -290,7 +290,7 @@ namespace Editor.Application.Operate.Add
                 aResult.MatchType = (EMatchType)aMatchType;
 
                 CommonControlItem aPauseItem = null;
-                EPause aPause = EPause.Allow;
+                EPause aPause = EPause.Normal;
                 aPauseItem = ComboBox_Pause.SelectedItem as CommonControlItem;
                 if (aPauseItem != null)
                 {

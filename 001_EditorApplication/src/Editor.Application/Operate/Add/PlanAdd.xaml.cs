@@ -387,13 +387,13 @@ namespace Editor.Application.Operate.Add
                 rModel.Regions = mRegions;
                 //推广类型
                 CommonControlItem sel = null;
-                EADSublink subType = EADSublink.Search;
+                EADSublink subType = EADSublink.合作广告;
                 sel = ComboBox_ADSublink.SelectedItem as CommonControlItem;
                 if (null != sel)
                 {
                     subType = (EADSublink)sel.Value;
                 }
-                if (subType == EADSublink.Search)
+                if (subType == EADSublink.合作广告)
                 {
                     rModel.ExtendAdType = MyJson.SerializeObject(new List<string>() { Define.SEARCH });
                 }
@@ -431,7 +431,7 @@ namespace Editor.Application.Operate.Add
                 rModel.Precise = precise;
                 //暂停推广
                 CommonControlItem ps = null;
-                EPause pause = EPause.UnPause;
+                EPause pause = EPause.Normal;
                 ps = ComboBox_Pause.SelectedItem as CommonControlItem;
                 if (null != ps)
                 {

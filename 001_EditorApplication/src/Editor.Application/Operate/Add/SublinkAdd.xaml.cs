@@ -47,7 +47,7 @@ namespace Editor.Application.Operate.Add
         {
             try
             {
-                _helper = new EditorSelectTreeHelper(MySelectTree, new EDataType[] { EDataType.Group, EDataType.Project, EDataType.Unit });
+                _helper = new EditorSelectTreeHelper(MySelectTree, new EDataType[] { EDataType.Group, EDataType.Plan, EDataType.Group });
                 radioButton_All.IsChecked = true;
                 radioButton_All.Checked += new RoutedEventHandler(SelectType_MouseEventHandler);
                 radioButton_Empty.Checked += new RoutedEventHandler(SelectType_MouseEventHandler);
@@ -131,7 +131,7 @@ namespace Editor.Application.Operate.Add
                 }
                 else if (radioButton_Effective.IsChecked == true)
                 {
-                    aSearch.Search[TreeViewSearchType.OnlineStatus] = EOnlineStatus.Normal;
+                    aSearch.Search[TreeViewSearchType.Online] = EOnlineStatus.Effective;
                 }
                 else if (radioButton_Pause.IsChecked == true)
                 {
@@ -209,7 +209,7 @@ namespace Editor.Application.Operate.Add
                         aModel.DescUrl = aUrl;
                         aModel.DeviceType = EDeviceType.PC;
                         CommonControlItem aItem_Pause = null;
-                        EPause aSelectValue_Pause = EPause.Null;
+                        EPause aSelectValue_Pause = EPause.Normal;
                         aItem_Pause = ComboBox_Pause.SelectedItem as CommonControlItem;
                         if (aItem_Pause != null) { aSelectValue_Pause = (EPause)aItem_Pause.Value; }
                         aModel.Pause = aSelectValue_Pause;

@@ -131,7 +131,7 @@ namespace Editor.Application.Operate.Advanced
                 //类型
                 this.ComboBox_FengWuType.SelectedValuePath = "Value";
                 this.ComboBox_FengWuType.DisplayMemberPath = "Text";
-                this.ComboBox_FengWuType.ItemsSource = new ObservableCollection<CommonControlItem>() { new CommonControlItem() { Text = EnumExtensions.GetAttachBinderData(EFWType.Image), Value = (int)EFWType.Image } };
+                this.ComboBox_FengWuType.ItemsSource = new ObservableCollection<CommonControlItem>() { new CommonControlItem() { Text = EnumExtensions.GetAttachBinderData(EFWType.Windows), Value = (int)EFWType.Windows } };
                 this.ComboBox_FengWuType.SelectedIndex = 0;
                 this.ComboBox_FengWuType.SelectionChanged += new SelectionChangedEventHandler(ComboBox_FengWuType_SelectionChanged);
                 //范围 
@@ -242,7 +242,7 @@ namespace Editor.Application.Operate.Advanced
             {
                 type = (EFWType)typeItem.Value;
             }
-            if (type != EFWType.None && type == EFWType.Image)
+            if (type != EFWType.None && type == EFWType.Windows)
             {
                 this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
                 this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsImageColoumSource;

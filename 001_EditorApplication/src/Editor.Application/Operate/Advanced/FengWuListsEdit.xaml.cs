@@ -133,7 +133,7 @@ namespace Editor.Application.Operate.Advanced
                 }
                 //设置返回对象
                 pData = new FengWuEditModel();
-                pData.FWType = Editor.Domain.CommEnum.EFWType.List;
+                pData.FWType = Editor.Domain.CommEnum.EFWType.Lists;
                 pData.Data = xFengWuListsList;
                 pData.hasDesc = FengWuControl.HasDesc;
 

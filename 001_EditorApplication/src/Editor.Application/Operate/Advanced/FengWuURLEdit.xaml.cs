@@ -74,7 +74,7 @@ namespace Editor.Application.Operate.Advanced
             {
                 CommonControlItem xItem = null;
                 //热区类型
-                var xFengWuType = EFWType.Unknown;
+                var xFengWuType = EFWType.None;
                 xItem = ComboBox_FengWuType.SelectedItem as CommonControlItem;
                 if (xItem != null)
                     xFengWuType = (EFWType)((int)xItem.Value);
@@ -96,7 +96,7 @@ namespace Editor.Application.Operate.Advanced
                 //操作类型
                 if (RadioButton_URL.IsChecked == true)
                 {
-                    xResult.URLOpt = EURLEditOpt.Reset;
+                    xResult.URLOpt = EURLEditOpt.URLReplce;
                     xResult.URLString = TextBox_URL.Text.Trim();
                 }
                 else if (RadioButton_Append.IsChecked == true)
@@ -106,12 +106,12 @@ namespace Editor.Application.Operate.Advanced
                 }
                 else if (RadioButton_Parameter.IsChecked == true)
                 {
-                    xResult.URLOpt = EURLEditOpt.ParameterContactor;
+                    xResult.URLOpt = EURLEditOpt.ERepuceMMEValue;
                     xResult.URLString = TextBox_Parameter.Text.Trim();
                 }
                 else
                 {
-                    xResult.URLOpt = EURLEditOpt.Delete;
+                    xResult.URLOpt = EURLEditOpt.ERemove;
                     xResult.URLString = "";
                 }
             }
@@ -180,7 +180,7 @@ namespace Editor.Application.Operate.Advanced
 
                 CommonControlItem xItem = null;
                 //热区类型
-                var xFengWuType = EFWType.Unknown;
+                var xFengWuType = EFWType.None;
                 xItem = ComboBox_FengWuType.SelectedItem as CommonControlItem;
                 if (xItem != null)
                     xFengWuType = (EFWType)((int)xItem.Value);
@@ -199,7 +199,7 @@ namespace Editor.Application.Operate.Advanced
                         ComboBox_FengWuRange.ItemsSource = CommonDataSource.LinksRangeSource;
                         ComboBox_FengWuColumn.ItemsSource = CommonDataSource.LinksURLColoumSource;
                         break;
-                    case EFWType.List:
+                    case EFWType.Lists:
                         ComboBox_FengWuRange.ItemsSource = CommonDataSource.ListsRangeSource;
                         ComboBox_FengWuColumn.ItemsSource = CommonDataSource.ListsURLColoumSource;
                         break;

@@ -117,19 +117,19 @@ namespace Editor.Application.Operate.Advanced
             }
             switch (tmpFWType)
             {
-                case EFWType.WINDOWS:
+                case EFWType.Windows:
                     this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
                     break;
-                case EFWType.GUIDES:
+                case EFWType.Guides:
                     this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.GuidesRangeSource;
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.GuidesWordColoumSource;
                     break;
-                case EFWType.LINKS:
+                case EFWType.Links:
                     this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.LinksRangeSource;
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.LinksWordColoumSource;
                     break;
-                case EFWType.LISTS:
+                case EFWType.Lists:
                     this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.ListsRangeSource;
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.ListsWordColoumSource;
                     break;

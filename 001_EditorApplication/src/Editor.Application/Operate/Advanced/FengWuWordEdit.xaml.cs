@@ -72,13 +72,13 @@ namespace Editor.Application.Operate.Advanced
                         switch (tiTmpTabItem.Name)
                         {
                             case "FengWuWordInsert":
-                                _EditType = EWordEditType.FENGWU_INSERT;
+                                _EditType = EWordEditType.Insert;
                                 break;
                             case "FengWuWordReplace":
-                                _EditType = EWordEditType.FENGWU_REPLACE;
+                                _EditType = EWordEditType.Replace;
                                 break;
                             case "FengWuWordDelete":
-                                _EditType = EWordEditType.FENGWU_DELETE;
+                                _EditType = EWordEditType.Delete;
                                 break;
                         }
                     }
@@ -128,13 +128,13 @@ namespace Editor.Application.Operate.Advanced
                 ReturnData.EditType = _EditType;
                 switch(_EditType)
                 {
-                    case EWordEditType.FENGWU_INSERT:
+                    case EWordEditType.Insert:
                         ReturnData.EditModel = MyFengWuWordInsert.GetDataModel();
                         break;
-                    case EWordEditType.FENGWU_REPLACE:
+                    case EWordEditType.Replace:
                         ReturnData.EditModel = MyFengWuWordReplace.GetDataModel();
                         break;
-                    case EWordEditType.FENGWU_DELETE:
+                    case EWordEditType.Delete:
                         ReturnData.EditModel = MyFengWuWordDelete.GetDataModel();
                         break;
                 }
@@ -176,6 +176,6 @@ namespace Editor.Application.Operate.Advanced
 
         public WordEditModel ReturnData = null;
         public bool ReturnResult = false;
-        private EWordEditType _EditType = EWordEditType.FENGWU_INSERT;
+        private EWordEditType _EditType = EWordEditType.Insert;
     }
 }

@@ -142,7 +142,7 @@ namespace Editor.Application.Operate.Advanced
 
             switch (fwType)
             {
-                case EFWType.Window:
+                case EFWType.Windows:
                     this.ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
                     this.ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
                     break;

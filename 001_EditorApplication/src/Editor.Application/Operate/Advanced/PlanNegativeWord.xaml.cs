@@ -107,7 +107,7 @@ namespace Editor.Application.Operate.Advanced
                 ReturnData = new NegativeWordModel();
                 if (this.CheckBox_Replace.IsChecked == true)
                 {
-                    ReturnData.EditType = NegativeWordEditType.ReplaceNegativeWord;
+                    ReturnData.EditType = NegativeWordEditType.Replace;
                     ReturnData.ReplaceNegative = new List<long>();
                     ReturnData.ReplaceExactNegative = new List<long>();
                     foreach (string _Key in _NegativeRows.Keys)
@@ -129,7 +129,7 @@ namespace Editor.Application.Operate.Advanced
                 }
                 else
                 {
-                    ReturnData.EditType = NegativeWordEditType.AddNegativeWord;
+                    ReturnData.EditType = NegativeWordEditType.Change;
                     List<long> _NegativeList = new List<long>();
                     foreach (string _Key in _NegativeRows.Keys)
                     {

@@ -184,13 +184,13 @@ namespace Editor.Application.Operate.Advanced
             {
                 switch (aDataType)
                 {
-                    case EDataType.KeyIdea:
+                    case EDataType.Idea:
                         this.ComboBox_Range.ItemsSource = CommonDataSource.IdeaURLEditSource;
                         break;
-                    case EDataType.KeyWord:
+                    case EDataType.Keyword:
                         this.ComboBox_Range.ItemsSource = CommonDataSource.KeyURLURLEditSource;
                         break;
-                    case EDataType.SubLink:
+                    case EDataType.Sublink:
                         this.ComboBox_Range.ItemsSource = CommonDataSource.SublinkURLEditSource;
                         break;
                     default:

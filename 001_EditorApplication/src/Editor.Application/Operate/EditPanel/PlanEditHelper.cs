@@ -387,7 +387,7 @@ namespace Editor.Application.Operate.EditPanel
                 //比较数据是否相同，不相同下发修改
                 if (_currentPlan != null)
                 {
-                    if (edit.EditType == NegativeWordEditType.覆盖原关键词)
+                    if (edit.EditType == NegativeWordEditType.Replace)
                     {
                         var value1 = JsonHelper.SerializeObject(edit.ReplaceNegative);
                         var value2 = JsonHelper.SerializeObject(edit.ReplaceExactNegative);

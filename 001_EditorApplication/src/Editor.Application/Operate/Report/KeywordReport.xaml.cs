@@ -142,7 +142,7 @@ AND DeviceType = " + (int)aReportDeviceType + @"
 GROUP BY PlanName, GroupName, Word HAVING SUM(Click) > 0 ORDER BY SUM(Click) DESC, SUM(Impression) DESC, SUM(Cost) DESC " + EditorConfig.AccountReport_KeywordCount + @" 
 ";
                         break;
-                    case EDeviceType.PCMobile:
+                    case EDeviceType.All:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
 FROM ReportCacheInfo 
@@ -294,7 +294,7 @@ AND DeviceType = " + (int)aReportDeviceType + @"
 GROUP BY PlanName, GroupName, Word HAVING SUM(Impression) > 0 ORDER BY SUM(Impression) DESC, SUM(Click) DESC, SUM(Cost) DESC " + EditorConfig.AccountReport_KeywordCount + @" 
 ";
                         break;
-                    case EDeviceType.PCMobile:
+                    case EDeviceType.All:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
 FROM ReportCacheInfo 
@@ -402,7 +402,7 @@ AND DeviceType = " + (int)aReportDeviceType + @"
 GROUP BY PlanName, GroupName, Word HAVING SUM(Cost) > 0 ORDER BY SUM(Cost) DESC, SUM(Click) DESC, SUM(Impression) DESC " + EditorConfig.AccountReport_KeywordCount + @" 
 ";
                         break;
-                    case EDeviceType.PCMobile:
+                    case EDeviceType.All:
                         strSql = @"
 SELECT PlanName, GroupName, Word, SUM(Impression) AS Impression, SUM(Click) AS Click, SUM(Cost) AS Cost
 FROM ReportCacheInfo 

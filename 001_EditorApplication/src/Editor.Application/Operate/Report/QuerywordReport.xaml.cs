@@ -149,7 +149,7 @@ namespace Editor.Application.Operate.Report
                     return tParam;
                 };
 
-                if (aReportDeviceType == EDeviceType.Mobile || aReportDeviceType == EDeviceType.Pc)
+                if (aReportDeviceType == EDeviceType.Mobile || aReportDeviceType == EDeviceType.PC)
                 {
                     tSql = "SELECT A.Queryword,SUM(A.Cost)AS Cost FROM jw_queryword_report AS A JOIN (SELECT Queryword FROM jw_queryword_report WHERE [Date]>=@BeginDate AND [Date]<=@EndDate AND LastDeviceType=@DeviceType GROUP BY Queryword ORDER BY SUM([Cost]) DESC LIMIT @Count) AS B ON A.Queryword=B.Queryword WHERE A.[Date]>=@BeginDate AND A.[Date]<=@EndDate AND A.LastDeviceType=@DeviceType GROUP BY A.Queryword ORDER BY SUM(A.[Cost]) DESC";
                     tParams.Add(tNewParam("@DeviceType", (int)aReportDeviceType));

@@ -206,7 +206,7 @@ namespace Editor.Application.Operate.Report
 
                 List<SqlWhere> tSqlWheres = new List<SqlWhere>();
 
-                SqlWhere tAbsWhere = DalFactory.EditorReport.RegionRpt.GetWhereBetweenAnd(ESqlConnectionSign.AND, "Date", aStartDate, aEndDate);
+                SqlWhere tAbsWhere = DalFactory.EditorReport.RegionRpt.GetWhereBetweenAnd(ESqlConnectionSign.And, "Date", aStartDate, aEndDate);
                 tSqlWheres.Add(tAbsWhere);
 
                 List<MRegionRpt> tInfoList = BRegionRpt.GetList(tReportConn, tSqlWheres, null, null);

@@ -34,7 +34,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 optimizeReportData.AccountSevenRpt = accountSevenCost;
                 //1.1 账户数据
                 #region 账户数据
-                dbKey.DBType = EDBType.SearchEngineAccount;
+                dbKey.DBType = EDBType.Account;
                 List<MAccountRpt> list = null;
                 List<MAccountRpt> list2 = null;
 
@@ -133,7 +133,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                     Report.Bll.Log.BllLog.Bll.Print.Error("查询关键词报告Top20信息失败");
                 }
                 //1.4 搜索词数据
-                dbKey.DBType = EDBType.SearchWord;
+                dbKey.DBType = EDBType.Queryword;
                 List<MQueryword> list6 = BQueryword.GetTop20(dbKey, aReportInfo.CurrentStartDate, aReportInfo.CurrentEndDate);
                 if (list6 != null)
                 {

@@ -29,7 +29,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
             if (aTaskMate.TaskCancel)
             {
-                return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
+                return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "取消操作" };
             }
 
             try
@@ -42,27 +42,27 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
                 //获取文件路径
                 String filepath = "";
-                if (!BCommon.InitReportFile(sourceFile, aReportInfo.FileName, Model.FileExtension.Pptx.GetAttachBinderData(), out filepath))
+                if (!BCommon.InitReportFile(sourceFile, aReportInfo.FileName, Model.FileExtension.PPTX.GetAttachBinderData(), out filepath))
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "模板初始化失败" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "模板初始化失败" };
                 }
                 if (!File.Exists(filepath))
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "文件创建失败" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "文件创建失败" };
                 }
                 if (aTaskMate.TaskCancel)
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "取消操作" };
                 }
                 pptHelper = new BPPTHelper(filepath);
                 ordata = new OptimizeReportData();
                 if (!OptimizeReportCommon.GetOptimizeReportData(dbkey, aReportInfo, out ordata))
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "数据获取失败" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "数据获取失败" };
                 }
                 if (aTaskMate.TaskCancel)
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "取消操作" };
                 }
                 //时间
                 StringBuilder DateStr = new StringBuilder();
@@ -727,20 +727,20 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
                 if (aTaskMate.TaskCancel)
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "取消操作" };
                 }
-                pptHelper.SaveAsPDF(filepath = Path.ChangeExtension(filepath, Model.FileExtension.pdf.GetAttachBinderData()));
+                pptHelper.SaveAsPDF(filepath = Path.ChangeExtension(filepath, Model.FileExtension.PDF.GetAttachBinderData()));
                 if (aTaskMate.TaskCancel)
                 {
-                    return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = "取消操作" };
+                    return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = "取消操作" };
                 }
                 aSavePath = filepath;
-                return new ActionResult() { Status = ResultStatus.Succ, ErrorMessage = "" };
+                return new ActionResult() { Status = ResultStatus.OK, ErrorMessage = "" };
             }
             catch (Exception e)
             {
                 BllLog.Bll.Print.Error(e);
-                return new ActionResult() { Status = ResultStatus.Error, ErrorMessage = e.Message };
+                return new ActionResult() { Status = ResultStatus.Exception, ErrorMessage = e.Message };
             }
             finally
             {

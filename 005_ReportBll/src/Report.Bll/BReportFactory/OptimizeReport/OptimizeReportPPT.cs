@@ -38,7 +38,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
             DBKey hDBKey = new DBKey()
             {
                 Key = aTaskMate.TaskAccountID.ToString(),
-                DBType = Report.Model.CommEnum.EDBType.SqliteFile
+                DBType = Report.Model.CommEnum.EDBType.Account
             };
 
             //操作取消
@@ -46,7 +46,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
             {
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Failed,
+                    Status = ResultStatus.Exception,
                     ErrorMessage = "取消操作"
                 };
             }
@@ -59,11 +59,11 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 //设置文件文件路径
                 string hTemplatesFilePath = BGlobalConfig.AccountAnalysisReportPPT;
                 string hReportFilePath = "";
-                if (!BCommon.InitReportFile(hTemplatesFilePath, aReportInfo.FileName, FileExtension.Pptx.GetAttachBinderData(), out hReportFilePath))
+                if (!BCommon.InitReportFile(hTemplatesFilePath, aReportInfo.FileName, FileExtension.PPTX.GetAttachBinderData(), out hReportFilePath))
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "模板初始化失败"
                     };
                 }
@@ -71,7 +71,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "文件创建失败"
                     };
                 }
@@ -80,7 +80,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "取消操作"
                     };
                 }
@@ -95,7 +95,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "数据获取失败"
                     };
                 }
@@ -105,7 +105,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "取消操作"
                     };
                 }
@@ -784,7 +784,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "取消操作"
                     };
                 }
@@ -797,7 +797,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 {
                     return new ActionResult()
                     {
-                        Status = ResultStatus.Failed,
+                        Status = ResultStatus.Exception,
                         ErrorMessage = "取消操作"
                     };
                 }
@@ -805,7 +805,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 aSavePath = hReportFilePath;
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Success,
+                    Status = ResultStatus.OK,
                     ErrorMessage = ""
                 };
                 #endregion
@@ -816,7 +816,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 BllLog.Bll.Print.Error(ex);
                 return new ActionResult()
                 {
-                    Status = ResultStatus.Failed,
+                    Status = ResultStatus.Exception,
                     ErrorMessage = ex.Message
                 };
             }

@@ -230,37 +230,37 @@ namespace Report.DataSqlite.ReportDB.Base
 
         public SqlWhere GetWhereEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.EQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equal, aValue);
         }
         
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_EQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)
         {
             long[] values = new long[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, values);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
             string[] values = new string[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, values);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
             int[] values = new int[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, values);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
             double[] values = new double[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, values);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
         {
             string[] values = new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, values);
         }
         
         /// <summary>
@@ -268,42 +268,42 @@ namespace Report.DataSqlite.ReportDB.Base
         /// </summary>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 被包含在集合中
         /// </summary>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 被包含在集合中
         /// </summary>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 不被包含在集合中
         /// </summary>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 不被包含在集合中
         /// </summary>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 不被包含在集合中
         /// </summary>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 自定义查询条件
@@ -312,24 +312,24 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <param name="aTag">自定义筛选字符，一般为带有变量的条件</param>
         public SqlWhere GetWhereCustom(ESqlConnectionSign aConnectionSign, string aTag)
         {
-            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.CUSTOM, null, false, aTag);
+            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.Custom, null, false, aTag);
         }
         public SqlWhere GetWhereLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string searchValue = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.SEARCH, searchValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Like, searchValue);
         }
         /// <summary>
         /// 不存在时的查询，并带一句子查询语法
         /// </summary>
         public SqlWhere GetWhereNotExists(ESqlConnectionSign aConnectionSign, string aColumnName, string aTag)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOTEXIST_SUBQUERY, null, false, aTag);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotExists, null, false, aTag);
         }
         public SqlWhere GetWhereNotLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string searchValue = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_SEARCH, searchValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotLike, searchValue);
         }
 
         public SqlSort GetSort(string aColumnName, ESqlOrder aOrder)

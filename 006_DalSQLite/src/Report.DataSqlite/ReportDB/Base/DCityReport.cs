@@ -351,7 +351,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.SameAsNumeric, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equal, aValue);
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.DifferentNumeric, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue);
         }
 
         /// <summary>
@@ -376,7 +376,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAndNumeric, new long[] { aLeft, aRight });
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, new long[] { aLeft, aRight });
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAndNumeric, new string[] { aLeft, aRight });
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, new string[] { aLeft, aRight });
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAndNumeric, new int[] { aLeft, aRight });
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, new int[] { aLeft, aRight });
         }
 
         /// <summary>
@@ -415,7 +415,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAndNumeric, new double[] { aLeft, aRight });
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, new double[] { aLeft, aRight });
         }
 
         /// <summary>
@@ -428,7 +428,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAndNumeric, new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) });
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) });
         }
 
         /// <summary>
@@ -440,7 +440,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.ContainNumeric, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -452,7 +452,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.ContainNumeric, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>查询条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.ContainNumeric, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -523,7 +523,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string value1 = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.LikeString, value1);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Like, value1);
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereNotLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string value = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotLikeString, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotLike, value);
         }
         #endregion
 

@@ -434,7 +434,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>条件</returns>
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue);
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)
         {
             long[] values = new long[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.Between, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, values);
         }
         /// <summary>
         /// 获取条件
@@ -461,7 +461,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
             string[] values = new string[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.Between, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, values);
         }
         /// <summary>
         /// 获取条件
@@ -474,7 +474,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
             int[] values = new int[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.Between, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, values);
         }
         /// <summary>
         /// 获取条件
@@ -487,7 +487,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
             double[] values = new double[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.Between, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, values);
         }
         /// <summary>
         /// 获取条件
@@ -500,7 +500,7 @@ namespace Report.DataSqlite.ReportDB.Base
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
         {
             string[] values = new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.Between, values);
+            return GetWhere(tableName, aColumnName, aConnectionSign, global::Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, values);
         }
 
         /// <summary>

@@ -293,7 +293,7 @@ namespace Report.DataSqlite.ReportDB.Base
 
 		public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
 		{
-			return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue, false);
+			return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false);
 		}
 
 		public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)

@@ -315,7 +315,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equals, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equal, aValue);
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEquals, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue);
         }
 
         /// <summary>
@@ -409,7 +409,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.In, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -421,7 +421,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.In, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -433,7 +433,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.In, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotIn, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotIn, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace Report.DataSqlite.ReportDB.Base
         /// <returns>Where 条件</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotIn, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>

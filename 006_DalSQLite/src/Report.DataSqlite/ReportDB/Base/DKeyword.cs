@@ -298,56 +298,56 @@ namespace Report.DataSqlite.ReportDB.Base
         }
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, String aColumnName, Object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, String aColumnName, Int64 aLeft, Int64 aRight)
         {
             Int64[] mValues = new Int64[2] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, mValues, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, mValues, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, String aColumnName, String aLeft, String aRight)
         {
             String[] mValues = new String[2] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, mValues, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, mValues, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, String aColumnName, Int32 aLeft, Int32 aRight)
         {
             Int32[] mValues = new Int32[2] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, mValues, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, mValues, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, String aColumnName, Double aLeft, Double aRight)
         {
             Double[] mValues = new Double[2] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, mValues, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, mValues, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, String aColumnName, DateTime aLeft, DateTime aRight)
         {
             String[] mValues = new String[2] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, mValues, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, mValues, false, "");
         }
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<Int64> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.InSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<Int32> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.InSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<String> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.InSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<Int32> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotInSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<Int64> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotInSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, String aColumnName, List<String> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotInSide, aValue.ToArray(), false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
         }
         public SqlWhere GetWhereCustom(ESqlConnectionSign aConnectionSign, String aTag)
         {

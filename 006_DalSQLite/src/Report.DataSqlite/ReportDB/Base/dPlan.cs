@@ -310,32 +310,32 @@ namespace Report.DataSqlite.ReportDB.Base
         }
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue, false, "");
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false, "");
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)
         {
             long[] aValue = new long[] { aLeft, aRight };
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, aValue);
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, aValue);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
             string[] aValue = new string[] { aLeft, aRight };
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, aValue);
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, aValue);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
             int[] aValue = new int[] { aLeft, aRight };
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, aValue);
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, aValue);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
             double[] aValue = new double[] { aLeft, aRight };
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, aValue);
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, aValue);
         }
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
         {
             string[] aValue = new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.Between, aValue);
+            return GetWhere(this.tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, aValue);
         }
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {

@@ -188,7 +188,7 @@ namespace Report.DataSqlite.ReportDB.Common
 		}
 		public Report.Model.SQL.Model.SqlWhere GetWhereNotEqual(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, Object aValue)
 		{
-			SqlWhere where = this.GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue, false, "");
+			SqlWhere where = this.GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false, "");
 			return where;
 		}
 		public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)

@@ -235,7 +235,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.等于, aValue, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equal, aValue, false, "");
 	}
 
 		/**   
@@ -243,7 +243,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.不等于, aValue, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false, "");
 	}
 
 		/**   
@@ -252,7 +252,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, Int64 aLeft, Int64 aRight)
 	{
 		var value = new Int64[] { aLeft, aRight };
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.范围查找, value, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value, false, "");
 	}
 
 		/**   
@@ -261,7 +261,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
 	{
 		var value = new string[] { aLeft, aRight };
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.范围查找, value, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value, false, "");
 	}
 
 		/**   
@@ -270,7 +270,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
 	{
 		var value = new int[] { aLeft, aRight };
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.范围查找, value, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value, false, "");
 	}
 
 		/**   
@@ -279,7 +279,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, Double aLeft, Double aRight)
 	{
 		var value = new Double[] { aLeft, aRight };
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.范围查找, value, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value, false, "");
 	}
 
 		/**   
@@ -288,7 +288,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
 	{
 		var value = new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.范围查找, value, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value, false, "");
 	}
 
 		/**   
@@ -296,7 +296,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
 	}
 
 		/**   
@@ -304,7 +304,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
 	}
 
 		/**   
@@ -312,7 +312,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray(), false, "");
 	}
 
 		/**   
@@ -320,7 +320,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.不包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
 	}
 
 		/**   
@@ -328,7 +328,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.不包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
 	}
 
 		/**   
@@ -336,7 +336,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.不包含, aValue.ToArray(), false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray(), false, "");
 	}
 
 	/**   
@@ -344,7 +344,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereCustom(ESqlConnectionSign aConnectionSign, string aTag)
 	{
-		return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.自定义, null, false, aTag);
+		return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.Custom, null, false, aTag);
 	}
 
 		/**   
@@ -353,7 +353,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
 	{
 		string realValue = "%" + aValue.Trim() + "%";
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.模糊查询, realValue, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Like, realValue, false, "");
 	}
 
 		/**   
@@ -361,7 +361,7 @@ public  class DReportDay:DBasic, IReportDay
      */
 	public  SqlWhere GetWhereNotExists(ESqlConnectionSign aConnectionSign, string aColumnName, string aTag)
 	{
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.存在子查询, null, false, aTag);
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotExists, null, false, aTag);
 	}
 
 		/**   
@@ -370,7 +370,7 @@ public  class DReportDay:DBasic, IReportDay
 	public  SqlWhere GetWhereNotLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
 	{
 		string realValue = "%" + aValue.Trim() + "%";
-		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.模糊不匹配, realValue, false, "");
+		return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotLike, realValue, false, "");
 	}
 
 

@@ -299,7 +299,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereEqual(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.EQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Equal, aValue);
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereNotEqual(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.UNEQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.UnEqual, aValue);
         }
 
         /// <summary>
@@ -325,7 +325,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, long aLeft, long aRight)
         {
             long[] tValue = { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LESSANDGREATER, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, tValue);
         }
 
         /// <summary>
@@ -339,7 +339,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
             string[] tValue = { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LESSANDGREATER, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, tValue);
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
             int[] tValue = { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LESSANDGREATER, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, tValue);
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
             double[] tValue = { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LESSANDGREATER, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, tValue);
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereBetweenAnd(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, DateTime aLeft, DateTime aRight)
         {
             string[] tValue = { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LESSANDGREATER, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.BetweenAnd, tValue);
         }
 
         /// <summary>
@@ -393,7 +393,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.CONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -405,7 +405,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.CONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.CONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Contain, aValue.ToArray());
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereNotContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NOTCONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>
@@ -441,7 +441,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereNotContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<long> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NOTCONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereNotContain(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NOTCONTAIN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NotContain, aValue.ToArray());
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereCustom(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aTag)
         {
-            return GetWhere(tableName, "", aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.CUSTOM, null, false, aTag);
+            return GetWhere(tableName, "", aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Custom, null, false, aTag);
         }
 
         /// <summary>
@@ -477,7 +477,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereLike(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string tValue = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.LIKE, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.Like, tValue);
         }
 
         /// <summary>
@@ -489,7 +489,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns></returns>
         public Report.Model.SQL.Model.SqlWhere GetWhereNotExists(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, string aTag)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NOTEXISTS, null, false, aTag);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NotExists, null, false, aTag);
         }
 
         /// <summary>
@@ -502,7 +502,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public Report.Model.SQL.Model.SqlWhere GetWhereNotLike(Report.Model.SQL.Enum.ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string tValue = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.DISLIKE, tValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, Report.Model.SQL.Enum.ESqlSearchSign.NotLike, tValue);
         }
 
         public Report.Model.SQL.Model.SqlSort GetSort(string aColumnName, Report.Model.SQL.Enum.ESqlOrder aOrder)

@@ -331,7 +331,7 @@ namespace Report.DataSqlite.ReportDB.Local
                 //构造 固定查询 条件语句
                 List<SqlWhere> listWhere = new List<SqlWhere>();
 
-                SqlWhere whereDevice = GetWhereEqual(ESqlConnectionSign.INIT_BEGIN, "DeviceType", (int)device);
+                SqlWhere whereDevice = GetWhereEqual(ESqlConnectionSign.None, "DeviceType", (int)device);
                 listWhere.Add(whereDevice);
 
                 SqlWhere whereType = GetWhereEqual(ESqlConnectionSign.AND, "ReportType", (int)reportType);
@@ -457,7 +457,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.EQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Equal, aValue);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Not Equal
@@ -469,7 +469,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_EQUAL, aValue);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Between And
@@ -483,7 +483,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, Int64 aLeft, Int64 aRight)
         {
             Int64[] value = new Int64[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Between And
@@ -497,7 +497,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, string aLeft, string aRight)
         {
             String[] value = new String[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Between And
@@ -511,7 +511,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, int aLeft, int aRight)
         {
             int[] value = new int[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Between And
@@ -525,7 +525,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereBetweenAnd(ESqlConnectionSign aConnectionSign, string aColumnName, double aLeft, double aRight)
         {
             double[] value = new double[] { aLeft, aRight };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Between And
@@ -540,7 +540,7 @@ namespace Report.DataSqlite.ReportDB.Local
         {
             //日期转换成字符时候 应转为开始值 或 结束值
             string[] value = new string[] { SQLiteParser.GetDateTimeBeginStr(aLeft), SQLiteParser.GetDateTimeEndStr(aRight) };
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BETWEEN_AND, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.BetweenAnd, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 In
@@ -552,7 +552,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<Int64> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 In
@@ -564,7 +564,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 In
@@ -576,7 +576,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Contain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 NotIn
@@ -588,7 +588,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<int> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 NotIn
@@ -600,7 +600,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<Int64> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 NotIn
@@ -612,7 +612,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereNotContain(ESqlConnectionSign aConnectionSign, string aColumnName, List<string> aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_IN, aValue.ToArray());
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotContain, aValue.ToArray());
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Custom
@@ -623,7 +623,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereCustom(ESqlConnectionSign aConnectionSign, string aTag)
         {
-            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.CUSTOM, null, false, aTag);
+            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.Custom, null, false, aTag);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 Like
@@ -636,7 +636,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string value = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.LIKE, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.Like, value);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 NotExists
@@ -648,7 +648,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// <returns>SqlWhere</returns>
         public SqlWhere GetWhereNotExists(ESqlConnectionSign aConnectionSign, string aColumnName, string aTag)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEXISTS, null, false, aTag);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotExists, null, false, aTag);
         }
         /// <summary>
         /// 获取SqlWhere 条件语句对象 NotLike
@@ -661,7 +661,7 @@ namespace Report.DataSqlite.ReportDB.Local
         public SqlWhere GetWhereNotLike(ESqlConnectionSign aConnectionSign, string aColumnName, string aValue)
         {
             string value = "%" + aValue.Trim() + "%";
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NOT_LIKE, value);
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotLike, value);
         }
 
         /// <summary>

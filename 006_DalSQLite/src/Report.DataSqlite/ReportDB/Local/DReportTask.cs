@@ -323,7 +323,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// </summary>
         public SqlWhere GetWhereNotEqual(ESqlConnectionSign aConnectionSign, string aColumnName, object aValue)
         {
-            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.NotEqual, aValue, false, "");
+            return GetWhere(tableName, aColumnName, aConnectionSign, ESqlSearchSign.UnEqual, aValue, false, "");
         }
         /// <summary>
         /// 获得Where(k[i] &gt;=@s0 and k[i] &lt;= @s1)
@@ -412,7 +412,7 @@ namespace Report.DataSqlite.ReportDB.Local
         /// </summary>
         public SqlWhere GetWhereCustom(ESqlConnectionSign aConnectionSign, string aTag)
         {
-            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.Customize, null, false, aTag);
+            return GetWhere(tableName, "", aConnectionSign, ESqlSearchSign.Custom, null, false, aTag);
         }
         /// <summary>
         /// 获得Where(%@Parameter%)
