@@ -15,7 +15,7 @@ using Pro.ExControls.Windows;
 namespace Editor.Application.Command
 {
     /// <summary>
-    /// 新增: 打开各类数据的新增窗口, 以及窗口确定后的添加(各操作栏与窗口以不同的名称调用)
+    /// 新增: 打开各类数据的新增窗口, 以及窗口确定后的添加
     /// </summary>
     public class AddCommand
     {
@@ -32,7 +32,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增推广组: 在所选计划下, 每行一个名称
         /// </summary>
-        public static void Group(DBKey aKey, List<long> aPlans)
+        public static void AddGroup(DBKey aKey, List<long> aPlans)
         {
             if (!ParentCheck(aPlans, "计划")) return;
             ItemAdd window = new ItemAdd("新增推广组", "推广组名称(每行一个)", true);
@@ -52,7 +52,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增关键词
         /// </summary>
-        public static void ToAdd(DBKey aKey, List<long> aGroups, bool aContinue)
+        public static void AddKeyword(DBKey aKey, List<long> aGroups, bool aContinue)
         {
             CommandHelper.ShowDialog(new KeywordAdd(aKey, aGroups, aContinue));
         }
@@ -68,7 +68,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增子链
         /// </summary>
-        public static void Action(DBKey aKey, List<long> aGroups)
+        public static void AddSublink(DBKey aKey, List<long> aGroups)
         {
             CommandHelper.ShowDialog(new SublinkAdd(aKey, aGroups));
         }
@@ -95,7 +95,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增凤舞橱窗
         /// </summary>
-        public static void UndoableAddGroup(DBKey aKey, List<long> aGroups)
+        public static void AddFengWuWindows(DBKey aKey, List<long> aGroups)
         {
             CommandHelper.ShowDialog(new FengWuWindowsAdd(aKey, aGroups));
         }
@@ -103,7 +103,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增凤舞导航
         /// </summary>
-        public static void UndoableAddGuide(DBKey aKey, List<long> aGroups)
+        public static void AddFengWuGuides(DBKey aKey, List<long> aGroups)
         {
             CommandHelper.ShowDialog(new FengWuGuidesAdd(aKey, aGroups));
         }
@@ -111,7 +111,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增凤舞列表
         /// </summary>
-        public static void UndoableAddList(DBKey aKey, List<long> aGroups)
+        public static void AddFengWuLists(DBKey aKey, List<long> aGroups)
         {
             CommandHelper.ShowDialog(new FengWuListsAdd(aKey, aGroups));
         }
@@ -119,7 +119,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 新增凤舞链接: 在所选推广组下, 以链接编辑窗口填写内容
         /// </summary>
-        public static void UndoableAddLink(DBKey aKey, List<long> aGroups)
+        public static void AddFengWuLinks(DBKey aKey, List<long> aGroups)
         {
             if (!ParentCheck(aGroups, "推广组")) return;
             FengWuLinksEdit window = new FengWuLinksEdit(aKey, new MFengWu() { FWType = EFWType.Links });
@@ -129,15 +129,15 @@ namespace Editor.Application.Command
             BFengWu.SetAddDefault(aKey, model);
             model.FWType = EFWType.Links;
             model.Content = JsonHelper.SerializeObject(window.ReturnData.Data);
-            Add(aKey, aGroups, model, null);
+            FengWuAdd(aKey, aGroups, model, null);
         }
 
         /// <summary>
         /// 计划添加后继续: 在新计划下新增推广组
         /// </summary>
-        public static void PlanWayAdds(DBKey aKey, List<long> aPlans)
+        public static void AddGroupUnderPlans(DBKey aKey, List<long> aPlans)
         {
-            InvokeHelper.InvokeOnCheck(System.Windows.Application.Current, () => Group(aKey, aPlans));
+            InvokeHelper.InvokeOnCheck(System.Windows.Application.Current, () => AddGroup(aKey, aPlans));
         }
 
         #endregion
@@ -155,7 +155,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 添加关键词: 每个词按模板各加一个
         /// </summary>
-        public static void ExecuteCreate(DBKey aKey, List<long> aGroups, List<string> aWords, MKeyword aTemplate, Action<List<long>> aCallback)
+        public static void KeywordAdd(DBKey aKey, List<long> aGroups, List<string> aWords, MKeyword aTemplate, Action<List<long>> aCallback)
         {
             List<MKeyword> models = aWords.Select(w =>
             {
@@ -170,7 +170,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 添加创意
         /// </summary>
-        public static void ToDo(DBKey aKey, List<long> aGroups, MIdea aModel, Action<List<long>> aCallback)
+        public static void IdeaAdd(DBKey aKey, List<long> aGroups, MIdea aModel, Action<List<long>> aCallback)
         {
             Run(aKey, "添加创意", t => BIdea.Add(t, aKey, aGroups, new List<MIdea>() { aModel }), aCallback);
         }
@@ -178,7 +178,7 @@ namespace Editor.Application.Command
         /// <summary>
         /// 添加子链
         /// </summary>
-        public static void ToCommand(DBKey aKey, List<long> aGroups, List<MSublink> aModels, Action<List<long>> aCallback)
+        public static void SublinkAdd(DBKey aKey, List<long> aGroups, List<MSublink> aModels, Action<List<long>> aCallback)
         {
             Run(aKey, "添加子链", t => BSublink.Add(t, aKey, aGroups, aModels), aCallback);
         }
@@ -186,12 +186,10 @@ namespace Editor.Application.Command
         /// <summary>
         /// 添加凤舞
         /// </summary>
-        public static void Add(DBKey aKey, List<long> aGroups, MFengWu aModel, Action<List<long>> aCallback)
+        public static void FengWuAdd(DBKey aKey, List<long> aGroups, MFengWu aModel, Action<List<long>> aCallback)
         {
             Run(aKey, "添加凤舞", t => BFengWu.Add(t, aKey, aGroups, new List<MFengWu>() { aModel }), aCallback);
         }
-
-        public static void sendLeftRightAdd(DBKey aKey, List<long> aGroups, MFengWu aModel, Action<List<long>> aCallback) => Add(aKey, aGroups, aModel, aCallback);
 
         /// <summary>
         /// 在树上选中新关键词所在的推广组

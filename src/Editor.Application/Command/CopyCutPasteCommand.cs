@@ -6,7 +6,7 @@ using Editor.Domain.Common.Export;
 namespace Editor.Application.Command
 {
     /// <summary>
-    /// 复制, 剪切(记入复制板), 粘贴(各操作栏以不同的名称调用)
+    /// 复制, 剪切(记入复制板), 粘贴
     /// </summary>
     public class CopyCutPasteCommand
     {
@@ -42,17 +42,6 @@ namespace Editor.Application.Command
         {
             Paste(aKey, 0, aModel);
         }
-
-        public static void ToCopy(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Copy(aKey, aUuids, aModel);
-        public static void CopyFW(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Copy(aKey, aUuids, aModel);
-        public static void Group(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Copy(aKey, aUuids, aModel);
-        public static void ToCut(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Cut(aKey, aUuids, aModel);
-        public static void CutFW(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Cut(aKey, aUuids, aModel);
-        public static void GroupCut(DBKey aKey, List<long> aUuids, ExportSelectModel aModel) => Cut(aKey, aUuids, aModel);
-        public static void ToPaste(DBKey aKey, long aTarget, CopyCutPasteModel aModel) => Paste(aKey, aTarget, aModel);
-        public static void UndoablePaste(DBKey aKey, long aTarget, CopyCutPasteModel aModel) => Paste(aKey, aTarget, aModel);
-        public static void Action(DBKey aKey, long aTarget, CopyCutPasteModel aModel) => Paste(aKey, aTarget, aModel);
-        public static void Group(DBKey aKey, long aTarget, CopyCutPasteModel aModel) => Paste(aKey, aTarget, aModel);
 
         private static void SetModel(DBKey aKey, List<long> aUuids, bool aIsCut)
         {

@@ -29,15 +29,6 @@ namespace Editor.Application.Command
             CommandHelper.Run(aKey, "删除并重新添加", ETaskType.EditTask, t => ItemDeleteReAdd(t, aKey, type, aUuids) != null);
         }
 
-        public static void ToDelete(DBKey aKey, List<long> aUuids) => Delete(aKey, aUuids);
-        public static void Action(DBKey aKey, List<long> aUuids) => Delete(aKey, aUuids);
-        public static void Group(DBKey aKey, List<long> aUuids) => Delete(aKey, aUuids);
-        public static void RealDeletePhone(DBKey aKey, List<long> aUuids) => Delete(aKey, aUuids);
-        public static void ToDeleteReAdd(DBKey aKey, List<long> aUuids) => DeleteReAdd(aKey, aUuids);
-        public static void DeleteAndAdd(DBKey aKey, List<long> aUuids) => DeleteReAdd(aKey, aUuids);
-        public static void GroupReAdd(DBKey aKey, List<long> aUuids) => DeleteReAdd(aKey, aUuids);
-        public static void DeleteReAddPhone(DBKey aKey, List<long> aUuids) => DeleteReAdd(aKey, aUuids);
-
         private static bool ItemDelete(TaskCommand aTask, DBKey aKey, EDataType aType, List<long> aUuids)
         {
             switch (aType)

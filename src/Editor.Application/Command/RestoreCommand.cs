@@ -5,7 +5,7 @@ using Editor.Domain.Common;
 namespace Editor.Application.Command
 {
     /// <summary>
-    /// 恢复为最近一次下载的内容(各操作栏以不同的名称调用)
+    /// 恢复为最近一次下载的内容
     /// </summary>
     public class RestoreCommand
     {
@@ -23,11 +23,6 @@ namespace Editor.Application.Command
         {
             CommandHelper.Run(aKey, "恢复账户", ETaskType.EditTask, t => BLL.EditorDB.BAccount.Restore(t, aKey));
         }
-
-        public static void ToRestore(DBKey aKey, List<long> aUuids) => Restore(aKey, aUuids);
-        public static void Action(DBKey aKey, List<long> aUuids) => Restore(aKey, aUuids);
-        public static void Group(DBKey aKey, List<long> aUuids) => Restore(aKey, aUuids);
-        public static void RestorePhone(DBKey aKey, List<long> aUuids) => Restore(aKey, aUuids);
 
         private static bool ItemRestore(TaskCommand aTask, DBKey aKey, EDataType aType, List<long> aUuids)
         {

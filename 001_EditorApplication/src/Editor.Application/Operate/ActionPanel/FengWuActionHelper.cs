@@ -268,7 +268,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (key == null) return;
                 List<long> lGroup = MainManager.GetTreeSelectGroupIndex();
                 
-                AddCommand.UndoableAddGroup(key, lGroup);
+                AddCommand.AddFengWuWindows(key, lGroup);
             }
             catch (Exception ex)
             {
@@ -283,7 +283,7 @@ namespace Editor.Application.Operate.ActionPanel
                 DBKey key = GetKey();
                 if (key == null) return;
                 List<long> lGroup = MainManager.GetTreeSelectGroupIndex();
-                AddCommand.UndoableAddGuide(key, lGroup);
+                AddCommand.AddFengWuGuides(key, lGroup);
             }
             catch (Exception ex)
             {
@@ -298,7 +298,7 @@ namespace Editor.Application.Operate.ActionPanel
                 DBKey key = GetKey();
                 if (key == null) return;
                 List<long> lGroup = MainManager.GetTreeSelectGroupIndex();
-                AddCommand.UndoableAddLink(key, lGroup);
+                AddCommand.AddFengWuLinks(key, lGroup);
             }
             catch (Exception ex)
             {
@@ -313,7 +313,7 @@ namespace Editor.Application.Operate.ActionPanel
                 DBKey key = GetKey();
                 if (key == null) return;
                 List<long> lGroup = MainManager.GetTreeSelectGroupIndex();
-                AddCommand.UndoableAddList(key, lGroup);
+                AddCommand.AddFengWuLists(key, lGroup);
             }
             catch (Exception ex)
             {
@@ -336,7 +336,7 @@ namespace Editor.Application.Operate.ActionPanel
                     List<long> lGroup = MainManager.GetTreeSelectGroupIndex();
                     if (lGroup != null && lGroup.Count == 1)
                     {
-                        CopyCutPasteCommand.UndoablePaste(key, lGroup[0], cmodel);
+                        CopyCutPasteCommand.Paste(key, lGroup[0], cmodel);
                     }
                     else
                     {
@@ -353,7 +353,7 @@ namespace Editor.Application.Operate.ActionPanel
                         if (selector.ReturnResult)
                         {
                             long gId = selector.ReturnGroupuuid;
-                            CopyCutPasteCommand.UndoablePaste(key, gId, cmodel);
+                            CopyCutPasteCommand.Paste(key, gId, cmodel);
                         }
                     }
                 }
@@ -383,7 +383,7 @@ namespace Editor.Application.Operate.ActionPanel
                 selectModel.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                 selectModel.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 selectModel.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                CopyCutPasteCommand.CopyFW(key, indexs, selectModel);
+                CopyCutPasteCommand.Copy(key, indexs, selectModel);
             }
             catch (Exception ex)
             {
@@ -410,7 +410,7 @@ namespace Editor.Application.Operate.ActionPanel
                 selectModel.ReportFilter.StartDate = FilterManager.ReportFilter.StartDate;
                 selectModel.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 selectModel.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
-                CopyCutPasteCommand.CutFW(key, indexs, selectModel);
+                CopyCutPasteCommand.Cut(key, indexs, selectModel);
             }
             catch (Exception ex)
             {
@@ -449,7 +449,7 @@ namespace Editor.Application.Operate.ActionPanel
                 if (!CheckManager.SelectCheck(indexs)) { return; }
 #if V10
 #else
-                DeleteCommand.DeleteAndAdd(key, indexs);
+                DeleteCommand.DeleteReAdd(key, indexs);
 #endif
             }
             catch (Exception ex)

@@ -210,7 +210,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 var index = MainManager.GetTreeSelectPlanIndex();
 
-                AddCommand.Group(key, index);
+                AddCommand.AddGroup(key, index);
             }
             catch (Exception ex)
             {
@@ -233,7 +233,7 @@ namespace Editor.Application.Operate.ActionPanel
                     var index = MainManager.GetTreeSelectPlanIndex();
                     if (index != null && index.Count == 1)
                     {
-                        CopyCutPasteCommand.Group(key, index[0], model);
+                        CopyCutPasteCommand.Paste(key, index[0], model);
                     }
                     else
                     {
@@ -246,7 +246,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                         var uuid = selector.ReturnPlanuuid;
 
-                        CopyCutPasteCommand.Group(key, uuid, model);
+                        CopyCutPasteCommand.Paste(key, uuid, model);
                     }
                 }
             }
@@ -280,7 +280,7 @@ namespace Editor.Application.Operate.ActionPanel
                 pasteModel.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 pasteModel.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
 
-                CopyCutPasteCommand.Group(key, selected, pasteModel);
+                CopyCutPasteCommand.Copy(key, selected, pasteModel);
             }
             catch (Exception ex)
             {
@@ -312,7 +312,7 @@ namespace Editor.Application.Operate.ActionPanel
                 pasteModel.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 pasteModel.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
 
-                CopyCutPasteCommand.GroupCut(key, selected, pasteModel);
+                CopyCutPasteCommand.Cut(key, selected, pasteModel);
             }
             catch (Exception ex)
             {
@@ -335,7 +335,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 if (MessageDialog.Show(Res.DeleteConfirm, Res.Delete, MessageBoxButton.YesNo)== MessageBoxResult.Yes)
                 {
-                    DeleteCommand.Group(key, selected);
+                    DeleteCommand.Delete(key, selected);
                 }
 
             }
@@ -358,7 +358,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                DeleteCommand.GroupReAdd(key, selected);
+                DeleteCommand.DeleteReAdd(key, selected);
             }
             catch (Exception ex)
             {
@@ -443,7 +443,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 if (MessageDialog.Show(Res.RestoreEntityConfirm, Res.Recover, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    RestoreCommand.Group(key, selected);
+                    RestoreCommand.Restore(key, selected);
                 }
 
             }

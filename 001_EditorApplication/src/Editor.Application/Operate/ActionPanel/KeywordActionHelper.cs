@@ -208,7 +208,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
 
                 var indexs = MainManager.GetTreeSelectGroupIndex();
-                AddCommand.ToAdd(key, indexs, false);
+                AddCommand.AddKeyword(key, indexs, false);
             }
             catch (Exception ex)
             {
@@ -246,7 +246,7 @@ namespace Editor.Application.Operate.ActionPanel
                 model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
 
-                CopyCutPasteCommand.ToCopy(key, indexs, model);
+                CopyCutPasteCommand.Copy(key, indexs, model);
             }
             catch (Exception ex)
             {
@@ -278,7 +278,7 @@ namespace Editor.Application.Operate.ActionPanel
                     //如果有选中一个组，则粘贴到该组下面
                     if (groupIds != null && groupIds.Count == 1)
                     {
-                        CopyCutPasteCommand.ToPaste(key, groupIds[0], model);
+                        CopyCutPasteCommand.Paste(key, groupIds[0], model);
                     }
                     else
                     {
@@ -303,7 +303,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                         long toGrouId = select.ReturnGroupuuid;
 
-                        CopyCutPasteCommand.ToPaste(key, toGrouId, model);
+                        CopyCutPasteCommand.Paste(key, toGrouId, model);
                     }
                 }
             }
@@ -343,7 +343,7 @@ namespace Editor.Application.Operate.ActionPanel
                 model.ReportFilter.EndDate = FilterManager.ReportFilter.EndDate;
                 model.ReportFilter.IsShowReport = FilterManager.ReportFilter.IsShowReport;
 
-                CopyCutPasteCommand.ToCut(key, indexs, model);
+                CopyCutPasteCommand.Cut(key, indexs, model);
             }
             catch (Exception ex)
             {
@@ -369,7 +369,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 if (MessageDialog.Show("这将删除所选的关键词，是否继续？", "提醒", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    DeleteCommand.ToDelete(key, indexs);
+                    DeleteCommand.Delete(key, indexs);
                 }
             }
             catch (Exception ex)
@@ -394,7 +394,7 @@ namespace Editor.Application.Operate.ActionPanel
                     return;
                 }
 
-                DeleteCommand.ToDeleteReAdd(key, indexs);
+                DeleteCommand.DeleteReAdd(key, indexs);
             }
             catch (Exception ex)
             {
@@ -534,7 +534,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                 if (MessageDialog.Show("这将恢复所选的关键词，确定要恢复吗？", "提醒", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    RestoreCommand.ToRestore(key, indexs);
+                    RestoreCommand.Restore(key, indexs);
                 }
             }
             catch (Exception ex)

@@ -336,7 +336,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
                 if (MessageDialog.Show("您确认要删除选中的项吗", "确认删除", System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                 {
-                    DeleteCommand.RealDeletePhone(key, indexs);
+                    DeleteCommand.Delete(key, indexs);
                 }
             }
             catch (Exception err)
@@ -362,7 +362,7 @@ namespace Editor.Application.Operate.ActionPanel
                 {
                     return;
                 }
-                DeleteCommand.DeleteReAddPhone(key, indexs);
+                DeleteCommand.DeleteReAdd(key, indexs);
             }
             catch (Exception err)
             {
@@ -394,7 +394,7 @@ namespace Editor.Application.Operate.ActionPanel
                 }
                 if (MessageDialog.Show("您确认要恢复选中的项吗", "确认恢复", System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                 {
-                    RestoreCommand.RestorePhone(key, indexs);
+                    RestoreCommand.Restore(key, indexs);
                 }
 
             }

@@ -200,7 +200,7 @@ namespace Editor.Application.Operate.ActionPanel
                 //获取当前选择的分组
                 var group = MainManager.GetTreeSelectGroupIndex();
 
-                AddCommand.Action(key, group);
+                AddCommand.AddSublink(key, group);
             }
             catch (Exception e)
             {              
@@ -234,7 +234,7 @@ namespace Editor.Application.Operate.ActionPanel
                             var groups = MainManager.GetTreeSelectGroupIndex();
                             if (groups != null && groups.Count == 1)
                             {
-                                CopyCutPasteCommand.Action(key, groups[0], model);
+                                CopyCutPasteCommand.Paste(key, groups[0], model);
                             }
                             else
                             {
@@ -253,7 +253,7 @@ namespace Editor.Application.Operate.ActionPanel
                                     return;
                                 }
                                 long group = viewer.ReturnGroupuuid;
-                                CopyCutPasteCommand.Action(key, group, model);
+                                CopyCutPasteCommand.Paste(key, group, model);
                             }
                         }
                     }
@@ -365,7 +365,7 @@ namespace Editor.Application.Operate.ActionPanel
                     "提醒",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    DeleteCommand.Action(key, indexs);
+                    DeleteCommand.Delete(key, indexs);
                 }
             }
             catch (Exception e)
@@ -432,7 +432,7 @@ namespace Editor.Application.Operate.ActionPanel
                     "提醒",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    RestoreCommand.Action(key, indexs);
+                    RestoreCommand.Restore(key, indexs);
                 }
             }
             catch (Exception e)

@@ -218,7 +218,7 @@ namespace Editor.Application.Operate.Add
             //先创建本地
             var _addOmo = _CreateOmo(mKey, list);
 
-            Command.AddCommand.sendLeftRightAdd(mKey, mParents, _addOmo,_OnSuccess);
+            Command.AddCommand.FengWuAdd(mKey, mParents, _addOmo,_OnSuccess);
         }
         catch (System.Exception ex)
         {

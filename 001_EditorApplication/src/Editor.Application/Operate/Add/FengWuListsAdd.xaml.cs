@@ -197,7 +197,7 @@ namespace Editor.Application.Operate.Add
                     return;
                 }
                 var m     = CreateModel(this.mKey, aFengWu);
-                AddCommand.Add(this.mKey, this.mIndex, m, this.AddCommand_OnCompleted);
+                AddCommand.FengWuAdd(this.mKey, this.mIndex, m, this.AddCommand_OnCompleted);
 
             }
             catch (Exception error)

@@ -224,7 +224,7 @@ namespace Editor.Application.Operate.Add
                     //
                     MFengWu aData = AddData(mKey, pngSpecial);//创建
                                                               //add
-                    AddCommand.Add(mKey, mGroups, aData, Save_Completed);
+                    AddCommand.FengWuAdd(mKey, mGroups, aData, Save_Completed);
                 }
                 catch (Exception ex)
                 {

@@ -581,7 +581,7 @@ namespace Editor.Application.Operate.Add
                 MIdea EditIdea = FillData(DataSourceKey);
                 if (ToValidation(EditIdea))
                 {
-                    AddCommand.ToDo(this.DataSourceKey, Parents, EditIdea, ResultHandler);
+                    AddCommand.IdeaAdd(this.DataSourceKey, Parents, EditIdea, ResultHandler);
                     Hide();
                 }
             }

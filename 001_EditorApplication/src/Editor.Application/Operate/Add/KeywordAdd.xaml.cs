@@ -444,7 +444,7 @@ namespace Editor.Application.Operate.Add
 
                 if (ToValid(_Words, aAddItem))
                 {
-                    AddCommand.ExecuteCreate(_Key, _CurrentParents, _Words, aAddItem, CreateSuccessClose);
+                    AddCommand.KeywordAdd(_Key, _CurrentParents, _Words, aAddItem, CreateSuccessClose);
                     Close();
                 }
             }
@@ -505,7 +505,7 @@ namespace Editor.Application.Operate.Add
 
                 if (ToValid(_Words, aAddItem))
                 {
-                    AddCommand.ExecuteCreate(_Key, _CurrentParents, _Words, aAddItem, AddSuccessClose);
+                    AddCommand.KeywordAdd(_Key, _CurrentParents, _Words, aAddItem, AddSuccessClose);
                     Hide();
                 }
             }

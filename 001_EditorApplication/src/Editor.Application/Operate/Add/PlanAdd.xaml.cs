@@ -458,7 +458,7 @@ namespace Editor.Application.Operate.Add
                 if (null != uuids)
                 {
                     //添加计划方向
-                    Editor.Application.Command.AddCommand.PlanWayAdds(mKey, uuids);
+                    Editor.Application.Command.AddCommand.AddGroupUnderPlans(mKey, uuids);
                 }
                 //关闭
                 InvokeHelper.InvokeOnCheck(this, () =>

@@ -295,7 +295,7 @@ namespace Editor.Application.Operate.Add
                 List<MSublink> aPostData = ToAssemble(_thisKey);
                 if (ToValidation(aPostData))
                 {
-                    AddCommand.ToCommand(_thisKey, _parentData, aPostData, Callback_Save);
+                    AddCommand.SublinkAdd(_thisKey, _parentData, aPostData, Callback_Save);
                     Hide();
                 }
             }
