@@ -5,7 +5,7 @@ using Editor.Domain.Common;
 namespace Editor.Application.Command
 {
     /// <summary>
-    /// 删除, 删除后重新添加(各操作栏以不同的名称调用)
+    /// 删除, 删除后重新添加
     /// </summary>
     public class DeleteCommand
     {
