@@ -8,29 +8,13 @@ using Pro.Common;
 namespace Editor.Domain.Common
 {
     /// <summary>
-    /// 下拉框的一项: 显示文本与值(调用方的各种显示属性名都取 Text)
+    /// 下拉框的一项: 显示文本与值
     /// </summary>
     public class CommonControlItem
     {
         public string Text { get; set; }
 
         public object Value { get; set; }
-
-        public string Name { get { return Text; } }
-
-        public string Header { get { return Text; } }
-
-        public string Desc { get { return Text; } }
-
-        public string Display { get { return Text; } }
-
-        public string DisplayName { get { return Text; } }
-
-        public string Content { get { return Text; } }
-
-        public string Key { get { return Text; } }
-
-        public string Title { get { return Text; } }
 
         public override string ToString()
         {

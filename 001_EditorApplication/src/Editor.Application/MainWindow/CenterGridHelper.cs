@@ -54,7 +54,7 @@ namespace Editor.Application.MainWindow
                 this.mControl.ExpandIdeaTabControl.SelectionChanged += ExpandIdeaTabControl_SelectionChanged;
 
                 this.mControl.ComboBox_ReportDevice.SelectedValuePath = "Value";
-                this.mControl.ComboBox_ReportDevice.DisplayMemberPath = "DisplayName";
+                this.mControl.ComboBox_ReportDevice.DisplayMemberPath = "Text";
                 this.mControl.ComboBox_ReportDevice.ItemsSource = Domain.Common.CommonDataSource.AccountReportDeviceTypeSource;
                 this.mControl.ComboBox_ReportDevice.SelectedIndex = 0;
                 this.mControl.ComboBox_ReportDevice.SelectionChanged += cReportDevice_SelectionChanged;

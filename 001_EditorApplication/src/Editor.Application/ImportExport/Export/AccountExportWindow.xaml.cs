@@ -54,7 +54,7 @@ namespace Editor.Application.ImportExport.Export
                 Button_Save.Click += Button_Save_Click;
                 this.Loaded += AccountExport_Loaded;
                 comboBox_Search.SelectedValuePath = "Value";
-                comboBox_Search.DisplayMemberPath = "Content";
+                comboBox_Search.DisplayMemberPath = "Text";
                 comboBox_Search.ItemsSource = CommonDataSource.ExportSearchSource;
                 comboBox_Search.SelectedIndex = 0;
                 comboBox_Search.SelectionChanged += comboBox_Search_SelectionChanged;

@@ -60,7 +60,7 @@ namespace Editor.Application.Operate.ActionPanel
 
                     //搜尋下拉框
                     this.UIBase.comboBox_Search.SelectedValuePath = "Value";
-                    this.UIBase.comboBox_Search.DisplayMemberPath = "Name";
+                    this.UIBase.comboBox_Search.DisplayMemberPath = "Text";
                     this.UIBase.comboBox_Search.ItemsSource = CommonDataSource.KeywordSearchSource;
                     this.UIBase.comboBox_Search.SelectedIndex = 0;
                     this.UIBase.comboBox_Search.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(comboBox_Search_SelectionChanged);

@@ -52,7 +52,7 @@ namespace Editor.Application.Operate.ActionPanel
                     Control.Button_WordEdit.Click += Button_WordEdit_Click;
 
                     Control.comboBox_Search.SelectedValuePath = "Value";
-                    Control.comboBox_Search.DisplayMemberPath = "Header";
+                    Control.comboBox_Search.DisplayMemberPath = "Text";
                     Control.comboBox_Search.ItemsSource = CommonDataSource.SublinkSearchSource;
                     Control.comboBox_Search.SelectedIndex = 0;
                     Control.comboBox_Search.SelectionChanged += ComboBox_Search_SelectionChanged;

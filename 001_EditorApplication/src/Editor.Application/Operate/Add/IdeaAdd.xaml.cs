@@ -74,7 +74,7 @@ namespace Editor.Application.Operate.Add
                 this.Loaded += IdeaAdd_Loaded;
 
                 ComboBox_Pause.SelectedValuePath = "Value";
-                ComboBox_Pause.DisplayMemberPath = "Display";
+                ComboBox_Pause.DisplayMemberPath = "Text";
                 ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 ComboBox_Pause.SelectedIndex = 0;
 

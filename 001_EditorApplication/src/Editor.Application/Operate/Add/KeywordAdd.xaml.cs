@@ -87,12 +87,12 @@ namespace Editor.Application.Operate.Add
                 this.Loaded += KeywordAdd_Loaded;
 
                 ComboBox_Pause.SelectedValuePath = "Value";
-                ComboBox_Pause.DisplayMemberPath = "Name";
+                ComboBox_Pause.DisplayMemberPath = "Text";
                 ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 ComboBox_Pause.SelectedIndex = 0;
 
                 ComboBox_MatchType.SelectedValuePath = "Value";
-                ComboBox_MatchType.DisplayMemberPath = "Name";
+                ComboBox_MatchType.DisplayMemberPath = "Text";
                 ComboBox_MatchType.ItemsSource = CommonDataSource.MatchTypeSource;
                 ComboBox_MatchType.SelectedIndex = 0;
 

@@ -58,7 +58,7 @@ namespace Editor.Application.Operate.Add
                 this.Loaded += new RoutedEventHandler(MeLoadedAfter);
 
                 ComboBox_Pause.SelectedValuePath = "Value";
-                ComboBox_Pause.DisplayMemberPath = "Desc";
+                ComboBox_Pause.DisplayMemberPath = "Text";
                 ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 ComboBox_Pause.SelectedIndex = 0;
 

@@ -82,18 +82,18 @@ namespace Editor.Application.Operate.Advanced
             {
                 //初始化类型
                 ComboBox_FengWuType.SelectedValuePath = "Value";
-                ComboBox_FengWuType.DisplayMemberPath = "Desc";
+                ComboBox_FengWuType.DisplayMemberPath = "Text";
                 ComboBox_FengWuType.ItemsSource = CommonDataSource.FWTypeSource;
                 ComboBox_FengWuType.SelectedIndex = 0;
                 ComboBox_FengWuType.SelectionChanged += new SelectionChangedEventHandler(ComboBox_FengWuType_SelectionChanged);
                 //初始化值域
                 ComboBox_FengWuRange.SelectedValuePath = "Value";
-                ComboBox_FengWuRange.DisplayMemberPath = "Desc";
+                ComboBox_FengWuRange.DisplayMemberPath = "Text";
                 ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
                 ComboBox_FengWuRange.SelectedIndex = 0;
                 //初始化列
                 ComboBox_FengWuColumn.SelectedValuePath = "Value";
-                ComboBox_FengWuColumn.DisplayMemberPath = "Desc";
+                ComboBox_FengWuColumn.DisplayMemberPath = "Text";
                 ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
                 ComboBox_FengWuColumn.SelectedIndex = 0;
             }

@@ -103,20 +103,20 @@ namespace Editor.Application.Operate.Advanced
             {
                 //封文类型
                 ComboBox_FengWuType.SelectedValuePath = "Value";
-                ComboBox_FengWuType.DisplayMemberPath = "Title";
+                ComboBox_FengWuType.DisplayMemberPath = "Text";
                 ComboBox_FengWuType.ItemsSource = CommonDataSource.FWTypeSource;
                 ComboBox_FengWuType.SelectedIndex = 0;
                 ComboBox_FengWuType.SelectionChanged += ComboBox_FengWuType_SelectionChanged;
 
                 //范围
                 ComboBox_FengWuRange.SelectedValuePath = "Value";
-                ComboBox_FengWuRange.DisplayMemberPath = "Title";
+                ComboBox_FengWuRange.DisplayMemberPath = "Text";
                 ComboBox_FengWuRange.ItemsSource = CommonDataSource.WindowsRangeSource;
                 ComboBox_FengWuRange.SelectedIndex = 0;
 
                 //列
                 ComboBox_FengWuColumn.SelectedValuePath = "Value";
-                ComboBox_FengWuColumn.DisplayMemberPath = "Title";
+                ComboBox_FengWuColumn.DisplayMemberPath = "Text";
                 ComboBox_FengWuColumn.ItemsSource = CommonDataSource.WindowsWordColoumSource;
                 ComboBox_FengWuColumn.SelectedIndex = 0;
             }

@@ -162,7 +162,7 @@ namespace Editor.Application.Operate.Advanced
 
                 ComboBox_Range.SelectedValuePath = "Value";
 
-                ComboBox_Range.DisplayMemberPath = "Key";
+                ComboBox_Range.DisplayMemberPath = "Text";
 
                 ComboBox_Range.SelectedIndex = 0;
 

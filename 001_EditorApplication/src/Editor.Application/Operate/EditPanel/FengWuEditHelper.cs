@@ -101,7 +101,7 @@ namespace Editor.Application.Operate.EditPanel
                 };
                 //暂停状态
                 _control.ComboBox_Pause.SelectedValuePath = "Value";
-                _control.ComboBox_Pause.DisplayMemberPath = "Name";
+                _control.ComboBox_Pause.DisplayMemberPath = "Text";
                 _control.ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 _control.ComboBox_Pause.SelectedItem = null;
                 _control.ComboBox_Pause.SelectionChanged += (a, b) =>

@@ -94,7 +94,7 @@ namespace Editor.Application.Operate.EditPanel
 
 
                     Control.ComboBox_Pause.SelectedValuePath = "Value";
-                    Control.ComboBox_Pause.DisplayMemberPath = "Display";
+                    Control.ComboBox_Pause.DisplayMemberPath = "Text";
                     Control.ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                     Control.ComboBox_Pause.SelectedItem = null;
                     Control.ComboBox_Pause.SelectionChanged += (p1, p2) => EditPause();

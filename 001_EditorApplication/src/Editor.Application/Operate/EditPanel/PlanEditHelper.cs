@@ -125,14 +125,14 @@ namespace Editor.Application.Operate.EditPanel
 
                 //SEM通投
                 _planEdit.ComboBox_ADSublink.SelectedValuePath = "Value";
-                _planEdit.ComboBox_ADSublink.DisplayMemberPath = "DisplayName";
+                _planEdit.ComboBox_ADSublink.DisplayMemberPath = "Text";
                 _planEdit.ComboBox_ADSublink.ItemsSource = CommonDataSource.ADSublinkSource;
                 _planEdit.ComboBox_ADSublink.SelectedItem = null;
                 _planEdit.ComboBox_ADSublink.SelectionChanged += ComboBox_ADSublink_SelectionChanged;
 
                 //触发意向
                 _planEdit.ComboBox_SearchIntention.SelectedValuePath = "Value";
-                _planEdit.ComboBox_SearchIntention.DisplayMemberPath = "DisplayName";
+                _planEdit.ComboBox_SearchIntention.DisplayMemberPath = "Text";
                 _planEdit.ComboBox_SearchIntention.ItemsSource = CommonDataSource.SearchIntentionSource;
                 _planEdit.ComboBox_SearchIntention.SelectedItem = null;
                 _planEdit.ComboBox_SearchIntention.SelectionChanged += ComboBox_SearchIntention_SelectionChanged;
@@ -147,14 +147,14 @@ namespace Editor.Application.Operate.EditPanel
 
                 //地域精确程度
                 _planEdit.ComboBox_Precise.SelectedValuePath = "Value";
-                _planEdit.ComboBox_Precise.DisplayMemberPath = "DisplayName";
+                _planEdit.ComboBox_Precise.DisplayMemberPath = "Text";
                 _planEdit.ComboBox_Precise.ItemsSource = CommonDataSource.PreciseSource;
                 _planEdit.ComboBox_Precise.SelectedItem = null;
                 _planEdit.ComboBox_Precise.SelectionChanged += ComboBox_Precise_SelectionChanged;
 
                 //是否暂停
                 _planEdit.ComboBox_Pause.SelectedValuePath = "Value";
-                _planEdit.ComboBox_Pause.DisplayMemberPath = "DisplayName";
+                _planEdit.ComboBox_Pause.DisplayMemberPath = "Text";
                 _planEdit.ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 _planEdit.ComboBox_Pause.SelectedItem = null;
                 _planEdit.ComboBox_Pause.SelectionChanged += ComboBox_Pause_SelectionChanged;

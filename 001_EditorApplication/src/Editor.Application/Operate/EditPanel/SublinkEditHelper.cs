@@ -88,7 +88,7 @@ namespace Editor.Application.Operate.EditPanel
                 sublinkEdit.Label_DeviceType.Content = "";
 
                 sublinkEdit.ComboBox_Pause.SelectedValuePath = "Value";
-                sublinkEdit.ComboBox_Pause.DisplayMemberPath = "Desc";
+                sublinkEdit.ComboBox_Pause.DisplayMemberPath = "Text";
                 sublinkEdit.ComboBox_Pause.ItemsSource = CommonDataSource.PauseSource;
                 sublinkEdit.ComboBox_Pause.SelectedItem = null;
                 sublinkEdit.ComboBox_Pause.SelectionChanged += ComboBox_Pause_SelectionChanged;
