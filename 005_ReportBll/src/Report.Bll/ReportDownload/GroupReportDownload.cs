@@ -135,8 +135,8 @@ namespace Report.Bll.ReportDownload
                     {
                         List<MReportDay> list = new List<MReportDay>()
                         {
-                            new MReportDay(){RDateTime=beginTime,RType=2}, //PC-单元报告
-                            new MReportDay(){RDateTime=beginTime,RType=1}, //移动-单元报告
+                            new MReportDay(){RDateTime=beginTime,RType=(long)DeviceType.PC}, //PC-单元报告
+                            new MReportDay(){RDateTime=beginTime,RType=(long)DeviceType.Mobile}, //移动-单元报告
 
                         };
                         foreach (var item in list)

@@ -108,8 +108,8 @@ namespace Report.Bll.ReportDownload
                     for (DateTime mDate = _StartDate.Date; mDate <= _EndDate.Date; mDate = mDate.AddDays(1D))
                     {
                         List<MReportDay> mListReportDay = new List<MReportDay>{
-                                    new MReportDay{ RDateTime = mDate, RType = (Int64)((Int32)DeviceType.PC) },
-                                    new MReportDay{ RDateTime = mDate, RType = (Int64)((Int32)DeviceType.Mobile) }
+                                    new MReportDay{ RDateTime = mDate, RType = (long)DeviceType.PC },
+                                    new MReportDay{ RDateTime = mDate, RType = (long)DeviceType.Mobile }
                             };
                         foreach (MReportDay mReportDay in mListReportDay)
                         {
