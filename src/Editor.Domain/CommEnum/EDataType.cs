@@ -4,7 +4,6 @@ namespace Editor.Domain.CommEnum
 {
     /// <summary>
     /// 数据对象类型(账户 / 计划 / 推广组 / 关键词 / 创意 / 子链 / 电话 / 凤舞)
-    /// 调用方的其他名称写在成员旁边(同值); 显示文本也写在别名上, 使任一名称都取到同一文本
     /// </summary>
     public enum EDataType
     {

@@ -73,7 +73,7 @@ namespace Editor.Domain.CommEnum
     }
 
     /// <summary>
-    /// 筛选模板; None(关闭筛选)的其他名称写在旁边
+    /// 筛选模板; None 为关闭筛选
     /// </summary>
     public enum ETemplateSearch
     {

@@ -23,7 +23,7 @@ namespace Report.Model.Common
         }
 
         /// <summary>
-        /// 锁/连接池的键, 也是数据库文件名(类型用数值, 别名指向同一库)
+        /// 锁/连接池的键, 也是数据库文件名(类型用数值)
         /// </summary>
         public override string ToString()
         {
