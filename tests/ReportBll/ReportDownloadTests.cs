@@ -79,6 +79,11 @@ namespace QH360Enterprise.Tests.ReportBll
             (APIResult aResult, DeviceType aDevice, ReportOrCount aCall) = Assert.Single(aFailures);
             Assert.Equal((ResultStatus.Exception, QH360Store.QuotaCode, 0, DeviceType.PC, ReportOrCount.Count), (aResult.Status, aResult.ResultCode, aResult.QuotaRemain, aDevice, aCall));
             Assert.Empty(Query(EDBType.Plan, "select * from ReportDay"));
+            // the group, invalid-click and region downloads leave the days missing too, so that they are fetched again
+            new GroupReportDownload(Command()).Download(Day1, Day1);
+            new InvalidClickReportDownload(Command()).Download(Day1, Day1);
+            new RegionReportDownload(Command()).Download(Day1, Day1);
+            Assert.All(new[] { EDBType.Group, EDBType.InvalidClick, EDBType.Region }, t => Assert.Empty(Query(t, "select * from ReportDay")));
 
             aStore.QuotaRemain = 10;
             aStore.Save(Account);

@@ -198,6 +198,10 @@ namespace Report.Bll.ReportDownload
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
                 if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
                 {
+                    if (_GroupCountResult.Status != ResultStatus.OK)
+                    {
+                        mDownloadFailed = true;
+                    }
                     return;
                 }
 
@@ -227,6 +231,10 @@ namespace Report.Bll.ReportDownload
                        var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
                        if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
                        {
+                           if (_GroupResult.Status != ResultStatus.OK)
+                           {
+                               mDownloadFailed = true;
+                           }
                            return;
                        }
 
@@ -283,6 +291,10 @@ namespace Report.Bll.ReportDownload
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
                 if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
                 {
+                    if (_GroupCountResult.Status != ResultStatus.OK)
+                    {
+                        mDownloadFailed = true;
+                    }
                     return;
                 }
 
@@ -311,6 +323,10 @@ namespace Report.Bll.ReportDownload
                         var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
                         if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
                         {
+                            if (_GroupResult.Status != ResultStatus.OK)
+                            {
+                                mDownloadFailed = true;
+                            }
                             return;
                         }
 

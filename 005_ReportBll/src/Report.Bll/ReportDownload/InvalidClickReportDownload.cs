@@ -163,8 +163,11 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
                 mRequestCount.type = ReportDeviceType.pc.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
-                    && mResponseCount.totalPage > 0)
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status != ResultStatus.OK)
+                {
+                    mDownloadFailed = true;
+                }
+                else if (mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
                     for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
@@ -183,8 +186,11 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.InvalidClickType mResponse;
-                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.OK
-                                && mResponse != null && mResponse.invalidClickList != null && 
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status != ResultStatus.OK)
+                            {
+                                mDownloadFailed = true;
+                            }
+                            else if (mResponse != null && mResponse.invalidClickList != null && 
                                 mResponse.invalidClickList.Count > 0)
                             {
                                 //保存数据到数据库中
@@ -234,8 +240,11 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.endDate = aEndDate.ToString("yyyy-MM-dd");
                 mRequestCount.type = ReportDeviceType.mobile.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
-                    && mResponseCount.totalPage > 0)
+                if (mReportService.invalidClickCount(mRequestCount, out mResponseCount).Status != ResultStatus.OK)
+                {
+                    mDownloadFailed = true;
+                }
+                else if (mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
                     for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
@@ -254,8 +263,11 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.InvalidClickType mResponse;
-                            if (mReportService.invalidClick(mRequest, out mResponse).Status == ResultStatus.OK
-                                && mResponse != null && mResponse.invalidClickList != null && mResponse.invalidClickList.Count > 0)
+                            if (mReportService.invalidClick(mRequest, out mResponse).Status != ResultStatus.OK)
+                            {
+                                mDownloadFailed = true;
+                            }
+                            else if (mResponse != null && mResponse.invalidClickList != null && mResponse.invalidClickList.Count > 0)
                             {
                                 //保存数据到数据库中
                                 SaveInvalidClick(DeviceType.Mobile, mResponse.invalidClickList);

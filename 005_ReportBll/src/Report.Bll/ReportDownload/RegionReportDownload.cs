@@ -160,8 +160,11 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.type = ReportDeviceType.pc.ToString();
                 mRequestCount.level = ReportLevel.group.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
-                    && mResponseCount.totalPage > 0)
+                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status != ResultStatus.OK)
+                {
+                    mDownloadFailed = true;
+                }
+                else if (mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
                     for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
@@ -181,8 +184,11 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.RegionType mResponse;
-                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.OK
-                                && mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
+                            if (mReportService.region(mRequest, out mResponse).Status != ResultStatus.OK)
+                            {
+                                mDownloadFailed = true;
+                            }
+                            else if (mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
                             {
                                 //保存数据到数据库中
                                 SaveRegion(DeviceType.PC, mResponse.regionList);
@@ -232,8 +238,11 @@ namespace Report.Bll.ReportDownload
                 mRequestCount.type = ReportDeviceType.mobile.ToString();
                 mRequestCount.level = ReportLevel.group.ToString();
                 ReportResponse.ReportCountType mResponseCount;
-                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status == ResultStatus.OK
-                    && mResponseCount.totalPage > 0)
+                if (mReportService.regionCount(mRequestCount, out mResponseCount).Status != ResultStatus.OK)
+                {
+                    mDownloadFailed = true;
+                }
+                else if (mResponseCount.totalPage > 0)
                 {
                     List<int> mListPage = new List<int>();
                     for (int ipage = 1; ipage <= mResponseCount.totalPage; ipage++)
@@ -253,8 +262,11 @@ namespace Report.Bll.ReportDownload
                             mRequest.page = _page;
 
                             ReportResponse.RegionType mResponse;
-                            if (mReportService.region(mRequest, out mResponse).Status == ResultStatus.OK
-                                && mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
+                            if (mReportService.region(mRequest, out mResponse).Status != ResultStatus.OK)
+                            {
+                                mDownloadFailed = true;
+                            }
+                            else if (mResponse != null && mResponse.regionList != null && mResponse.regionList.Count > 0)
                             {
                                 //保存数据到数据库中
                                 SaveRegion(DeviceType.Mobile, mResponse.regionList);
