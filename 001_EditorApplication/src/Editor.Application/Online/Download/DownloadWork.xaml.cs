@@ -39,7 +39,8 @@ namespace Editor.Application.Online.Download
         private Timer mDownloadTimer;
         private int mDownloadCurrTime = 0;
         System.Diagnostics.Stopwatch mDownloadStopwatch;
-        System.TimeSpan ts;
+        //下载成功后自动关闭前的倒计时
+        System.TimeSpan ts = System.TimeSpan.FromSeconds(5);
         string mDownReslut = "";
 
         private Timer mReportTimer;
