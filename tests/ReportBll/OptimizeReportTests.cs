@@ -83,7 +83,7 @@ namespace QH360Enterprise.Tests.ReportBll
         [Fact]
         public void PptReportCarriesTheFiguresOfTheSeededData()
         {
-            SeedAccount(100);
+            SeedAccount(40);
             OptimizeReportConfig aConfig = Config(FileExtension.PPTX);
             Download(aConfig);
 
@@ -95,12 +95,12 @@ namespace QH360Enterprise.Tests.ReportBll
             Assert.Equal(13, aReport.Slides.Count);
             Assert.Contains("某花店", aReport.Slides[1].Shapes[3].TextFrame.TextRange.Text);
             // account: budget, balance, 7-day average cost (40) and the days the balance lasts
-            Assert.Equal(new[] { "花店账户", "正常", "100/天", "700", "40", "17天" }, Enumerable.Range(1, 6).Select(c => Cell(aReport, 3, 4, 2, c)));
+            Assert.Equal(new[] { "花店账户", "正常", "40/天", "700", "40", "17天" }, Enumerable.Range(1, 6).Select(c => Cell(aReport, 3, 4, 2, c)));
             // computer, mobile and total cost; total click rate 1050 / 21000; cost against the period before: +100%
             Assert.Equal(new[] { "70", "210", "280" }, Enumerable.Range(2, 3).Select(r => Cell(aReport, 3, 5, r, 2)));
             Assert.Equal(("5%", "+100%"), (Cell(aReport, 3, 5, 4, 6), Cell(aReport, 3, 5, 5, 2)));
-            // budget used 280 / (7 × 100); computer share of the cost 70 / 280
-            Assert.Equal(("40%", "25%"), (Cell(aReport, 4, 6, 2, 3), Cell(aReport, 5, 6, 2, 3)));
+            // budget used 280 / (7 × 40), shown below 100%, on 7 days that reach the budget; computer share of the cost 70 / 280
+            Assert.Equal(("99.99%", "7", "25%"), (Cell(aReport, 4, 6, 2, 3), Cell(aReport, 4, 6, 2, 4), Cell(aReport, 5, 6, 2, 3)));
             Shape aTrend = aReport.Slides[6].Shapes[7];
             Assert.Equal(("Sheet1!A1:D8", End.ToString("yyyy-MM-dd"), "40"), (aTrend.ChartSource, aTrend.ChartCells["A8"], aTrend.ChartCells["D8"]));
             Assert.Equal(("P3", "21", "7.5%"), (Cell(aReport, 9, 7, 2, 2), Cell(aReport, 9, 7, 2, 3), Cell(aReport, 9, 7, 2, 4)));
@@ -111,7 +111,7 @@ namespace QH360Enterprise.Tests.ReportBll
         [Fact]
         public void PdfReportIsSavedBesideTheTemplateCopy()
         {
-            SeedAccount(100);
+            SeedAccount(20);
             OptimizeReportConfig aConfig = Config(FileExtension.PDF);
             Download(aConfig);
 
@@ -119,7 +119,8 @@ namespace QH360Enterprise.Tests.ReportBll
 
             Assert.Equal((ResultStatus.OK, Path.Combine(BGlobalConfig.ReportFileFolder, aConfig.FileName + ".pdf")), (aResult.Status, aPath));
             Presentation aReport = new Application().Presentations.Open(aPath);
-            Assert.Equal((nameof(PpSaveAsFileType.ppSaveAsPDF), "280"), (aReport.Format, Cell(aReport, 3, 5, 4, 2)));
+            // both periods spend at least the budget of 20 on each of their 7 days
+            Assert.Equal((nameof(PpSaveAsFileType.ppSaveAsPDF), "280", "7"), (aReport.Format, Cell(aReport, 3, 5, 4, 2), Cell(aReport, 4, 6, 2, 4)));
         }
 
         [Fact]

@@ -169,6 +169,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
                 dMaxBudgetAvg = BCommon.GetDoubleValue(ordata.AccountSevenRpt.Budget, 2);
                 dMaxBudgetPer = BCommon.GetDoubleValue(GetDividedNum(accTotalCost, dMaxBudgetSum), 4);
+                dMaxBudgetDays = dMaxBudgetAvg > 0 ? ordata.List_AccountRpt.Count(c => c.RCost >= dMaxBudgetAvg) : 0;
 
                 double rp_dMaxBudgetSum = 0;
                 double rp_dMaxBudgetPer = 0;
@@ -179,6 +180,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
 
                 rp_dMaxBudgetAvg = BCommon.GetDoubleValue(ordata.AccountSevenRpt.Budget, 2);
                 rp_dMaxBudgetPer = BCommon.GetDoubleValue(GetDividedNum(rp_accTotalCost, rp_dMaxBudgetSum), 4);
+                rp_dMaxBudgetDays = rp_dMaxBudgetAvg > 0 ? ordata.RefList_AccountRpt.Count(c => c.RCost >= rp_dMaxBudgetAvg) : 0;
 
                 Dictionary<DateTime, MAccountRpt> ValueDicPCCostInfo = new Dictionary<DateTime, MAccountRpt>();
                 Dictionary<DateTime, MAccountRpt> ValueDicMobileCostInfo = new Dictionary<DateTime, MAccountRpt>();

@@ -219,6 +219,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 hDayTotal = dayCount * hOptimizeReportData.AccountSevenRpt.Budget;
                 hDayBudget = BCommon.GetDoubleValue(hOptimizeReportData.AccountSevenRpt.Budget, 2);
                 hDayAvg = BCommon.GetDoubleValue(GetDividedNum(hCurrentDayCost, hDayTotal), 4);
+                hDayRatio = hDayBudget > 0 ? hOptimizeReportData.List_AccountRpt.Count(c => c.RCost >= hDayBudget) : 0;
 
                 double hDayAvgRef = 0;
                 double hDayTotalRef = 0;
@@ -228,6 +229,7 @@ namespace Report.Bll.BReportFactory.OptimizeReport
                 hDayTotalRef = dayCount * hOptimizeReportData.AccountSevenRpt.Budget;
                 hDayBudgetRef = BCommon.GetDoubleValue(hOptimizeReportData.AccountSevenRpt.Budget, 2);
                 hDayAvgRef = BCommon.GetDoubleValue(GetDividedNum(hPreDayCost, hDayTotalRef), 4);
+                hDayRatioRef = hDayBudgetRef > 0 ? hOptimizeReportData.RefList_AccountRpt.Count(c => c.RCost >= hDayBudgetRef) : 0;
 
                 //每天数据
                 Dictionary<DateTime, MAccountRpt> ValueDicPCCostInfo = new Dictionary<DateTime, MAccountRpt>();
