@@ -236,7 +236,7 @@ namespace Report.MainReport.CustomProgressBar
         {
             try
             {
-                mControl.InvokeOnCheck(() => { mControl.Close(); });
+                mControl.InvokeOnCheck(() => { mControl.Closing -= MControl_Closing; mControl.Close(); });
             }
             catch (Exception e)
             {
