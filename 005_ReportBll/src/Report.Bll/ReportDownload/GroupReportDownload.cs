@@ -196,12 +196,13 @@ namespace Report.Bll.ReportDownload
                 _JsonData_GroupCount.type = ReportDeviceType.PC.ToString();
 
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
-                if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
+                if (_GroupCountResult.Status != ResultStatus.OK)
                 {
-                    if (_GroupCountResult.Status != ResultStatus.OK)
-                    {
-                        mDownloadFailed = true;
-                    }
+                    mDownloadFailed = true;
+                    return;
+                }
+                if (_GroupCountType.totalPage <= 0)
+                {
                     return;
                 }
 
@@ -229,12 +230,13 @@ namespace Report.Bll.ReportDownload
 
                        //获取数据
                        var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
-                       if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                       if (_GroupResult.Status != ResultStatus.OK)
                        {
-                           if (_GroupResult.Status != ResultStatus.OK)
-                           {
-                               mDownloadFailed = true;
-                           }
+                           mDownloadFailed = true;
+                           return;
+                       }
+                       if (_GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                       {
                            return;
                        }
 
@@ -289,12 +291,13 @@ namespace Report.Bll.ReportDownload
                 _JsonData_GroupCount.type = ReportDeviceType.MOBILE.ToString();
 
                 var _GroupCountResult = _ReportService.groupCount(_JsonData_GroupCount, out ReportCountType _GroupCountType);
-                if (_GroupCountResult.Status != ResultStatus.OK || _GroupCountType.totalPage <= 0)
+                if (_GroupCountResult.Status != ResultStatus.OK)
                 {
-                    if (_GroupCountResult.Status != ResultStatus.OK)
-                    {
-                        mDownloadFailed = true;
-                    }
+                    mDownloadFailed = true;
+                    return;
+                }
+                if (_GroupCountType.totalPage <= 0)
+                {
                     return;
                 }
 
@@ -321,12 +324,13 @@ namespace Report.Bll.ReportDownload
 
                         //获取数据
                         var _GroupResult = _ReportService.group(_JsonData_Group, out Pro.QH360API.Model.Response.ReportResponse.GroupType _GroupType);
-                        if (_GroupResult.Status != ResultStatus.OK || _GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                        if (_GroupResult.Status != ResultStatus.OK)
                         {
-                            if (_GroupResult.Status != ResultStatus.OK)
-                            {
-                                mDownloadFailed = true;
-                            }
+                            mDownloadFailed = true;
+                            return;
+                        }
+                        if (_GroupType == null || _GroupType.groupList == null || _GroupType.groupList.Count == 0)
+                        {
                             return;
                         }
 
