@@ -83,7 +83,7 @@ namespace QH360Enterprise.Tests.ReportBll
         [Fact]
         public void PptReportCarriesTheFiguresOfTheSeededData()
         {
-            SeedAccount(40);
+            SeedAccount(100);
             OptimizeReportConfig aConfig = Config(FileExtension.PPTX);
             Download(aConfig);
 
@@ -95,17 +95,24 @@ namespace QH360Enterprise.Tests.ReportBll
             Assert.Equal(13, aReport.Slides.Count);
             Assert.Contains("某花店", aReport.Slides[1].Shapes[3].TextFrame.TextRange.Text);
             // account: budget, balance, 7-day average cost (40) and the days the balance lasts
-            Assert.Equal(new[] { "花店账户", "正常", "40/天", "700", "40", "17天" }, Enumerable.Range(1, 6).Select(c => Cell(aReport, 3, 4, 2, c)));
+            Assert.Equal(new[] { "花店账户", "正常", "100/天", "700", "40", "17天" }, Enumerable.Range(1, 6).Select(c => Cell(aReport, 3, 4, 2, c)));
             // computer, mobile and total cost; total click rate 1050 / 21000; cost against the period before: +100%
             Assert.Equal(new[] { "70", "210", "280" }, Enumerable.Range(2, 3).Select(r => Cell(aReport, 3, 5, r, 2)));
             Assert.Equal(("5%", "+100%"), (Cell(aReport, 3, 5, 4, 6), Cell(aReport, 3, 5, 5, 2)));
-            // budget used 280 / (7 × 40), shown below 100%, on 7 days that reach the budget; computer share of the cost 70 / 280
-            Assert.Equal(("99.99%", "7", "25%"), (Cell(aReport, 4, 6, 2, 3), Cell(aReport, 4, 6, 2, 4), Cell(aReport, 5, 6, 2, 3)));
+            // budget used 280 / (7 × 100), on no day reached; computer share of the cost 70 / 280
+            Assert.Equal(("40%", "0", "25%"), (Cell(aReport, 4, 6, 2, 3), Cell(aReport, 4, 6, 2, 4), Cell(aReport, 5, 6, 2, 3)));
             Shape aTrend = aReport.Slides[6].Shapes[7];
             Assert.Equal(("Sheet1!A1:D8", End.ToString("yyyy-MM-dd"), "40"), (aTrend.ChartSource, aTrend.ChartCells["A8"], aTrend.ChartCells["D8"]));
             Assert.Equal(("P3", "21", "7.5%"), (Cell(aReport, 9, 7, 2, 2), Cell(aReport, 9, 7, 2, 3), Cell(aReport, 9, 7, 2, 4)));
             Assert.Equal(("K12", "K2"), (Cell(aReport, 10, 7, 2, 4), Cell(aReport, 11, 5, 2, 4)));
             Assert.Equal(("花店", "50"), (aReport.Slides[12].Shapes[8].ChartCells["A2"], aReport.Slides[12].Shapes[8].ChartCells["B2"]));
+
+            // a budget of 40 is reached on each of the period's 7 days
+            QH360Store aStore = QH360Store.Load(Account);
+            aStore.Account.budget = 40;
+            aStore.Save(Account);
+            OptimizeReportPPT.CreateReportWork(Mate(aConfig), aConfig, out aPath);
+            Assert.Equal("7", Cell(new Application().Presentations.Open(aPath), 4, 6, 2, 4));
         }
 
         [Fact]
